@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using SQLite;
+using System.Threading.Tasks;
+using IxdaTro.Model;
+
+namespace IxdaTro.DB
+{
+    /// <summary>
+    /// Stores the imported call detail records of every sheet. Rows are scoped by ProjectCode and
+    /// SheetID.
+    /// </summary>
+    public class DB_CDRTempAll
+    {
+        readonly SQLiteAsyncConnection database;
+        public DB_CDRTempAll()
+        {
+            
+            database = new SQLiteAsyncConnection(Constants.DatabasePath, Constants.Flags);
+            
+            try
+            {              
+                    // Creates the table and its composite indexes in one script. Every index
+                    // starts with ProjectCode, most followed by SheetID, so that per-project and
+                    // per-sheet filters can use them. The call is not awaited, so the surrounding
+                    // catch does not receive errors such as a failure because the table already
+                    // exists.
+                    database.ExecuteAsync("CREATE TABLE [CDRTempAll]( [CALLINGA] varchar, [CallingAAddress] varchar, [CALLEDB] varchar, [CalledBAddress] varchar, [CalledBMobileOperator] varchar, [CalledBOperatorCircle] varchar, [CALLDATE] varchar, [CALLDURATION] varchar, [CALLTYPE] varchar, [FIRSTCELLIDA] varchar, [FirstcellidaAddress] varchar, [LASTCELLIDA] varchar, [IMEIA] varchar, [IMSIA] varchar, [Latitude] varchar, [Langitude] varchar, [CalledBCircle] varchar, [HandsetDetail] varchar, [CallingACircle] varchar, [CallingAOperatorCircle] varchar, [CallingAMobileOperator] varchar, [CALLTIME] varchar, [ProjectCode] varchar, [SheetID] varchar, [ecol1] varchar, [ecol2] varchar, [ecol3] varchar, [ecol4] varchar, [ecol5] varchar, [ecol6] varchar, [MccMnc] varchar, [LastCellID] varchar, [LastCellIDAddress] varchar, [TruecallerAddress] varchar, [EndDate] varchar, [EndTime] varchar, [PublicIP] varchar, [PublicPORT] varchar, [SourceIP] varchar, [SourcePort] varchar, [UPLINK] varchar, [DIPHostName] varchar, [SourceOrg] varchar, [DIPDec] varchar, [SIPDec] varchar, [LRN] varchar, [Id] integer PRIMARY KEY AUTOINCREMENT NOT NULL); CREATE INDEX [index_callinga] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLINGA], [CallingAOperatorCircle], [CallingAMobileOperator], [CallingACircle], [CALLTYPE]); CREATE INDEX [index_imeia] ON [CDRTempAll]( [ProjectCode], [SheetID], [IMEIA]); CREATE INDEX [index] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLTYPE], [CALLDATE]); CREATE INDEX [index_firstcellida] ON [CDRTempAll]( [ProjectCode], [SheetID], [FIRSTCELLIDA]); CREATE INDEX [index_calledb] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLEDB], [CalledBMobileOperator], [CalledBOperatorCircle], [CalledBCircle], [CALLTYPE]); CREATE INDEX [index_calldate] ON [CDRTempAll]( [ProjectCode], [CALLEDB], [CALLDATE], [CALLTYPE]); CREATE INDEX [index_calltype] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLTYPE]); ");
+
+
+                    
+                
+                
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+
+            try
+            {
+
+                // Extra indexes on ProjectCode and SheetID followed by a single column, each in
+                // its own try block. None of the calls is awaited.
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLINGA" });
+
+            }
+            catch(Exception ex)
+            {
+                ex.ToString();
+            }
+            try
+            {
+
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLEDB" });
+
+
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+            try
+            {
+
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "FIRSTCELLIDA" });
+
+
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+            try
+            {
+
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "LastCellID" });
+
+
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+            try
+            {
+
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLTYPE" });
+
+
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+            try
+            {
+
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "IMEIA" });
+
+                
+
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+        }
+
+
+        /// <summary>
+        /// With insertOrReplace, a record with an existing Id is overwritten.
+        /// </summary>
+        public Task<int> SaveAllSheetAsync(List<CDRTempAll> Sheets)
+        {
+            return database.InsertAllAsync(Sheets, insertOrReplace: true);
+        }
+
+        /// <summary>
+        /// Removes every record of one sheet within a project. The ids are bound as text to match
+        /// the varchar columns.
+        /// </summary>
+        public void DeleteSheet(int Sheetid, int projectcode)
+        {
+
+            database.ExecuteAsync("Delete from CDRTempAll where sheetid = ? and ProjectCode = ?", Sheetid.ToString(), projectcode.ToString());
+
+        }
+
+        /// <summary>
+        /// Removes the project's rows from SheetTable first, then its call records.
+        /// </summary>
+        public void DeleteProject(int projectcode)
+        {
+            database.ExecuteAsync("Delete from SheetTable where ProjectCode = ?", projectcode.ToString());
+            database.ExecuteAsync("Delete from CDRTempAll where ProjectCode = ?", projectcode.ToString());
+        }
+
+
+        public Task<int> DeleteSheetAsync(CDRTempAll Sheet)
+        {
+            return database.DeleteAsync(Sheet);
+        }
+
+        public Task<int> DeleteALLSheetAsync()
+        {
+            return database.DeleteAllAsync<CDRTempAll>();
+
+        }
+
+
+    }
+}

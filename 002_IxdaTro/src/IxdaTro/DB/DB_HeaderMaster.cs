@@ -1,0 +1,157 @@
+using IxdaTro.Model;
+using Newtonsoft.Json;
+using SQLite;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+
+namespace IxdaTro.DB
+{
+    /// <summary>
+    /// Stores the built-in column header list. An empty table is filled from the embedded
+    /// columnheadermaster.json the first time an instance is created.
+    /// </summary>
+    public class DB_HeaderMaster
+    {
+        readonly SQLiteAsyncConnection database;
+        public DB_HeaderMaster()
+        {
+            database = new SQLiteAsyncConnection(Constants.DatabasePath, Constants.Flags);
+            try
+            {
+                // The table must exist before the row count is read.
+                database.CreateTableAsync<Header>().Wait();
+                if (GetHeaderCount() == 0)
+                {
+                    GetAndLoanJsonData();
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.ToString();
+            }
+        }
+
+        public List<string> allheadername()
+        {
+            return database.Table<Header>().ToListAsync().Result.Select(x => x.HeaderName).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// Joins the column names of one header, each followed by "|". For example, columns A and B
+        /// give "A|B|". An unknown header gives "".
+        /// </summary>
+        public string Columnstr(string str)
+        {
+            List<Header> alternateEmailList = new List<Header>();
+
+            alternateEmailList = database.Table<Header>().Where(i => i.HeaderName == str).ToListAsync().Result;
+            string newstr = "";
+            foreach (Header lm in alternateEmailList)
+            {
+
+                newstr = newstr + lm.columnName + "|";
+
+            }
+            return newstr;
+        }
+
+        public Task<List<Header>> GetHeaderAsync()
+        {
+            return database.Table<Header>().ToListAsync();
+        }
+        /// <summary>
+        /// Case-insensitive substring match on either the column name or the header name.
+        /// </summary>
+        public Task<List<Header>> GetHeaderAsync(string str)
+        {
+            return database.Table<Header>()
+                .Where(i => i.columnName.ToLower().Contains(str.ToLower()) | i.HeaderName.ToLower().Contains(str.ToLower()))
+                .ToListAsync();
+        }
+
+        public int GetHeaderCount()
+        {
+            return database.Table<Header>()
+                            .CountAsync().Result;
+        }
+
+
+
+        /// <summary>
+        /// Returns the first row with that header name, or null if there is none.
+        /// </summary>
+        public Task<Header> GetHeaderAsyncbyid(string id)
+        {
+            return database.Table<Header>()
+                            .Where(i => i.HeaderName == id)
+                            .FirstOrDefaultAsync();
+        }
+
+        public Task<int> SaveAllHeaderAsync(List<Header> headers)
+        {
+            return database.InsertAllAsync(headers, insertOrReplace: true);
+        }
+
+        /// <summary>
+        /// A nonzero Id updates that row. With a zero Id, the row is inserted only if no row has
+        /// the same header and column pair. Otherwise nothing is written, and the task returns the
+        /// row count.
+        /// </summary>
+        public Task<int> SaveHeaderAsync(Header header)
+        {
+            if (header.Id != 0)
+            {
+                return database.UpdateAsync(header);
+            }
+            else if (database.Table<Header>().Where(i => i.HeaderName == header.HeaderName & i.columnName == header.columnName).CountAsync().Result == 0)
+            {
+                return database.InsertAsync(header);
+            }
+            else
+            {
+                return database.Table<Header>().CountAsync();
+            }
+        }
+
+        public Task<int> DeleteHeaderAsync(Header Header)
+        {
+            return database.DeleteAsync(Header);
+        }
+
+        public Task<int> DeleteALLHeaderAsync()
+        {
+            return database.DeleteAllAsync<Header>();
+        }
+
+        /// <summary>
+        /// Reloads from the embedded JSON. The delete and the save run without being awaited, and
+        /// the method returns true before they finish.
+        /// </summary>
+        public bool GetAndLoanJsonData()
+        {
+            DeleteALLHeaderAsync();
+
+            string filename = "columnheadermaster.json";//set at filename whichever you are used to read  
+
+
+            List<Header> Header = new List<Header>();
+            var assembly = typeof(MainPage).GetTypeInfo().Assembly;
+            string result;
+            // The resource name is the assembly name plus ".columnheadermaster.json".
+            using (var stream = new StreamReader(assembly.GetManifestResourceStream(assembly.GetName().Name + "." + filename)))
+            {
+                result = stream.ReadToEnd();
+            }
+            Header = JsonConvert.DeserializeObject<List<Header>>(result);
+
+
+            SaveAllHeaderAsync(Header);
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,455 @@
+using IxdaTro.Util;
+
+using DORVILIX;
+
+using System;
+using System.Data;
+using System.Threading.Tasks;
+
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxdaTro.Pages.CDR
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FilterPage : ContentPage
+    {
+        public FilterPage()
+        {
+            InitializeComponent();
+            // Index 60 selects the last duration value, so by default the range covers everything
+            // from 0 up to the maximum.
+            txtDurationTo.SelectedIndex = 60;
+            txtDurationFrom.SelectedIndex = 0;
+            cmbdurationType.SelectedIndex = 0;
+            // The default start date is five years back, so a first submit covers older imports.
+            dtfrom.Date = DateTime.Now.Date.AddYears(-5);
+            Title = "Filter Data";
+        }
+
+        /// <summary>
+        /// Doubles single quotes so typed text stays inside the SQL string literals it is
+        /// concatenated into. Null passes through as null.
+        /// </summary>
+        private static string EscapeSqlValue(string value)
+        {
+            return value?.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Moves known columns to fixed positions 0 to 19 and adds any missing optional ones as
+        /// empty columns, so saved sheets share one layout. The eight leading columns must exist,
+        /// or an exception is thrown. The date column is tried as "Calldate" and then "CallDate",
+        /// and is left in place if neither lookup succeeds.
+        /// </summary>
+        public DataTable OrderTable(DataTable Newdt)
+        {
+            Newdt.Columns["CallingA"].SetOrdinal(0);
+            Newdt.Columns["CallingAAddress"].SetOrdinal(1);
+            Newdt.Columns["CallingAMobileOperator"].SetOrdinal(2);
+            Newdt.Columns["CallingAOperatorCircle"].SetOrdinal(3);
+            Newdt.Columns["CalledB"].SetOrdinal(4);
+            Newdt.Columns["CalledBAddress"].SetOrdinal(5);
+            Newdt.Columns["CalledBMobileOperator"].SetOrdinal(6);
+            Newdt.Columns["CalledBOperatorCircle"].SetOrdinal(7);
+            try
+            {
+                Newdt.Columns["Calldate"].SetOrdinal(8);
+            }
+            catch (Exception)
+            {
+                try
+                {
+                    Newdt.Columns["CallDate"].SetOrdinal(8);
+                }
+                catch (Exception)
+                {
+                }
+
+            }
+            Newdt.Columns["Callduration"].SetOrdinal(9);
+            Newdt.Columns["Calltype"].SetOrdinal(10);
+            Newdt.Columns["firstcellida"].SetOrdinal(11);
+            try
+            {
+                Newdt.Columns["firstcellidaaddress"].SetOrdinal(12);
+            }
+            catch (Exception)
+            {
+                // The column is added only when it is truly absent, so a failure for another
+                // reason does not create a duplicate.
+                if (!Newdt.Columns.Contains("firstcellidaaddress"))
+                {
+                    Newdt.Columns.Add("firstcellidaaddress");
+                    Newdt.Columns["firstcellidaaddress"].SetOrdinal(12);
+                }
+            }
+            try
+            {
+                Newdt.Columns["lastcellida"].SetOrdinal(13);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("lastcellida");
+                Newdt.Columns["lastcellida"].SetOrdinal(13);
+            }
+            try
+            {
+                Newdt.Columns["imeia"].SetOrdinal(14);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("imeia");
+                Newdt.Columns["imeia"].SetOrdinal(14);
+            }
+            try
+            {
+                Newdt.Columns["imsia"].SetOrdinal(15);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("imsia");
+                Newdt.Columns["imsia"].SetOrdinal(15);
+            }
+            try
+            {
+                Newdt.Columns["calledb2"].SetOrdinal(16);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("calledb2");
+                Newdt.Columns["calledb2"].SetOrdinal(16);
+            }
+            try
+            {
+                Newdt.Columns["calltimeh"].SetOrdinal(17);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("calltimeh");
+                Newdt.Columns["calltimeh"].SetOrdinal(17);
+            }
+            try
+            {
+                Newdt.Columns["calltimem"].SetOrdinal(18);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("calltimem");
+                Newdt.Columns["calltimem"].SetOrdinal(18);
+            }
+            try
+            {
+                Newdt.Columns["calltimes"].SetOrdinal(19);
+            }
+            catch (Exception)
+            {
+                Newdt.Columns.Add("calltimes");
+                Newdt.Columns["calltimes"].SetOrdinal(19);
+            }
+
+            return Newdt;
+
+        }
+
+        public async Task ApplyFilter()
+        {
+            // Null text is normalised to empty so the later checks and Split calls never see null.
+            if (string.IsNullOrEmpty(txtCalledBNumber.Text))
+            {
+                txtCalledBNumber.Text = "";
+            }
+            if (string.IsNullOrEmpty(txtqaddress.Text))
+            {
+                txtqaddress.Text = "";
+            }
+            if (string.IsNullOrEmpty(txttowerid.Text))
+            {
+                txttowerid.Text = "";
+            }
+            if (string.IsNullOrEmpty(txtimeiNo.Text))
+            {
+                txtimeiNo.Text = "";
+            }
+            var currentsheetid = UtilClass.sheetid;
+            var filterstring = "";
+            var s = "";
+            var imei = "";
+            if (!string.IsNullOrEmpty(txtCalledBNumber.Text))
+            {
+
+                if (txtCalledBNumber.Text.ToString().Contains(","))
+                {
+                    // A comma list becomes quoted items with a trailing empty item. For "111,222"
+                    // the result is '111','222','' and the IN list therefore also matches empty
+                    // values. Items are not trimmed, so any spaces typed around the commas become
+                    // part of each value.
+                    var ss = txtCalledBNumber.Text.Split(new char[] { ',' });
+                    s = "'";
+                    foreach (var item in ss)
+                    {
+                        s = s + EscapeSqlValue(item) + "','";
+                    }
+
+                    s = s + "'";
+
+                }
+                else
+                {
+                    s = "'";
+                    s = s + EscapeSqlValue(txtCalledBNumber.Text);
+                    s = s + "'";
+
+                }
+
+                // With both A and B unchecked, no number clause is added, so the entered number is
+                // ignored.
+                if (!string.IsNullOrEmpty(txtCalledBNumber.Text) && chknuma.IsChecked == true && chknumb.IsChecked == true)
+                {
+                    filterstring = filterstring + " and  ([CalledB] in ( " + s + ")";
+                    filterstring = filterstring + " Or  [CallingA]  in ( " + s + "))";
+                }
+                else if (!string.IsNullOrEmpty(txtCalledBNumber.Text) && chknuma.IsChecked == true && chknumb.IsChecked == false)
+                {
+                    filterstring = filterstring + " and  ([CallingA] in ( " + s + "))";
+                }
+                else if (!string.IsNullOrEmpty(txtCalledBNumber.Text) && chknuma.IsChecked == false && chknumb.IsChecked == true)
+                {
+                    filterstring = filterstring + " and  ([CalledB]  in ( " + s + "))";
+                }
+            }
+            string word = null;
+            string word2 = null;
+            word = "";
+            word2 = "";
+
+            // The address filter applies only to the sides that are checked. The single-side
+            // branches put a space after the %, so the text must be preceded by a space in the
+            // stored address.
+            if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == true && chknumb.IsChecked == true)
+            {
+                filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%'";
+                filterstring = filterstring + " Or  [CallingAAddress]   Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+            }
+            else if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == true && chknumb.IsChecked == false)
+            {
+                filterstring = filterstring + " and   ([CallingAAddress]  Like  '% " + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+            }
+            else if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == false && chknumb.IsChecked == true)
+            {
+                filterstring = filterstring + " and  ([CalledBAddress]  Like  '% " + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+            }
+
+            if (!string.IsNullOrEmpty(txttowerid.Text))
+            {
+                if (txttowerid.Text.ToString().Contains(","))
+                {
+                    var ss = txttowerid.Text.Split(new char[] { ',' });
+                    string nn = "";
+                    nn = "'";
+                    foreach (var item in ss)
+                    {
+                        nn = nn + EscapeSqlValue(item) + "','";
+
+                    }
+
+                    nn = nn + "'";
+                    filterstring = filterstring + "  and [firstcellida] in (" + nn + ")";
+
+                }
+                else
+                {
+                    filterstring = filterstring + "  and [firstcellida] in ('" + EscapeSqlValue(txttowerid.Text) + "')";
+
+                }
+            }
+            if (!string.IsNullOrEmpty(txtimeiNo.Text))
+            {
+                if (txtimeiNo.Text.ToString().Contains(","))
+                {
+                    var ss = txtimeiNo.Text.Split(new char[] { ',' });
+                    imei = "'";
+                    foreach (var item in ss)
+                    {
+                        imei = imei + EscapeSqlValue(item) + "','";
+
+                    }
+
+                    imei = imei + "'";
+
+                }
+                else
+                {
+                    imei = "'";
+                    imei = imei + EscapeSqlValue(txtimeiNo.Text);
+                    imei = imei + "'";
+
+
+                }
+                filterstring = filterstring + " and  [imeia] in (" + imei + ")";
+            }
+            int loop = 0;
+            if ((cmbdurationType.SelectedIndex == 0))
+            {
+                loop = 60;
+            }
+            else if ((cmbdurationType.SelectedIndex == 1))
+            {
+                loop = 3600;
+            }
+            else
+            {
+                loop = 1;
+            }
+            // Duration bounds are picker values times the unit factor, so 5 in Hours gives 5 *
+            // 3600 = 18000 seconds. Convert.ToInt16 is safe here because the pickers stop at 60,
+            // and 60 * 3600 = 216000 is computed as int. The bounds are quoted strings, so SQLite
+            // compares the integer cast against them under its own type affinity rules.
+            filterstring = filterstring
+                + " and CAST(CallDuration AS INTEGER) >= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationFrom.SelectedItem.ToString())) * loop) + "' AND CAST(CallDuration AS INTEGER) <= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationTo.SelectedItem)) * loop) + "' ";
+
+            string selectquery = "";
+
+            // The separator is taken from the formatted date, so the later splits line up with the
+            // culture's format. If '-' appears, it wins over '/'.
+            char cha = '-';
+            var mydtfrom = dtfrom.Date.ToShortDateString();
+            if (mydtfrom.Contains("/"))
+            {
+                cha = '/';
+            }
+
+            if (mydtfrom.Contains("-"))
+            {
+                cha = '-';
+            }
+            string mydtfromwithtime = "";
+            // The date order is taken from the length of the first '/'-separated part of
+            // ToShortDateString, which depends on the device culture. When that part is not two
+            // characters long (a four-digit year first, or a '-' separated string that stays
+            // whole), the parts are reversed. Otherwise they are kept in order. For "05/03/2024"
+            // the result is "05-03-2024 " followed by the time and ":00".
+            if (!(mydtfrom.Split(new char[] { '/' })[0].Length == 2))
+            {
+                mydtfromwithtime = mydtfrom.Split(new char[] { cha })[2] + "-" + mydtfrom.Split(new char[] { cha })[1] + "-" + mydtfrom.Split(new char[] { cha })[0] + " " + dtfromTime.Time.ToString() + ":00";
+            }
+            else
+            {
+                mydtfromwithtime = mydtfrom.Split(new char[] { cha })[0] + "-" + mydtfrom.Split(new char[] { cha })[1] + "-" + mydtfrom.Split(new char[] { cha })[2] + " " + dtfromTime.Time.ToString() + ":00";
+            }
+
+            // This clause is ANDed on top of the earlier A/B address clause, so a row must also
+            // have a cell address containing the text.
+            if (!string.IsNullOrEmpty(txtqaddress.Text))
+            {
+                filterstring = filterstring + " and  ([FirstcellidaAddress]  Like  '%" + EscapeSqlValue(txtqaddress.Text) + "%')";
+            }
+
+
+            string mydtto = dtto.Date.ToShortDateString();
+            string mydttowithtime = "";
+            // The "to" date is split using the separator found for the "from" date. Both come from
+            // the same culture format.
+            if (!(mydtto.Split(new char[] { '/' })[0].Length == 2))
+            {
+                mydttowithtime = mydtto.Split(new char[] { cha })[2] + "-" + mydtto.Split(new char[] { cha })[1] + "-" + mydtto.Split(new char[] { cha })[0] + " " + dttoTime.Time.ToString() + ":00";
+            }
+            else
+            {
+                mydttowithtime = mydtto.Split(new char[] { cha })[0] + "-" + mydtto.Split(new char[] { cha })[1] + "-" + mydtto.Split(new char[] { cha })[2] + " " + dttoTime.Time.ToString() + ":00";
+            }
+
+            if (chkjunk.IsChecked == true)
+            {
+                // The junk filter keeps only ten-character numbers that survive an integer cast
+                // unchanged and do not start with "14". In SQLite, substr with start 0 and length
+                // 2 returns only the first character. This clause begins with "And" and no leading
+                // space, so it relies on the previous fragment ending in a space, which the
+                // duration clause does.
+                filterstring = filterstring + "And  length(CallingA) = 10 And  length(CalledB) = 10 And " +
+                    "substr(CalledB,0, 2) <> '14'  and substr(CallingA,0, 2) <> '14' " +
+                    "and CAST(CallingA AS INTEGER) IS  CallingA    and  CAST(CalledB AS INTEGER) IS  CalledB  ";
+
+            }
+            selectquery = selectquery + "  SELECT " +
+                                     "[CALLINGA] CALLINGA" +
+                                       " ,[CallingAAddress]" +
+                                       "  ,[CALLEDB]   CALLEDB" +
+                                       "  ,[CalledBAddress]" +
+                                       "  ,[CalledBMobileOperator]" +
+                                       "  ,[CalledBOperatorCircle]" +
+                                       "  ,cast([CALLDATE] as text)    CALLDATE" +
+                                       "  ,[CALLDURATION]" +
+                                       "  ,[CALLTYPE] " +
+                                       ",[FIRSTCELLIDA]" +
+                                       "  ,[FirstcellidaAddress]" +
+                                       "  ,[LASTCELLIDA]" +
+                                       "  ,[IMEIA] " +
+                                       ",[IMSIA]" +
+                                       "  ,[Latitude]" +
+                                       "  ,[Langitude]" +
+                                       "  ,[CalledBCircle]" +
+                                       "  ,[HandsetDetail]" +
+                                       "  ,[CallingACircle]" +
+                                   "  ,[CallingAOperatorCircle]" +
+                                    "  ,[CallingAMobileOperator]" +
+                                       " ,   datetime( [CALLTIME])        [CALLTIME]" +
+                                       "  FROM " +
+                                       "[CDRTempall] " +
+                                       " where ProjectCode = '" + EscapeSqlValue(UtilClass.projectcode) + "'  and Sheetid = '" + EscapeSqlValue(UtilClass.sheetid) + "' " +
+                                       "and calldate >=   '" + mydtfromwithtime + "'"
+                                       + "   and calldate <=   '" + mydttowithtime + "'  ";
+            selectquery = selectquery + "" + filterstring + "";
+            // Rows are ordered by CALLDATE, the text cast of the call date, so the order is by
+            // string.
+            selectquery = selectquery + " order by CALLDATE ";
+
+            var sQLi = new sQLlITEDataLayer();
+            var dt = sQLi.CBFSDBReturnDataTable(selectquery);
+
+
+            dt = OrderTable(dt);
+            var count = dt.Rows.Count;
+
+
+            var random = new Random();
+            // Gives a number from 1100000 to 1999998. Its first four digits tag the new sheet
+            // name. Two filters can draw the same tag.
+            long randomsheetno = random.Next(100000, 999999);
+            randomsheetno = randomsheetno + 1000000;
+
+            var parentsheet = sQLi.GetInfoSqlite("Select SheetCircle From SheetTable where SheetID = '" + EscapeSqlValue(UtilClass.sheetid) + "'");
+
+            var first4strandno = randomsheetno.ToString().Substring(0, 4);
+            var sheetnumber = "Filter-" + first4strandno + "_" + UtilClass.sheetname;
+            // The result is saved under the current project, with the source sheet's SheetCircle
+            // as its parent, even when no rows match.
+            sQLi.SaveDataTable(dt, UtilClass.projectcode, sheetnumber, parentsheet, "", 0);
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            PublicVariables.fillSheettable();
+
+            // The filter page is popped without awaiting, then the new sheet's menu is pushed in
+            // its place.
+            Navigation.PopAsync();
+
+
+            var sheetmenu = new SheetMenuPage(sheetnumber);
+            await Navigation.PushAsync(sheetmenu);
+
+        }
+
+        /// <summary>
+        /// Async void is used because this is an event handler. Exceptions from ApplyFilter are not
+        /// caught here.
+        /// </summary>
+        private async void btnfilter_Clicked(object sender, EventArgs e)
+        {
+            await ApplyFilter();
+        }
+    }
+}

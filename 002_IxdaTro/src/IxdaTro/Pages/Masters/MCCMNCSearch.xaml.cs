@@ -1,0 +1,36 @@
+using IxdaTro.DB;
+using IxdaTro.Model;
+using IxdaTro.Util;
+using System.Collections.Generic;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxdaTro.Pages.Masters
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MCCMNCSearch : ContentPage
+    {
+        public MCCMNCSearch()
+        {
+            InitializeComponent();
+            DB_MCCMNCMaster repo = new DB_MCCMNCMaster();
+            List<MCCMNC> list = repo.GetMCCMNCAsync().Result;
+            MSCListView.ItemsSource = list;
+            // Publishes this page's list view so other code can reach it.
+            PublicVariables.MSCListView = MSCListView;
+            lbltotal.Text = "Total Records : " + list.Count;
+        }
+
+        private void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            SearchBar searchBar = ((SearchBar)sender);
+            DB_MCCMNCMaster repo = new DB_MCCMNCMaster();
+            // Every keystroke rebuilds the list from a fresh query, so the label count always
+            // matches the filtered rows. Blocking on Result here stalls the UI thread until the
+            // query returns.
+            List<MCCMNC> list = repo.GetOperatorCircleByMCCMNCSearchAsync(searchBar.Text).Result;
+            MSCListView.ItemsSource = list;
+            lbltotal.Text = "Total Records : " + list.Count;
+        }
+    }
+}
