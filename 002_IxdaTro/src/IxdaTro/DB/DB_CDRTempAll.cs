@@ -113,7 +113,7 @@ namespace IxdaTro.DB
         /// </summary>
         public Task<int> SaveAllSheetAsync(List<CDRTempAll> Sheets)
         {
-            return database.InsertAllAsync(Sheets, insertOrReplace: true);
+            return database.InsertAllAsync(Sheets, "OR REPLACE");
         }
 
         /// <summary>

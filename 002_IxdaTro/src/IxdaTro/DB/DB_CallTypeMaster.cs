@@ -111,7 +111,7 @@ namespace IxdaTro.DB
         /// </summary>
         public Task<int> SaveAllCallTypeAsync(List<CallType> CallTypes)
         {
-            return database.InsertAllAsync(CallTypes, insertOrReplace: true);
+            return database.InsertAllAsync(CallTypes, "OR REPLACE");
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace IxdaTro.DB
 
         public Task<int> SaveAllHeaderAsync(List<Header> headers)
         {
-            return database.InsertAllAsync(headers, insertOrReplace: true);
+            return database.InsertAllAsync(headers, "OR REPLACE");
         }
 
         /// <summary>

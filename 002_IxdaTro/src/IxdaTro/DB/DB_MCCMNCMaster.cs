@@ -136,7 +136,7 @@ namespace IxdaTro.DB
 
         public Task<int> SaveAllMCCMNCAsync(List<MCCMNC> MCCMNCs)
         {
-            return database.InsertAllAsync(MCCMNCs, insertOrReplace: true);
+            return database.InsertAllAsync(MCCMNCs, "OR REPLACE");
         }
 
         /// <summary>

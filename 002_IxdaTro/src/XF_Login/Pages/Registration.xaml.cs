@@ -12,7 +12,6 @@ using IxdaTro.Util;
 using IxdaTro.Interface;
 using Xamarin.Essentials;
 
-using IxdaTro.RootInterface;
 
 
 namespace XF_Login.Pages

@@ -1,5 +1,4 @@
 using IxdaTro.BL;
-using IxdaTro.UI;
 using IxdaTro.Util;
 using DORVILIX;
 using System;
