@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using PhoneHost;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace IxdaTro.Tests
+{
+    /// <summary>
+    /// Each test starts the app on the stand-in phone with an app-data folder of its own.
+    /// </summary>
+    public abstract class PhoneTest
+    {
+        protected readonly string DataHome = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ixdatro-tests", Guid.NewGuid().ToString("N"))).FullName;
+        protected readonly Phone Phone;
+
+        protected PhoneTest()
+        {
+            Phone = Phone.Start(DataHome);
+        }
+
+        protected string Screen => Phone.Render();
+
+        protected Page Top => Phone.Top;
+
+        protected static string NewMobile() => "9" + new Random().Next(100000000, 999999999);
+
+        protected string Otp(string mobile) => LookupServer.Server.SentOtps[mobile];
+
+        /// <summary>Answers the alert on the screen and returns what it said.</summary>
+        protected string Alert(string answer = "Ok")
+        {
+            var question = Phone.Question?.Text ?? throw new Xunit.Sdk.XunitException("no alert on the screen:\n" + Screen);
+            Phone.Answer(answer);
+            return question;
+        }
+
+        /// <summary>Registers a new user through the Registration page and lands on the home page.</summary>
+        protected string Register()
+        {
+            var mobile = NewMobile();
+            Phone.Tap("Register Now");
+            Phone.Type("txtUserName", "Ramesh Kumar");
+            Phone.Type("txtDepartment", "Cyber Cell");
+            Phone.Type("txtMobile", mobile);
+            Phone.Type("txtEmail", "ramesh@police.example");
+            Phone.Type("txtcity", "Delhi");
+            Phone.Pick("drpstate", "Delhi");
+            Phone.Tap("Submit");
+            Assert.Contains("OTP sent", Alert());
+            Phone.Type("txtotp", Otp(mobile));
+            Phone.Tap("Validate OTP");
+            Assert.IsType<IxdaTro.Pages.Dashboard>(Top);
+            return mobile;
+        }
+
+        protected void Open(string dashboardButton)
+        {
+            if (!(Top is IxdaTro.Pages.Dashboard))
+                Register();
+            Phone.Tap(dashboardButton);
+        }
+    }
+}
