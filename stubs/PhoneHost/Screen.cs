@@ -29,7 +29,7 @@ namespace PhoneHost
             switch (view)
             {
                 case Button b: return b.Text ?? "";
-                case SearchBar s: return string.IsNullOrEmpty(s.Text) ? s.Placeholder ?? "" : s.Text;
+                case SearchBar s: return s.Placeholder ?? "";
                 case Entry e: return e.Placeholder ?? "";
                 case Editor e: return e.Placeholder ?? "";
                 case Picker p: return p.Title ?? "";

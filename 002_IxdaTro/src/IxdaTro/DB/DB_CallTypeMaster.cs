@@ -146,12 +146,12 @@ namespace IxdaTro.DB
         }
 
         /// <summary>
-        /// Reloads the table from the embedded JSON. The delete and the save are started without
-        /// being awaited, so the method returns true before either has finished.
+        /// Reloads the table from the embedded JSON. It waits for the delete and the save, so the
+        /// list read right after it holds the seeded rows.
         /// </summary>
         public bool GetAndLoanJsonData()
         {
-            DeleteALLCallTypeAsync();
+            DeleteALLCallTypeAsync().Wait();
 
             string filename = "CallTypes.json";//set at filename whichever you are used to read  
 
@@ -168,7 +168,7 @@ namespace IxdaTro.DB
             Header = JsonConvert.DeserializeObject<List<CallType>>(result);
 
 
-            SaveAllCallTypeAsync(Header);
+            SaveAllCallTypeAsync(Header).Wait();
 
             return true;
         }

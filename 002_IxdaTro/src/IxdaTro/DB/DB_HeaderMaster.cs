@@ -128,12 +128,11 @@ namespace IxdaTro.DB
         }
 
         /// <summary>
-        /// Reloads from the embedded JSON. The delete and the save run without being awaited, and
-        /// the method returns true before they finish.
+        /// Reloads from the embedded JSON, waiting for the delete and the save.
         /// </summary>
         public bool GetAndLoanJsonData()
         {
-            DeleteALLHeaderAsync();
+            DeleteALLHeaderAsync().Wait();
 
             string filename = "columnheadermaster.json";//set at filename whichever you are used to read  
 
@@ -149,7 +148,7 @@ namespace IxdaTro.DB
             Header = JsonConvert.DeserializeObject<List<Header>>(result);
 
 
-            SaveAllHeaderAsync(Header);
+            SaveAllHeaderAsync(Header).Wait();
 
             return true;
         }

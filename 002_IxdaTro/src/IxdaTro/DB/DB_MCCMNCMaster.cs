@@ -166,11 +166,11 @@ namespace IxdaTro.DB
         }
 
         /// <summary>
-        /// Reloads from the embedded JSON. The delete and the save are not awaited.
+        /// Reloads from the embedded JSON, waiting for the delete and the save.
         /// </summary>
         public bool GetAndLoanJsonData()
         {
-            DeleteALLMCCMNCAsync();
+            DeleteALLMCCMNCAsync().Wait();
 
             string filename = "MCCMNC_DB.json";  
 
@@ -184,7 +184,7 @@ namespace IxdaTro.DB
                 result = stream.ReadToEnd();
             }            
             mccmncs = JsonConvert.DeserializeObject<List<MCCMNC>>(result);
-            SaveAllMCCMNCAsync(mccmncs);
+            SaveAllMCCMNCAsync(mccmncs).Wait();
 
             return true;
         }

@@ -88,9 +88,9 @@ namespace IxdaTro.DB
         /// </summary>
         public bool GetAndLoanJsonData()
         {
-            // Neither the delete nor the later insert is awaited, so they are only queued by the
-            // time this returns true.
-            DeleteALLMSCAsync();
+            // The delete and the later insert are waited for, so the table is seeded when this
+            // returns true.
+            DeleteALLMSCAsync().Wait();
             var assembly = typeof(MainPage).GetTypeInfo().Assembly;
             string resourceName = "MSC_DB.json";
 
@@ -106,7 +106,7 @@ namespace IxdaTro.DB
             }
 
             allMSC = JsonConvert.DeserializeObject<List<MSC>>(result);
-            SaveAllMSCAsync(allMSC);
+            SaveAllMSCAsync(allMSC).Wait();
 
             return true;
         }
