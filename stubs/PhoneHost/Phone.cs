@@ -155,8 +155,24 @@ namespace PhoneHost
             if (main == null)
                 return;
             foreach (var page in Enumerable.Prepend(main.Navigation.ModalStack, main).SelectMany(Pages))
+            {
                 if (!(bool)IsPlatformEnabled.GetValue(page))
                     IsPlatformEnabled.SetValue(page, true);
+                if (page is INavigationPageController navigation && animated.Add(page))
+                {
+                    navigation.PushRequested += (sender, e) => e.Task = Animation();
+                    navigation.PopRequested += (sender, e) => e.Task = Animation();
+                }
+            }
+        }
+
+        readonly HashSet<Page> animated = new HashSet<Page>();
+
+        /// <summary>A phone's push or pop ends a moment later, as its animation does.</summary>
+        static async Task<bool> Animation()
+        {
+            await Task.Yield();
+            return true;
         }
 
         static IEnumerable<Page> Pages(Page page)

@@ -46,7 +46,19 @@ namespace IxdaTro.DB
                 new SheetMenu { Id=14,MenuType="app",MenuUrl="",MenuCategory = "Tower",MenuName="Tower Search By Cell ID Code",MenuIcon="maxlocation.png",MenuDescription="All India Tower Data Search " },
                 new SheetMenu { Id=15,MenuType="app",MenuUrl="",MenuCategory = "Tower",MenuName="Tower Search By CGI",MenuIcon="maxlocation.png",MenuDescription="All India Tower Data Search " },
                 new SheetMenu { Id=16,MenuType="app",MenuUrl="",MenuCategory = "Tower",MenuName="MCC MNC Search",MenuIcon="dailyfirstlastcall.png",MenuDescription="All India MCC - MNC Code Search" },
-                new SheetMenu { Id=404,MenuCategory = "Information1",MenuName="Filter / Search",MenuIcon="filtter.png",MenuDescription="Search Data by Date and other data" }
+                new SheetMenu { Id=21,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Summary",MenuIcon="summery.png",MenuDescription="Totals of the sheet by call type" },
+                new SheetMenu { Id=22,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Corrected",MenuIcon="corrected.png",MenuDescription="Records with names, operators and tower addresses" },
+                new SheetMenu { Id=23,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Max Call",MenuIcon="maxall.png",MenuDescription="Numbers by count of calls" },
+                new SheetMenu { Id=24,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Max Circle Call",MenuIcon="maxcirclecall.png",MenuDescription="Calls by circle" },
+                new SheetMenu { Id=25,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Daily First Last Call",MenuIcon="dailyfirstlastcall.png",MenuDescription="First and last call of each day" },
+                new SheetMenu { Id=26,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Max Duration",MenuIcon="maxduration.png",MenuDescription="Numbers by total call duration" },
+                new SheetMenu { Id=27,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Max IMEI",MenuIcon="maximei.png",MenuDescription="Handsets by count of calls" },
+                new SheetMenu { Id=28,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Daily IMEIA Tracking",MenuIcon="maximei.png",MenuDescription="Handsets used each day" },
+                new SheetMenu { Id=29,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Max Location",MenuIcon="maxlocation.png",MenuDescription="Towers by count of calls" },
+                new SheetMenu { Id=30,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Daily First Last Location",MenuIcon="dailyfirstlastlocation.png",MenuDescription="First and last tower of each day" },
+                new SheetMenu { Id=31,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Roaming Calls",MenuIcon="roamingcalls.png",MenuDescription="Calls made or taken while roaming" },
+                new SheetMenu { Id=101,MenuType="app",MenuUrl="",MenuCategory = "CDR",MenuName="Google Location Map",MenuIcon="googlelocationmap.png",MenuDescription="Towers of the sheet on the map" },
+                new SheetMenu { Id=404,MenuCategory = "CDR",MenuName="Filter / Search",MenuIcon="filtter.png",MenuDescription="Search Data by Date and other data" }
             };
            // A null search or an item with no MenuName throws here. Items sharing an Id keep their
            // list order, because OrderBy is stable.

@@ -15,8 +15,8 @@ public partial class DisplaySheet : global::Xamarin.Forms.ContentPage {
 		cls_MMT.showtab (DORVILIX.UtilClass.sheettabtext, this.webview);
 	}
 	async void AddNew_Clicked (object sender, EventArgs e) {
-		// Only resets SheetID to zero; no page is opened here.
 		IxdaTro.Util.PublicVariables.SheetID = 0;
+		await Navigation.PushAsync (new IxdaTro.Pages.FileImport.ImportCDR ());
 	}
 }
 }

@@ -68,6 +68,7 @@ namespace IxdaTro.Pages.CDR
 		private async void AddNew_Clicked(object sender, EventArgs e)
 		{
 			PublicVariables.SheetID = 0;
+			await Navigation.PushAsync(new FileImport.ImportCDR());
 		}
 
 		private async void btndelete_Clicked(object sender, EventArgs e)
