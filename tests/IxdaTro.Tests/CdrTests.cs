@@ -26,8 +26,8 @@ namespace IxdaTro.Tests
             Phone.Answer(name);
         }
 
-        /// <summary>Imports the test CDR file into a new project and opens its analysis menu.</summary>
-        void ImportAndOpenSheet()
+        /// <summary>Imports a CDR file into a new project and opens its analysis menu.</summary>
+        void ImportAndOpenSheet(string file = null)
         {
             Open("CDR Analysis");
             AddProject("Case 42");
@@ -35,10 +35,10 @@ namespace IxdaTro.Tests
             Phone.Tap("Add New");
             Phone.Pick("circle", "Delhi-Airtel");
             Phone.Tap("Select File");
-            Phone.Answer(CdrFile);
+            Phone.Answer(file ?? CdrFile);
             Phone.Tap("Import");
             Assert.IsType<SheetTablePage>(Top);
-            Assert.Contains("row 0: cdr-9810012345.csv", Screen);
+            Assert.Contains("row 0: " + Path.GetFileName(file ?? CdrFile), Screen);
             Phone.Row(0);
             Assert.IsType<SheetMenuPage>(Top);
         }
@@ -80,6 +80,25 @@ namespace IxdaTro.Tests
             Assert.Contains("Total Records : 2", Screen);
             Assert.Equal(0, Count("select count(*) from CDRTempAll"));
             Assert.Equal(0, Count("select count(*) from SheetTable"));
+        }
+
+        [Fact]
+        public void ImportMapsAliasesAndCallTypesAndSkipsRowsItCannotDate()
+        {
+            var file = Path.Combine(DataHome, "other-format.csv");
+            File.WriteAllLines(file, new[]
+            {
+                "target no,called party,DATE,dur(s),type,cell id,imei",
+                "9810012345,9820054321,05-12-2026 10:00:00,61,MOC,404-10-1101-21001,353325101234567",
+                "9810012345,9820054321,05-12-2026 10:00:00,61,MOC,404-10-1101-21001,353325101234567",
+                "9810012345,9829011111,06-12-2026 11:30:00,15,VOICEMAIL,404-10-1101-21002,353325101234567",
+                "9810012345,9414022222,07-12-2026,20,MTC,404-10-1101-21002,353325101234567"
+            });
+            ImportAndOpenSheet(file);
+            Assert.Equal(2, Count("select count(*) from CDRTempAll"));
+            var corrected = Tab("Corrected");
+            Assert.Contains("9820054321 | Sunita Sharma | Vodafone | Mumbai | 05-12-2026 10:00 | 61 | CALL-Out | 404-10-1101-21001 | Connaught Place", corrected);
+            Assert.Contains("06-12-2026 11:30 | 15 | OTHER", corrected);
         }
 
         [Fact]
@@ -164,6 +183,31 @@ namespace IxdaTro.Tests
             Phone.Back();
             Assert.IsType<SheetTablePage>(Top);
             Assert.Matches(@"row [01]: Filter-\d{4}_cdr-9810012345.csv", Screen);
+        }
+
+        [Fact]
+        public void FilterByTowersAndSidesDropsJunkNumbers()
+        {
+            ImportAndOpenSheet();
+            Phone.Type("search", "filter");
+            Phone.Row(0);
+            Phone.Type("txttowerid", "404-10-1101-21001,404-70-2201-31001");
+            Phone.SetDate("dtfrom", "01-12-2026");
+            Phone.SetDate("dtto", "05-12-2026");
+            Phone.Check("chkjunk", true);
+            Phone.Tap("Submit");
+            var corrected = Tab("Corrected");
+            Assert.Equal(5, corrected.Split("9810012345 | Ramesh Kumar |").Length - 1);
+            Assert.DoesNotContain("INTERNET", corrected);
+            Phone.Back();
+            Phone.Type("search", "filter");
+            Phone.Row(0);
+            Phone.Type("txtCalledBNumber", "9820054321");
+            Phone.Check("chknumb", false);
+            Phone.SetDate("dtfrom", "01-12-2026");
+            Phone.SetDate("dtto", "05-12-2026");
+            Phone.Tap("Submit");
+            Assert.Equal(0, Tab("Corrected").Split("9810012345 | Ramesh Kumar |").Length - 1);
         }
     }
 }

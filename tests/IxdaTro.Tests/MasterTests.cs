@@ -26,6 +26,11 @@ namespace IxdaTro.Tests
             Phone.Tap("Save");
             Assert.IsType<HeaderMaster>(Top);
             Assert.Contains("row 34: IMEIA | Handset IMEI", Screen);
+            Phone.Tap("Add New");
+            Phone.Pick("drp_header", "IMEIA");
+            Phone.Type("txtvalue", "Handset IMEI");
+            Phone.Tap("Save");
+            Assert.DoesNotContain("row 35:", Screen);
             Phone.Row(34);
             Phone.Type("txtvalue", "Device IMEI");
             Phone.Tap("UPDATE");

@@ -19,7 +19,8 @@ namespace IxdaTro.Tests
             Phone.Type("txtMobile", "98100");
             Phone.Tap("Submit");
             Assert.Contains("Mobile number is not valid !", Alert());
-            Phone.Type("txtMobile", NewMobile());
+            var mobile = NewMobile();
+            Phone.Type("txtMobile", mobile);
             Phone.Type("txtEmail", "ramesh@");
             Phone.Tap("Submit");
             Assert.Contains("Email is not valid !", Alert());
@@ -28,9 +29,15 @@ namespace IxdaTro.Tests
             Phone.Type("txtcity", "Delhi");
             Phone.Tap("Submit");
             Assert.Contains("Select State", Alert());
-            Phone.Back();
-
-            var mobile = Register();
+            Phone.Pick("drpstate", "Delhi");
+            Phone.Tap("Submit");
+            Assert.Contains("OTP sent", Alert());
+            Phone.Type("txtotp", Otp(mobile) == "000000" ? "111111" : "000000");
+            Phone.Tap("Validate OTP");
+            Assert.Contains("Invalid OTP", Alert());
+            Phone.Type("txtotp", Otp(mobile));
+            Phone.Tap("Validate OTP");
+            Assert.IsType<Dashboard>(Top);
             Assert.Equal("Ramesh Kumar", Preferences.Get("Name", ""));
             Assert.Equal(mobile, Preferences.Get("Mobile", ""));
         }
