@@ -49,10 +49,14 @@ namespace PhoneHost
             lock (current.questions) current.questions.Clear();
             current.Crashes.Clear();
             current.Shown.Clear();
-            current.Run(() => new IxdaTro.App().PropertyChanged += (app, e) =>
+            current.Run(() =>
             {
-                if (e.PropertyName == nameof(Application.MainPage))
-                    DropModals((Application)app);
+                var app = new IxdaTro.App();
+                app.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        DropModals(app);
+                };
             });
             return current;
         }
