@@ -29,6 +29,9 @@ namespace IxdaTro.Tests
 
         protected string Otp(string mobile) => LookupServer.Server.SentOtps[mobile];
 
+        /// <summary>A six-digit code other than the one the server sent.</summary>
+        protected string WrongOtp(string mobile) => Otp(mobile) == "000000" ? "111111" : "000000";
+
         /// <summary>Answers the alert on the screen and returns what it said.</summary>
         protected string Alert(string answer = "Ok")
         {

@@ -32,7 +32,7 @@ namespace IxdaTro.Tests
             Phone.Pick("drpstate", "Delhi");
             Phone.Tap("Submit");
             Assert.Contains("OTP sent", Alert());
-            Phone.Type("txtotp", Otp(mobile) == "000000" ? "111111" : "000000");
+            Phone.Type("txtotp", WrongOtp(mobile));
             Phone.Tap("Validate OTP");
             Assert.Contains("Invalid OTP", Alert());
             Phone.Type("txtotp", Otp(mobile));
@@ -58,7 +58,7 @@ namespace IxdaTro.Tests
             Phone.Type("txtmobile", mobile);
             Phone.Tap("Submit");
             Assert.Contains("OTP sent", Alert());
-            Phone.Type("Password", Otp(mobile) == "000000" ? "111111" : "000000");
+            Phone.Type("Password", WrongOtp(mobile));
             Phone.Tap("Login");
             Assert.Contains("Invalid OTP", Alert());
             Phone.Type("Password", Otp(mobile));
