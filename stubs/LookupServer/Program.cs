@@ -1,8 +1,10 @@
 // Stand-in for the lookup and sign-in web service the app posts to: one endpoint,
 // /WebServiceBodyRequest.aspx?type=..., answering each type the app sends in the app's own formats
 // (bodies encrypted with IxdaTro.Util.STRTCryptorEngine where the app encrypts them). Lookups search
-// its own small data file (lookup-data.json) with what each request asks; sign-in keeps its users in
-// memory and "sends" each OTP by writing it on the console, the stand-in's SMS.
+// its own small data file (lookup-data.json) with what each request asks; sign-in keeps its registered
+// users in lookup-users.json under LocalApplicationData (the phone's app-data folder when the stand-in
+// phone runs it), so they last from one start to the next, keeps pending OTPs in memory and "sends"
+// each OTP by writing it on the console, the stand-in's SMS.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -43,7 +45,7 @@ namespace LookupServer
     {
         static readonly LookupData Data = JsonConvert.DeserializeObject<LookupData>(
             File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "lookup-data.json")));
-        static readonly ConcurrentDictionary<string, UserDetail> Users = new ConcurrentDictionary<string, UserDetail>();
+        static readonly object UsersLock = new object();
         static readonly ConcurrentDictionary<string, string> PendingOtps = new ConcurrentDictionary<string, string>();
         static readonly ConcurrentDictionary<string, bool> Verified = new ConcurrentDictionary<string, bool>();
 
@@ -136,6 +138,22 @@ namespace LookupServer
                 && Has(v.PlotNo, q.plotno) && Has(v.Colony, q.colony) && int.Parse(v.Age) >= from && int.Parse(v.Age) <= to);
         }
 
+        static string UsersFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "lookup-users.json");
+
+        static Dictionary<string, UserDetail> LoadUsers()
+        {
+            lock (UsersLock)
+                return File.Exists(UsersFile)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, UserDetail>>(File.ReadAllText(UsersFile))
+                    : new Dictionary<string, UserDetail>();
+        }
+
+        static void SaveUsers(Dictionary<string, UserDetail> users)
+        {
+            lock (UsersLock)
+                File.WriteAllText(UsersFile, JsonConvert.SerializeObject(users, Formatting.Indented));
+        }
+
         static string SendOtp(string mobile)
         {
             var otp = Random.Shared.Next(0, 1000000).ToString("D6");
@@ -153,7 +171,7 @@ namespace LookupServer
 
         static string RegOtp(UserOTP request)
         {
-            if (string.IsNullOrEmpty(request.mobile) || Users.ContainsKey(request.mobile))
+            if (string.IsNullOrEmpty(request.mobile) || LoadUsers().ContainsKey(request.mobile))
                 return Message("fail", "Mobile number is already registered");
             return SendOtp(request.mobile);
         }
@@ -170,15 +188,20 @@ namespace LookupServer
         {
             if (request.mobile == null || !Verified.TryRemove(request.mobile, out _))
                 return Message("fail", "Mobile number is not verified");
-            var user = new UserDetail
+            lock (UsersLock)
             {
-                RegistrationNo = "REG" + (Users.Count + 1).ToString("D5"), Name = request.name, Designation = request.designation,
-                Department = request.department, Mobile = request.mobile, UserID = request.mobile, Password = "", Deviceid = request.deviceID,
-                State = request.state, EmailId = request.emailid, City = request.city, regfrom = request.deviceOS ?? "",
-                deviceModel = request.deviceModel, deviceOS = request.deviceOS, expirydate = DateTime.Today.AddYears(1).ToString("dd-MM-yyyy")
-            };
-            Users[request.mobile] = user;
-            return UserAnswer(user);
+                var users = LoadUsers();
+                var user = new UserDetail
+                {
+                    RegistrationNo = "REG" + (users.Count + 1).ToString("D5"), Name = request.name, Designation = request.designation,
+                    Department = request.department, Mobile = request.mobile, UserID = request.mobile, Password = "", Deviceid = request.deviceID,
+                    State = request.state, EmailId = request.emailid, City = request.city, regfrom = request.deviceOS ?? "",
+                    deviceModel = request.deviceModel, deviceOS = request.deviceOS, expirydate = DateTime.Today.AddYears(1).ToString("dd-MM-yyyy")
+                };
+                users[request.mobile] = user;
+                SaveUsers(users);
+                return UserAnswer(user);
+            }
         }
 
         static string UserAnswer(UserDetail user)
@@ -188,25 +211,30 @@ namespace LookupServer
 
         static string LoginWithOtp(UserOTP request)
         {
-            if (request.mobile == null || !Users.ContainsKey(request.mobile))
+            if (request.mobile == null || !LoadUsers().ContainsKey(request.mobile))
                 return Message("fail", "Mobile number is not registered");
             return SendOtp(request.mobile);
         }
 
         static string VerifyLoginOtp(UserOTPSubmit request)
         {
-            if (!Users.TryGetValue(request.mobile ?? "", out var user))
-                return Message("fail", "Mobile number is not registered");
-            if (!OtpMatches(request))
-                return Message("fail", "Invalid OTP");
-            user.Deviceid = request.deviceID;
-            user.deviceModel = request.deviceModel;
-            return UserAnswer(user);
+            lock (UsersLock)
+            {
+                var users = LoadUsers();
+                if (!users.TryGetValue(request.mobile ?? "", out var user))
+                    return Message("fail", "Mobile number is not registered");
+                if (!OtpMatches(request))
+                    return Message("fail", "Invalid OTP");
+                user.Deviceid = request.deviceID;
+                user.deviceModel = request.deviceModel;
+                SaveUsers(users);
+                return UserAnswer(user);
+            }
         }
 
         static string VerifyApp(UserValidation request)
         {
-            return Users.TryGetValue(request.mobile ?? "", out var user) && user.Deviceid == request.deviceID
+            return LoadUsers().TryGetValue(request.mobile ?? "", out var user) && user.Deviceid == request.deviceID
                 ? Message("success", "Valid user")
                 : Message("fail", "Sign in again");
         }
