@@ -209,5 +209,38 @@ namespace IxdaTro.Tests
             Phone.Tap("Submit");
             Assert.Equal(0, Tab("Corrected").Split("9810012345 | Ramesh Kumar |").Length - 1);
         }
+
+        [Fact]
+        public void FilterFindsLookedUpAddressesAndJunkAndTrackingKeepsTheLastHandset()
+        {
+            ImportAndOpenSheet(Path.Combine(System.AppContext.BaseDirectory, "data", "cdr-handset-change.csv"));
+            var tracking = Tab("Daily IMEIA Tracking");
+            Assert.Contains("353325101234567 | 10-12-2026 9:00:00", tracking);
+            Assert.Contains("| 2 | 00:01:30 |  | 404-10-1101-21002 | India Gate, Rajpath, New Delhi | 404-10-1101-21001 | Connaught Place, Block A, New Delhi", tracking);
+            Assert.Contains("353911101234568 | 10-12-2026 11:00:00", tracking);
+            Assert.Contains("| 1 | 00:00:20 |  | 404-10-1101-21002 | India Gate, Rajpath, New Delhi | 404-10-1101-21002 |", tracking);
+
+            // "ra" is in the A number's name and in the India Gate tower's address only.
+            Phone.Type("search", "filter");
+            Phone.Row(0);
+            Phone.Type("txtqaddress", "ra");
+            Phone.SetDate("dtfrom", "10-12-2026");
+            Phone.SetDate("dtto", "11-12-2026");
+            Phone.Tap("Submit");
+            var corrected = Tab("Corrected");
+            Assert.Equal(2, corrected.Split("| India Gate, Rajpath, New Delhi |").Length - 1);
+            Assert.DoesNotContain("Connaught Place", corrected);
+
+            // Junk, on the filtered sheet, drops the record with B number 1409876543.
+            Phone.Type("search", "filter");
+            Phone.Row(0);
+            Phone.SetDate("dtfrom", "10-12-2026");
+            Phone.SetDate("dtto", "11-12-2026");
+            Phone.Check("chkjunk", true);
+            Phone.Tap("Submit");
+            corrected = Tab("Corrected");
+            Assert.Equal(1, corrected.Split("9810012345 | Ramesh Kumar |").Length - 1);
+            Assert.DoesNotContain("1409876543", corrected);
+        }
     }
 }

@@ -1062,12 +1062,11 @@ namespace IxdaTro.Pages.BL
                     int rowval = i + 1;
 
                     mtotalduration = Convert.ToInt32(dt1.Rows[i]["CALLDuration"]);
+                    flg = 0;
 
                     while (rowval < dt1.Rows.Count)
                     {
-                        flg = 0;
-                        if (rowval == dt1.Rows.Count - 1) { i = rowval; }
-                        else { i = rowval - 1; }
+                        i = rowval - 1;
 
 
                         // A change of IMEIA or IMSIA ends the span, and flg marks that the span
@@ -1084,6 +1083,7 @@ namespace IxdaTro.Pages.BL
                             flg = 1;
                             break;
                         }
+                        if (rowval == dt1.Rows.Count - 1) { i = rowval; }
 
 
                         tomcalldate = Convert.ToDateTime(dt1.Rows[rowval]["CallDate"]).ToString();

@@ -363,12 +363,11 @@ namespace IxdaTro.Pages.CDR
             if (chkjunk.IsChecked == true)
             {
                 // The junk filter keeps only ten-character numbers that survive an integer cast
-                // unchanged and do not start with "14". In SQLite, substr with start 0 and length
-                // 2 returns only the first character. This clause begins with "And" and no leading
+                // unchanged and do not start with "14". This clause begins with "And" and no leading
                 // space, so it relies on the previous fragment ending in a space, which the
                 // duration clause does.
                 filterstring = filterstring + "And  length(CallingA) = 10 And  length(CalledB) = 10 And " +
-                    "substr(CalledB,0, 2) <> '14'  and substr(CallingA,0, 2) <> '14' " +
+                    "substr(CalledB,1, 2) <> '14'  and substr(CallingA,1, 2) <> '14' " +
                     "and CAST(CallingA AS INTEGER) IS  CallingA    and  CAST(CalledB AS INTEGER) IS  CalledB  ";
 
             }

@@ -7,6 +7,7 @@ using IxdaTro.BL;
 using IxdaTro.DB;
 using IxdaTro.Model;
 using IxdaTro.Util;
+using Mono.Data.Sqlite;
 using Plugin.FilePicker;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -95,9 +96,31 @@ namespace IxdaTro.Pages.FileImport
             string mdpath = Preferences.Get("mdpath", string.Empty);
             if (mdpath != "")
                 await new BL_MobileData().MobileDataSearchBulkAndSaveAsync(numbers, mdpath);
+            StoreAddresses();
 
             PublicVariables.fillSheettable();
             await Navigation.PopAsync();
+        }
+
+        /// <summary>
+        /// Stores in the new sheet's address columns what the lookups found, as Corrected joins
+        /// them: the names of the A and B numbers and the first cell's site address. The filter
+        /// searches these columns.
+        /// </summary>
+        static void StoreAddresses()
+        {
+            using (var connection = new SqliteConnection(new sQLlITEDataLayer()._dbPathconnectionString))
+            {
+                connection.Open();
+                var command = new SqliteCommand("update CDRTempAll set"
+                    + " CallingAAddress = (select Name from MobileData where Mobile = CDRTempAll.CALLINGA),"
+                    + " CalledBAddress = (select Name from MobileData where Mobile = CDRTempAll.CALLEDB),"
+                    + " FirstcellidaAddress = (select SiteAddress from TowerData where upper(CGI) = upper(CDRTempAll.FIRSTCELLIDA))"
+                    + " where ProjectCode = @ProjectCode and SheetID = @SheetID", connection);
+                command.Parameters.AddWithValue("@ProjectCode", UtilClass.projectcode);
+                command.Parameters.AddWithValue("@SheetID", UtilClass.sheetid);
+                command.ExecuteNonQuery();
+            }
         }
     }
 }
