@@ -89,14 +89,15 @@ namespace IxdaTro.Pages.FileImport
             string cellIds = Values("FIRSTCELLIDA", "LASTCELLIDA");
             string numbers = Values("CALLINGA", "CALLEDB");
 
-            new sQLlITEDataLayer().SaveDataTable(table, UtilClass.projectcode, Path.GetFileName(file.Text), ((MCCMNCFull)circle.SelectedItem).OperatorCircle, "", 0);
+            var data = new sQLlITEDataLayer();
+            data.SaveDataTable(table, UtilClass.projectcode, Path.GetFileName(file.Text), ((MCCMNCFull)circle.SelectedItem).OperatorCircle, "", 0);
 
             await new BL_TowerData().TowerSearchBulkAndSaveAsync(cellIds);
             await new BL_TrueCallerData().TrueCallerSearchBulkAndSaveAsync(numbers);
             string mdpath = Preferences.Get("mdpath", string.Empty);
             if (mdpath != "")
                 await new BL_MobileData().MobileDataSearchBulkAndSaveAsync(numbers, mdpath);
-            StoreAddresses();
+            StoreAddresses(data._dbPathconnectionString);
 
             PublicVariables.fillSheettable();
             await Navigation.PopAsync();
@@ -107,9 +108,9 @@ namespace IxdaTro.Pages.FileImport
         /// them: the names of the A and B numbers and the first cell's site address. The filter
         /// searches these columns.
         /// </summary>
-        static void StoreAddresses()
+        static void StoreAddresses(string connectionString)
         {
-            using (var connection = new SqliteConnection(new sQLlITEDataLayer()._dbPathconnectionString))
+            using (var connection = new SqliteConnection(connectionString))
             {
                 connection.Open();
                 var command = new SqliteCommand("update CDRTempAll set"
