@@ -21,7 +21,7 @@ namespace DORVILIX
         {
             DataSet ds = new DataSet();
 
-            string[] columnNames = new StreamReader(File).ReadLine().Split(delimiter.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            string[] columnNames = System.IO.File.ReadLines(File).First().Split(delimiter.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             ds.Tables.Add(TableName);
             foreach (string clmn in columnNames)
             {

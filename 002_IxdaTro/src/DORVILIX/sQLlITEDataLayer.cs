@@ -100,6 +100,7 @@ namespace DORVILIX
 
             }
 
+            developerdbcon.Close();
         }
 
 
@@ -531,7 +532,7 @@ namespace DORVILIX
 
                 SqliteConnection conn = new SqliteConnection
                 {
-                    ConnectionString = "Data Source=" + cs + ";New=True;Compress=True;Synchronous=Off"
+                    ConnectionString = cs
                 };
                 conn.Open();
 
@@ -574,7 +575,8 @@ namespace DORVILIX
 
         /// <summary>
         /// Copies the sheet's rows into CDRTempall under a new random sheet ID, after first
-        /// recording the sheet in SheetTable. Rows that fail are skipped one by one. Only
+        /// recording the sheet in SheetTable; if the sheet cannot be recorded, no rows are copied.
+        /// Rows that fail are skipped one by one. Only
         /// SqlException is caught at the outer level, so other errors outside the per-row loop,
         /// such as a missing column in ToTable, reach the caller.
         /// </summary>
@@ -637,9 +639,9 @@ namespace DORVILIX
                     myConnection4.Open();
                     try
                     {
-                        // This positional insert supplies seven values, so it only succeeds
-                        // against a SheetTable with exactly seven columns in this order.
-                        SqliteCommand cmd4 = new SqliteCommand("insert  into SheetTable values (@SheetID,@SheetName , datetime('now','localtime')    , @ProjectCode , @SheetCircle , @OriginalTable,'')", myConnection4);
+                        // This positional insert supplies six values, one for each column of the
+                        // SheetTable this class creates, or of the one DB_SheetTable creates.
+                        SqliteCommand cmd4 = new SqliteCommand("insert  into SheetTable values (@SheetID,@SheetName , datetime('now','localtime')    , @ProjectCode , @SheetCircle , @OriginalTable)", myConnection4);
                         cmd4.Parameters.AddWithValue("@SheetID", dbSheetID);
                         cmd4.Parameters.AddWithValue("@SheetName", SheetName ?? "");
                         cmd4.Parameters.AddWithValue("@ProjectCode", ProjectCode ?? "");
@@ -662,12 +664,14 @@ namespace DORVILIX
                         cmd4.ExecuteNonQuery();
                     }
                     // These are only set if one of the two inserts succeeds. On failure they keep
-                    // their previous values, but rows are still inserted below with dbSheetID.
+                    // their previous values, and no rows are inserted below.
                     UtilClass.sheetid = dbSheetID;
                     UtilClass.sheetname = SheetName;
                 }
                 catch (Exception Ex1)
-                { }
+                {
+                    return;
+                }
                 finally
                 {
                     myConnection4.Close();

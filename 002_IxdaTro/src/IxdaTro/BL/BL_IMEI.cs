@@ -20,7 +20,9 @@ namespace IxdaTro.BL
             string masterimei = "";
             for (int i = 1; i <= 50; i++)
             {
-                string add = FullenteredIMEI + (Convert.ToInt32(IMEI) + i).ToString();
+                // Added to the whole number, so a carry past 999 reaches the digits before the
+                // last three, and leading zeros keep the IMEI's length.
+                string add = (Convert.ToInt64(IMEIFull) + i).ToString("D" + IMEIFull.Length);
                 if (PassesTheLuhnCheck(add))
                 {
                     masterimei = masterimei + System.Environment.NewLine + add;
@@ -33,11 +35,11 @@ namespace IxdaTro.BL
                 string minus = "";
                 if ((Convert.ToInt32(IMEI) - j).ToString().Length == 1)
                 {
-                    minus = FullenteredIMEI + "0" + (Convert.ToInt32(IMEI) - j).ToString();
+                    minus = FullenteredIMEI + "00" + (Convert.ToInt32(IMEI) - j).ToString();
                 }
                 else
                 {
-                    minus = FullenteredIMEI + (Convert.ToInt32(IMEI) - j).ToString();
+                    minus = (Convert.ToInt64(IMEIFull) - j).ToString("D" + IMEIFull.Length);
                 }
 
                 if (PassesTheLuhnCheck(minus))
@@ -64,7 +66,7 @@ namespace IxdaTro.BL
             string masterimei = "";
             for (int i = 1; i <= 50; i++)
             {
-                string add = Start + (Convert.ToInt32(IMEI) + i).ToString();
+                string add = Start + (Convert.ToInt32(IMEI) + i).ToString("000");
                 if (PassesTheLuhnCheck(add))
                 {
                     masterimei = masterimei + System.Environment.NewLine + add;
@@ -74,7 +76,7 @@ namespace IxdaTro.BL
 
             for (int j = 1; j <= 50; j++)
             {
-                string minus = End + (Convert.ToInt32(IMEI) + j).ToString();
+                string minus = End + (Convert.ToInt32(IMEI) + j).ToString("000");
 
                 if (PassesTheLuhnCheck(minus))
                 {

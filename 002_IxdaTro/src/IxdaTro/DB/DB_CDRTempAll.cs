@@ -20,12 +20,16 @@ namespace IxdaTro.DB
             
             try
             {              
-                    // Creates the table and its composite indexes in one script. Every index
-                    // starts with ProjectCode, most followed by SheetID, so that per-project and
-                    // per-sheet filters can use them. The call is not awaited, so the surrounding
-                    // catch does not receive errors such as a failure because the table already
-                    // exists.
-                    database.ExecuteAsync("CREATE TABLE [CDRTempAll]( [CALLINGA] varchar, [CallingAAddress] varchar, [CALLEDB] varchar, [CalledBAddress] varchar, [CalledBMobileOperator] varchar, [CalledBOperatorCircle] varchar, [CALLDATE] varchar, [CALLDURATION] varchar, [CALLTYPE] varchar, [FIRSTCELLIDA] varchar, [FirstcellidaAddress] varchar, [LASTCELLIDA] varchar, [IMEIA] varchar, [IMSIA] varchar, [Latitude] varchar, [Langitude] varchar, [CalledBCircle] varchar, [HandsetDetail] varchar, [CallingACircle] varchar, [CallingAOperatorCircle] varchar, [CallingAMobileOperator] varchar, [CALLTIME] varchar, [ProjectCode] varchar, [SheetID] varchar, [ecol1] varchar, [ecol2] varchar, [ecol3] varchar, [ecol4] varchar, [ecol5] varchar, [ecol6] varchar, [MccMnc] varchar, [LastCellID] varchar, [LastCellIDAddress] varchar, [TruecallerAddress] varchar, [EndDate] varchar, [EndTime] varchar, [PublicIP] varchar, [PublicPORT] varchar, [SourceIP] varchar, [SourcePort] varchar, [UPLINK] varchar, [DIPHostName] varchar, [SourceOrg] varchar, [DIPDec] varchar, [SIPDec] varchar, [LRN] varchar, [Id] integer PRIMARY KEY AUTOINCREMENT NOT NULL); CREATE INDEX [index_callinga] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLINGA], [CallingAOperatorCircle], [CallingAMobileOperator], [CallingACircle], [CALLTYPE]); CREATE INDEX [index_imeia] ON [CDRTempAll]( [ProjectCode], [SheetID], [IMEIA]); CREATE INDEX [index] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLTYPE], [CALLDATE]); CREATE INDEX [index_firstcellida] ON [CDRTempAll]( [ProjectCode], [SheetID], [FIRSTCELLIDA]); CREATE INDEX [index_calledb] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLEDB], [CalledBMobileOperator], [CalledBOperatorCircle], [CalledBCircle], [CALLTYPE]); CREATE INDEX [index_calldate] ON [CDRTempAll]( [ProjectCode], [CALLEDB], [CALLDATE], [CALLTYPE]); CREATE INDEX [index_calltype] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLTYPE]); ");
+                    // Creates the table and its composite indexes from one script, a statement at
+                    // a time, each waited for. Every index starts with ProjectCode, most followed
+                    // by SheetID, so that per-project and per-sheet filters can use them. Once the
+                    // table exists its CREATE fails into the catch below, and the indexes made with
+                    // it are not made again.
+                    foreach (string statement in "CREATE TABLE [CDRTempAll]( [CALLINGA] varchar, [CallingAAddress] varchar, [CALLEDB] varchar, [CalledBAddress] varchar, [CalledBMobileOperator] varchar, [CalledBOperatorCircle] varchar, [CALLDATE] varchar, [CALLDURATION] varchar, [CALLTYPE] varchar, [FIRSTCELLIDA] varchar, [FirstcellidaAddress] varchar, [LASTCELLIDA] varchar, [IMEIA] varchar, [IMSIA] varchar, [Latitude] varchar, [Langitude] varchar, [CalledBCircle] varchar, [HandsetDetail] varchar, [CallingACircle] varchar, [CallingAOperatorCircle] varchar, [CallingAMobileOperator] varchar, [CALLTIME] varchar, [ProjectCode] varchar, [SheetID] varchar, [ecol1] varchar, [ecol2] varchar, [ecol3] varchar, [ecol4] varchar, [ecol5] varchar, [ecol6] varchar, [MccMnc] varchar, [LastCellID] varchar, [LastCellIDAddress] varchar, [TruecallerAddress] varchar, [EndDate] varchar, [EndTime] varchar, [PublicIP] varchar, [PublicPORT] varchar, [SourceIP] varchar, [SourcePort] varchar, [UPLINK] varchar, [DIPHostName] varchar, [SourceOrg] varchar, [DIPDec] varchar, [SIPDec] varchar, [LRN] varchar, [Id] integer PRIMARY KEY AUTOINCREMENT NOT NULL); CREATE INDEX [index_callinga] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLINGA], [CallingAOperatorCircle], [CallingAMobileOperator], [CallingACircle], [CALLTYPE]); CREATE INDEX [index_imeia] ON [CDRTempAll]( [ProjectCode], [SheetID], [IMEIA]); CREATE INDEX [index] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLTYPE], [CALLDATE]); CREATE INDEX [index_firstcellida] ON [CDRTempAll]( [ProjectCode], [SheetID], [FIRSTCELLIDA]); CREATE INDEX [index_calledb] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLEDB], [CalledBMobileOperator], [CalledBOperatorCircle], [CalledBCircle], [CALLTYPE]); CREATE INDEX [index_calldate] ON [CDRTempAll]( [ProjectCode], [CALLEDB], [CALLDATE], [CALLTYPE]); CREATE INDEX [index_calltype] ON [CDRTempAll]( [ProjectCode], [SheetID], [CALLTYPE]); ".Split(';'))
+                    {
+                        if (statement.Trim() != "")
+                            database.ExecuteAsync(statement).Wait();
+                    }
 
 
                     
@@ -41,8 +45,8 @@ namespace IxdaTro.DB
             {
 
                 // Extra indexes on ProjectCode and SheetID followed by a single column, each in
-                // its own try block. None of the calls is awaited.
-                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLINGA" });
+                // its own try block and waited for.
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLINGA" }).Wait();
 
             }
             catch(Exception ex)
@@ -52,7 +56,7 @@ namespace IxdaTro.DB
             try
             {
 
-                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLEDB" });
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLEDB" }).Wait();
 
 
             }
@@ -63,7 +67,7 @@ namespace IxdaTro.DB
             try
             {
 
-                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "FIRSTCELLIDA" });
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "FIRSTCELLIDA" }).Wait();
 
 
             }
@@ -74,7 +78,7 @@ namespace IxdaTro.DB
             try
             {
 
-                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "LastCellID" });
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "LastCellID" }).Wait();
 
 
             }
@@ -85,7 +89,7 @@ namespace IxdaTro.DB
             try
             {
 
-                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLTYPE" });
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "CALLTYPE" }).Wait();
 
 
             }
@@ -96,7 +100,7 @@ namespace IxdaTro.DB
             try
             {
 
-                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "IMEIA" });
+                database.CreateIndexAsync("CDRTempAll", new string[] { "ProjectCode", "SheetID", "IMEIA" }).Wait();
 
                 
 
@@ -123,7 +127,7 @@ namespace IxdaTro.DB
         public void DeleteSheet(int Sheetid, int projectcode)
         {
 
-            database.ExecuteAsync("Delete from CDRTempAll where sheetid = ? and ProjectCode = ?", Sheetid.ToString(), projectcode.ToString());
+            database.ExecuteAsync("Delete from CDRTempAll where sheetid = ? and ProjectCode = ?", Sheetid.ToString(), projectcode.ToString()).Wait();
 
         }
 
@@ -132,8 +136,8 @@ namespace IxdaTro.DB
         /// </summary>
         public void DeleteProject(int projectcode)
         {
-            database.ExecuteAsync("Delete from SheetTable where ProjectCode = ?", projectcode.ToString());
-            database.ExecuteAsync("Delete from CDRTempAll where ProjectCode = ?", projectcode.ToString());
+            database.ExecuteAsync("Delete from SheetTable where ProjectCode = ?", projectcode.ToString()).Wait();
+            database.ExecuteAsync("Delete from CDRTempAll where ProjectCode = ?", projectcode.ToString()).Wait();
         }
 
 

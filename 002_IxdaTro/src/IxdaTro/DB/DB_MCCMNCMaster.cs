@@ -140,12 +140,11 @@ namespace IxdaTro.DB
         }
 
         /// <summary>
-        /// A non-empty Circle leads to an update and an empty Circle to an insert. The Id is not
-        /// checked. A null Circle also counts as non-empty here.
+        /// A stored MCC and MNC pair leads to an update and a new pair to an insert.
         /// </summary>
         public Task<int> SaveMCCMNCAsync(MCCMNC mccmnc)
         {
-            if (mccmnc.Circle != "")
+            if (MCCMNCCntExist(mccmnc.MCC, mccmnc.MNC) != 0)
             {
                 return database.UpdateAsync(mccmnc);
             }

@@ -64,9 +64,8 @@ namespace IxdaTro.DB
 
         public Task<int> SaveMSCAsync(MSC msc)
         {            
-            // A row with a non-empty Circle is treated as existing and updated; an empty Circle
-            // means a new row.
-            if (msc.Circle != "")
+            // A stored MSCCode is updated; a new one is inserted.
+            if (database.Table<MSC>().Where(i => i.MSCCode == msc.MSCCode).CountAsync().Result != 0)
                 return database.UpdateAsync(msc);
             else
                 return database.InsertAsync(msc);

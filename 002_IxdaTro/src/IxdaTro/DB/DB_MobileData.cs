@@ -20,14 +20,15 @@ namespace IxdaTro.DB
             database = new SQLiteAsyncConnection(Constants.DatabasePath, Constants.Flags);
             try
             {
-                // The raw script runs on every construction; once the table exists the CREATE
-                // fails, and the leftover index statements do not run.
-                string script = "CREATE TABLE [MobileData]( [Mobile] [NUMBER(100)], [Name] [nvarCHAR(200)], [CareofName] [NVARCHAR(200)], [Address] [NVARCHAR(1000)],[DAC] [NVARCHAR(100)], [City] [NVARCHAR(200)], [operator] [NVARCHAR(100)], [AlternateNo] [NUMBER(100)], [IDAddressProff] [NVARCHAR(500)],[IDAddressProffValue] [NVARCHAR(500)],[PhotoAddressProff] [NVARCHAR(500)],[PhotoAddressProffValue] [NVARCHAR(500)]); "+
+                // The raw script runs on every construction, a statement at a time; once the table
+                // exists the CREATE fails, and the leftover index statements do not run. Mobile
+                // numbers are text, so a leading zero or plus sign is kept.
+                string script = "CREATE TABLE [MobileData]( [Mobile] [NVARCHAR(100)], [Name] [nvarCHAR(200)], [CareofName] [NVARCHAR(200)], [Address] [NVARCHAR(1000)],[DAC] [NVARCHAR(100)], [City] [NVARCHAR(200)], [operator] [NVARCHAR(100)], [AlternateNo] [NVARCHAR(100)], [IDAddressProff] [NVARCHAR(500)],[IDAddressProffValue] [NVARCHAR(500)],[PhotoAddressProff] [NVARCHAR(500)],[PhotoAddressProffValue] [NVARCHAR(500)]); "+
                     " CREATE INDEX [A] On [MobileData]([Mobile] ASC); CREATE INDEX [b] On [MobileData]([IDAddressProffValue]); CREATE INDEX [g] On [MobileData]([CareofName]); CREATE INDEX [d] On [MobileData]([Name]); " +
                     "CREATE INDEX [E] On [MobileData]([PhotoAddressProffValue]); CREATE INDEX [c] On [MobileData]([AlternateNo]);";
-                // This task is not awaited, so a failure surfaces on the task rather than in this
-                // catch.
-                database.ExecuteAsync(script);
+                // Each statement is waited for, so a failure surfaces in this catch.
+                foreach (string statement in script.Split(';').Where(x => x.Trim() != ""))
+                    database.ExecuteAsync(statement).Wait();
             }
             catch(Exception ex) { ex.ToString(); }
             try

@@ -75,9 +75,9 @@ namespace RalreLixApp.Utils
                 }
 
             }
-            // The pattern has no anchors, so input that contains a match anywhere passes.
+            // The pattern is anchored, so the whole input must be the 15-character number.
             // IgnoreCase also lets 'z' stand for 'Z'.
-            Regex Exp = new Regex(@"[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Z]{1}[0-9a-zA-Z]{1}", RegexOptions.IgnoreCase);
+            Regex Exp = new Regex(@"^[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Z]{1}[0-9a-zA-Z]{1}$", RegexOptions.IgnoreCase);
 
             if (Exp.IsMatch(inputstring))
             {
@@ -119,9 +119,9 @@ namespace RalreLixApp.Utils
                 }
 
             }
-            // Unanchored like the GST check: "xABCDE1234Fy" passes because the 10-character run
-            // inside it matches.
-            Regex Exp = new Regex(@"[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}", RegexOptions.IgnoreCase);
+            // Anchored like the GST check: "xABCDE1234Fy" fails, the whole input must be the
+            // 10-character number.
+            Regex Exp = new Regex(@"^[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}$", RegexOptions.IgnoreCase);
 
             if (Exp.IsMatch(inputstring))
             {
@@ -282,9 +282,18 @@ namespace RalreLixApp.Utils
                 }
 
             }
+            else
+            {
+                if (inputstring == "" || inputstring == null)
+                {
+                    result.flag = true;
+                    result.message = "";
+                    return result;
 
-            // Optional empty input gets no early pass here, so it fails this length test. Null
-            // must not be passed when required is false.
+                }
+
+            }
+
             if (inputstring.Length >= 3)
             {
                 result.flag = true;

@@ -126,30 +126,37 @@ namespace XF_Login.Pages
             userOTP.mobile = txtmobile.Text;
             userOTP.otp = Password.Text;
             var j = JsonConvert.SerializeObject(userOTP);
-            HttpClient client = new HttpClient();
-            var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=verifyloginotp", new StringContent(j, Encoding.UTF8, "application/json"));
-            var serverResponse = await response.Content.ReadAsStringAsync();
-            UserDataWithMessage user = new UserDataWithMessage();
-            user = JsonConvert.DeserializeObject<UserDataWithMessage>(serverResponse);
+            try
+            {
+                HttpClient client = new HttpClient();
+                var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=verifyloginotp", new StringContent(j, Encoding.UTF8, "application/json"));
+                var serverResponse = await response.Content.ReadAsStringAsync();
+                UserDataWithMessage user = new UserDataWithMessage();
+                user = JsonConvert.DeserializeObject<UserDataWithMessage>(serverResponse);
 
-            if (user.response == "success")
-            {
-                // Only the first entry of userDetails is used. These keys are what validate and
-                // later launches read, and "Name" is what turns on the silent re-login.
-                Preferences.Set("Name", user.userDetails[0].Name.ToString());
-                Preferences.Set("Mobile", user.userDetails[0].Mobile.ToString());
-                Preferences.Set("expirydate", user.userDetails[0].expirydate.ToString());
-                Preferences.Set("RegistrationNo", user.userDetails[0].RegistrationNo.ToString());
-                Preferences.Set("State", user.userDetails[0].State.ToString());
-                if (Device.RuntimePlatform == "iOS")
+                if (user.response == "success")
                 {
-                    Preferences.Set("mdpath", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+                    // Only the first entry of userDetails is used. These keys are what validate and
+                    // later launches read, and "Name" is what turns on the silent re-login.
+                    Preferences.Set("Name", user.userDetails[0].Name.ToString());
+                    Preferences.Set("Mobile", user.userDetails[0].Mobile.ToString());
+                    Preferences.Set("expirydate", user.userDetails[0].expirydate.ToString());
+                    Preferences.Set("RegistrationNo", user.userDetails[0].RegistrationNo.ToString());
+                    Preferences.Set("State", user.userDetails[0].State.ToString());
+                    if (Device.RuntimePlatform == "iOS")
+                    {
+                        Preferences.Set("mdpath", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+                    }
+                    Application.Current.MainPage = new MasterDetailPage1();
                 }
-                Application.Current.MainPage = new MasterDetailPage1();
+                else
+                {
+                    await DisplayAlert("Alert", user.message, "Ok");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await DisplayAlert("Alert", user.message, "Ok");
+                await DisplayAlert("Alert", ex.Message, "Ok");
             }
         }
 
@@ -186,25 +193,32 @@ namespace XF_Login.Pages
             userOTP.deviceOS = DeviceInfo.Platform.ToString();
             userOTP.mobile = txtmobile.Text;
             var j = JsonConvert.SerializeObject(userOTP);
-            HttpClient client = new HttpClient();
-            var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=loginwithotp", new StringContent(j, Encoding.UTF8, "application/json"));
-            var serverResponse = await response.Content.ReadAsStringAsync();
-            UserMessage user = new UserMessage();
-            user = JsonConvert.DeserializeObject<UserMessage>(serverResponse);
+            try
+            {
+                HttpClient client = new HttpClient();
+                var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=loginwithotp", new StringContent(j, Encoding.UTF8, "application/json"));
+                var serverResponse = await response.Content.ReadAsStringAsync();
+                UserMessage user = new UserMessage();
+                user = JsonConvert.DeserializeObject<UserMessage>(serverResponse);
 
-            if (user.response == "success")
-            {
-                await DisplayAlert("Alert", user.message, "Ok");
-                Password.IsVisible = true;
-                btnsubmitotp.IsVisible = true;
-                // The number field is hidden but keeps its text, which ForgotP_Clicked sends as
-                // the mobile.
-                txtmobile.IsVisible = false;
-                btnloginotp.IsVisible = false;
+                if (user.response == "success")
+                {
+                    await DisplayAlert("Alert", user.message, "Ok");
+                    Password.IsVisible = true;
+                    btnsubmitotp.IsVisible = true;
+                    // The number field is hidden but keeps its text, which ForgotP_Clicked sends as
+                    // the mobile.
+                    txtmobile.IsVisible = false;
+                    btnloginotp.IsVisible = false;
+                }
+                else
+                {
+                    await DisplayAlert("Alert", user.message, "Ok");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                await DisplayAlert("Alert", user.message, "Ok");
+                await DisplayAlert("Alert", ex.Message, "Ok");
             }
         }
 

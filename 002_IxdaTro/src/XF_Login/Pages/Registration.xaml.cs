@@ -55,67 +55,74 @@ namespace XF_Login.Pages
                 user.otp = txtotp.Text;
                 var json = JsonConvert.SerializeObject(user);
 
-                var client = new HttpClient();
-                // The request type is appended directly to the string returned by
-                // AuthSiteDomain().
-                var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=verifyotp",
-                    new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
-
-                UserMessage obj = new UserMessage();
-                obj = JsonConvert.DeserializeObject<UserMessage>(content);
-                // Only the exact lowercase "success" continues; any other value shows the server's
-                // message.
-                if (obj.response == "success")
+                try
                 {
-                    UserSave user1 = new UserSave();
-                    user1.mobile = txtMobile.Text;
-                    user1.deviceID = d.GetIdentifier();
-                    // The save request describes the device by DeviceInfo.Model, unlike the two
-                    // OTP requests, which send manufacturer plus device name.
-                    user1.deviceModel = DeviceInfo.Model;
-                    user1.deviceOS = DeviceInfo.Platform.ToString();
-                    user1.name = txtUserName.Text;
-                    user1.department = txtDepartment.Text;
-                    // Designation is not on the form; every registration sends the fixed value
-                    // "SD".
-                    user1.designation = "SD";
-                    user1.emailid = txtEmail.Text;
-                    user1.city = txtcity.Text;
-                    // SelectedItem is non-null here only because btnsubmit_Clicked rejects a
-                    // missing state before the OTP frame can be shown.
-                    user1.state = drpstate.SelectedItem.ToString();
-                    var userdetail = JsonConvert.SerializeObject(user1);
-                    var Response2 = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=SaveRegistration",
-                        new StringContent(userdetail, Encoding.UTF8, "application/json"));
-                    var content2 = await Response2.Content.ReadAsStringAsync();
+                    var client = new HttpClient();
+                    // The request type is appended directly to the string returned by
+                    // AuthSiteDomain().
+                    var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=verifyotp",
+                        new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
 
-                    UserDataWithMessage obj2 = new UserDataWithMessage();
-                    obj2 = JsonConvert.DeserializeObject<UserDataWithMessage>(content2);
-                    // On success the first entry of userDetails is read, so the server must return
-                    // at least one user record.
-                    if (obj2.response == "success")
+                    UserMessage obj = new UserMessage();
+                    obj = JsonConvert.DeserializeObject<UserMessage>(content);
+                    // Only the exact lowercase "success" continues; any other value shows the server's
+                    // message.
+                    if (obj.response == "success")
                     {
-                        // send user device to home page
-                        Preferences.Set("Name", obj2.userDetails[0].Name.ToString());
-                        Preferences.Set("Mobile", obj2.userDetails[0].Mobile.ToString());
-                        Preferences.Set("expirydate", obj2.userDetails[0].expirydate.ToString());
-                        Preferences.Set("RegistrationNo", obj2.userDetails[0].RegistrationNo.ToString());
+                        UserSave user1 = new UserSave();
+                        user1.mobile = txtMobile.Text;
+                        user1.deviceID = d.GetIdentifier();
+                        // The save request describes the device by DeviceInfo.Model, unlike the two
+                        // OTP requests, which send manufacturer plus device name.
+                        user1.deviceModel = DeviceInfo.Model;
+                        user1.deviceOS = DeviceInfo.Platform.ToString();
+                        user1.name = txtUserName.Text;
+                        user1.department = txtDepartment.Text;
+                        // Designation is not on the form; every registration sends the fixed value
+                        // "SD".
+                        user1.designation = "SD";
+                        user1.emailid = txtEmail.Text;
+                        user1.city = txtcity.Text;
+                        // SelectedItem is non-null here only because btnsubmit_Clicked rejects a
+                        // missing state before the OTP frame can be shown.
+                        user1.state = drpstate.SelectedItem.ToString();
+                        var userdetail = JsonConvert.SerializeObject(user1);
+                        var Response2 = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=SaveRegistration",
+                            new StringContent(userdetail, Encoding.UTF8, "application/json"));
+                        var content2 = await Response2.Content.ReadAsStringAsync();
 
-                        // Replacing MainPage instead of pushing a page means back navigation
-                        // cannot return to registration.
-                        Application.Current.MainPage = new MasterDetailPage1();
+                        UserDataWithMessage obj2 = new UserDataWithMessage();
+                        obj2 = JsonConvert.DeserializeObject<UserDataWithMessage>(content2);
+                        // On success the first entry of userDetails is read, so the server must return
+                        // at least one user record.
+                        if (obj2.response == "success")
+                        {
+                            // send user device to home page
+                            Preferences.Set("Name", obj2.userDetails[0].Name.ToString());
+                            Preferences.Set("Mobile", obj2.userDetails[0].Mobile.ToString());
+                            Preferences.Set("expirydate", obj2.userDetails[0].expirydate.ToString());
+                            Preferences.Set("RegistrationNo", obj2.userDetails[0].RegistrationNo.ToString());
+
+                            // Replacing MainPage instead of pushing a page means back navigation
+                            // cannot return to registration.
+                            Application.Current.MainPage = new MasterDetailPage1();
+                        }
+                        else
+                        {
+                            await DisplayAlert("Alert", obj2.message, "Ok");
+                        }
+
+
                     }
                     else
                     {
-                        await DisplayAlert("Alert", obj2.message, "Ok");
+                        await DisplayAlert("Alert", obj.message, "Ok");
                     }
-
-
                 }
-                else
+                catch (Exception ex)
                 {
-                    await DisplayAlert("Alert", obj.message, "Ok");
+                    await DisplayAlert("Alert", ex.Message, "Ok");
                 }
             }
         }
@@ -188,24 +195,31 @@ namespace XF_Login.Pages
                 user.mobile = txtMobile.Text;
                 var json = JsonConvert.SerializeObject(user);
 
-                var client = new HttpClient();
-                var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=regotp",
-                new StringContent(json, Encoding.UTF8, "application/json"));
-                var content = await response.Content.ReadAsStringAsync();
+                try
+                {
+                    var client = new HttpClient();
+                    var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=regotp",
+                    new StringContent(json, Encoding.UTF8, "application/json"));
+                    var content = await response.Content.ReadAsStringAsync();
 
-                UserMessage obj = new UserMessage();
-                obj = JsonConvert.DeserializeObject<UserMessage>(content);
-                if (obj.response == "success")
-                {
-                    await DisplayAlert("Alert", obj.message, "Ok");
-                    otpframe.IsVisible = true;
-                    // The main form is only hidden, not cleared, so CreateAccount later reads the
-                    // same name, mobile, e-mail, city and state entries.
-                    mainform.IsVisible = false;
+                    UserMessage obj = new UserMessage();
+                    obj = JsonConvert.DeserializeObject<UserMessage>(content);
+                    if (obj.response == "success")
+                    {
+                        await DisplayAlert("Alert", obj.message, "Ok");
+                        otpframe.IsVisible = true;
+                        // The main form is only hidden, not cleared, so CreateAccount later reads the
+                        // same name, mobile, e-mail, city and state entries.
+                        mainform.IsVisible = false;
+                    }
+                    else
+                    {
+                        await DisplayAlert("Alert", obj.message, "Ok");
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    await DisplayAlert("Alert", obj.message, "Ok");
+                    await DisplayAlert("Alert", ex.Message, "Ok");
                 }
 
             }

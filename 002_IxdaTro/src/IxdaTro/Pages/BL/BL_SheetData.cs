@@ -372,8 +372,8 @@ namespace IxdaTro.Pages.BL
                     // The key is placed inside single quotes in the filter expression. Compute
                     // returns the count of matching rows, and 0 when none match.
                     dr["Calls"] = i_dSourceTable.Compute("Count(" + i_sAggregateColumn + ")", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
-                    dr["FirstCall"] = i_dSourceTable.Compute("Min(CallDate)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
-                    dr["LastCall"] = i_dSourceTable.Compute("Max(CallDate)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
+                    dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).FirstOrDefault();
+                    dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).LastOrDefault();
                     // In a DataTable filter, string comparison follows the table's CaseSensitive
                     // setting, which is false by default. Here that means 'CALL-IN-Roaming' also
                     // matches 'CALL-IN-ROAMING'.
@@ -676,8 +676,8 @@ namespace IxdaTro.Pages.BL
                 DateTime dtemp = new DateTime(tPH.Ticks);
                 dr["TotalDuration"] = dtemp.ToString("HH:mm:ss");
                 dr["TotalDuration"] = dr["TotalDuration"] + " ( " + i_dSourceTable.Compute("Count(" + i_sAggregateColumn + ")", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'") + " )";
-                dr["FirstCall"] = i_dSourceTable.Compute("Min(CallDate)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
-                dr["LastCall"] = i_dSourceTable.Compute("Max(CallDate)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
+                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).FirstOrDefault();
+                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).LastOrDefault();
 
                 dr["Call-In"] = i_dSourceTable.AsEnumerable().Where(row => row.Field<string>(i_sGroupByColumn) == dr[i_sGroupByColumn].ToString() && row.Field<string>("CallType") == "CALL-IN").Sum(row => Convert.ToDecimal(row.Field<string>("Callduration")));
                 if (dr["Call-In"] == DBNull.Value) { dr["Call-In"] = 0; }
@@ -926,8 +926,8 @@ namespace IxdaTro.Pages.BL
                 dr["SMS-Out-Roaming"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='SMS-Out-Roaming'");
                 dr["INTERNET"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='INTERNET'");
                 dr["OTHER"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='OTHER'");
-                dr["FirstCall"] = i_dSourceTable.Compute("Min(CallDate)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
-                dr["LastCall"] = i_dSourceTable.Compute("Max(CallDate)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
+                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).FirstOrDefault();
+                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).LastOrDefault();
             }
 
             return dtable;
@@ -999,9 +999,9 @@ namespace IxdaTro.Pages.BL
         /// <summary>
         /// Consecutive records that share both IMEIA and IMSIA are merged into one span, compared
         /// case-insensitively. Each span holds the mobile number, its from and to dates, the record
-        /// count, the total duration and the first and last cell. Convert.ToDateTime parses
-        /// CallDate with the current culture. If an exception occurs, the rows built so far are
-        /// returned.
+        /// count, the total duration and the first and last cell. CallDate is read in the day-first
+        /// form Corrected writes, whatever the device culture. If an exception occurs, the rows
+        /// built so far are returned.
         /// </summary>
         public DataTable DailyIMEIATracking(DataTable Newdt)
         {
@@ -1043,7 +1043,7 @@ namespace IxdaTro.Pages.BL
                     //record calling 
                     mmobile = dt1.Rows[i]["CallingA"].ToString();
                     mimsi = dt1.Rows[i]["IMSIA"].ToString();
-                    mcalldate = Convert.ToDateTime(dt1.Rows[i]["CallDate"]).ToString();
+                    mcalldate = DateTime.ParseExact(dt1.Rows[i]["CallDate"].ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString();
                     mimeia = dt1.Rows[i]["IMEIA"].ToString();
 
                     // beilacell holds the index of the span's first row until the span closes. It
@@ -1056,7 +1056,7 @@ namespace IxdaTro.Pages.BL
 
                     sd = dt1.Rows[i]["FirstCellIDA"].ToString();
                     showEILAdd = dt1.Rows[i]["FirstCellIDAAddress"].ToString();
-                    tomcalldate = Convert.ToDateTime(dt1.Rows[i]["CallDate"]).ToString();
+                    tomcalldate = DateTime.ParseExact(dt1.Rows[i]["CallDate"].ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString();
                     mnos = 1;
 
                     int rowval = i + 1;
@@ -1086,7 +1086,7 @@ namespace IxdaTro.Pages.BL
                         if (rowval == dt1.Rows.Count - 1) { i = rowval; }
 
 
-                        tomcalldate = Convert.ToDateTime(dt1.Rows[rowval]["CallDate"]).ToString();
+                        tomcalldate = DateTime.ParseExact(dt1.Rows[rowval]["CallDate"].ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString();
                         rowval++;
                         mnos++;
 

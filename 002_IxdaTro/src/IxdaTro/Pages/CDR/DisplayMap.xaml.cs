@@ -54,7 +54,9 @@ public partial class DisplayMap : global::Xamarin.Forms.ContentPage {
 
 			this.Content = map;
 		}
-		catch (Exception) {
+		catch (Exception ex) {
+			// The map is left out, so the person is told why.
+			Xamarin.Forms.Device.BeginInvokeOnMainThread (() => DisplayAlert ("Alert", ex.Message, "Ok"));
 		}
 	}
 	private void Pin_Clicked (Object sender, EventArgs e) {

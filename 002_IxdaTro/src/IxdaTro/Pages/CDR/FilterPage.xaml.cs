@@ -181,10 +181,9 @@ namespace IxdaTro.Pages.CDR
 
                 if (txtCalledBNumber.Text.ToString().Contains(","))
                 {
-                    // A comma list becomes quoted items with a trailing empty item. For "111,222"
-                    // the result is '111','222','' and the IN list therefore also matches empty
-                    // values. Items are not trimmed, so any spaces typed around the commas become
-                    // part of each value.
+                    // A comma list becomes quoted items. For "111,222" the result is '111','222'.
+                    // Items are not trimmed, so any spaces typed around the commas become part of
+                    // each value.
                     var ss = txtCalledBNumber.Text.Split(new char[] { ',' });
                     s = "'";
                     foreach (var item in ss)
@@ -192,7 +191,7 @@ namespace IxdaTro.Pages.CDR
                         s = s + EscapeSqlValue(item) + "','";
                     }
 
-                    s = s + "'";
+                    s = s.Substring(0, s.Length - 2);
 
                 }
                 else
@@ -224,9 +223,8 @@ namespace IxdaTro.Pages.CDR
             word = "";
             word2 = "";
 
-            // The address filter applies only to the sides that are checked. The single-side
-            // branches put a space after the %, so the text must be preceded by a space in the
-            // stored address.
+            // The address filter applies only to the sides that are checked, and finds the text
+            // anywhere in the stored address.
             if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == true && chknumb.IsChecked == true)
             {
                 filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%'";
@@ -234,11 +232,11 @@ namespace IxdaTro.Pages.CDR
             }
             else if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == true && chknumb.IsChecked == false)
             {
-                filterstring = filterstring + " and   ([CallingAAddress]  Like  '% " + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+                filterstring = filterstring + " and   ([CallingAAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
             }
             else if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == false && chknumb.IsChecked == true)
             {
-                filterstring = filterstring + " and  ([CalledBAddress]  Like  '% " + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+                filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
             }
 
             if (!string.IsNullOrEmpty(txttowerid.Text))
@@ -254,7 +252,7 @@ namespace IxdaTro.Pages.CDR
 
                     }
 
-                    nn = nn + "'";
+                    nn = nn.Substring(0, nn.Length - 2);
                     filterstring = filterstring + "  and [firstcellida] in (" + nn + ")";
 
                 }
@@ -276,7 +274,7 @@ namespace IxdaTro.Pages.CDR
 
                     }
 
-                    imei = imei + "'";
+                    imei = imei.Substring(0, imei.Length - 2);
 
                 }
                 else
@@ -311,8 +309,7 @@ namespace IxdaTro.Pages.CDR
 
             string selectquery = "";
 
-            // The separator is taken from the formatted date, so the later splits line up with the
-            // culture's format. If '-' appears, it wins over '/'.
+            // The separator is taken from the formatted date. If '-' appears, it wins over '/'.
             char cha = '-';
             var mydtfrom = dtfrom.Date.ToShortDateString();
             if (mydtfrom.Contains("/"))
@@ -325,18 +322,16 @@ namespace IxdaTro.Pages.CDR
                 cha = '-';
             }
             string mydtfromwithtime = "";
-            // The date order is taken from the length of the first '/'-separated part of
-            // ToShortDateString, which depends on the device culture. When that part is not two
-            // characters long (a four-digit year first, or a '-' separated string that stays
-            // whole), the parts are reversed. Otherwise they are kept in order. For "05/03/2024"
-            // the result is "05-03-2024 " followed by the time and ":00".
+            // ToShortDateString depends on the device culture, so in either branch the bound is
+            // written year first from the picker's date itself, as the stored call dates are, and
+            // followed by the time and ":00". For 5 March 2024 it is "2024-03-05 ".
             if (!(mydtfrom.Split(new char[] { '/' })[0].Length == 2))
             {
-                mydtfromwithtime = mydtfrom.Split(new char[] { cha })[2] + "-" + mydtfrom.Split(new char[] { cha })[1] + "-" + mydtfrom.Split(new char[] { cha })[0] + " " + dtfromTime.Time.ToString() + ":00";
+                mydtfromwithtime = dtfrom.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dtfromTime.Time.ToString() + ":00";
             }
             else
             {
-                mydtfromwithtime = mydtfrom.Split(new char[] { cha })[0] + "-" + mydtfrom.Split(new char[] { cha })[1] + "-" + mydtfrom.Split(new char[] { cha })[2] + " " + dtfromTime.Time.ToString() + ":00";
+                mydtfromwithtime = dtfrom.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dtfromTime.Time.ToString() + ":00";
             }
 
             // This clause is ANDed on top of the earlier A/B address clause, so a row must also
@@ -349,15 +344,14 @@ namespace IxdaTro.Pages.CDR
 
             string mydtto = dtto.Date.ToShortDateString();
             string mydttowithtime = "";
-            // The "to" date is split using the separator found for the "from" date. Both come from
-            // the same culture format.
+            // The "to" bound is written the same way as the "from" bound.
             if (!(mydtto.Split(new char[] { '/' })[0].Length == 2))
             {
-                mydttowithtime = mydtto.Split(new char[] { cha })[2] + "-" + mydtto.Split(new char[] { cha })[1] + "-" + mydtto.Split(new char[] { cha })[0] + " " + dttoTime.Time.ToString() + ":00";
+                mydttowithtime = dtto.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dttoTime.Time.ToString() + ":00";
             }
             else
             {
-                mydttowithtime = mydtto.Split(new char[] { cha })[0] + "-" + mydtto.Split(new char[] { cha })[1] + "-" + mydtto.Split(new char[] { cha })[2] + " " + dttoTime.Time.ToString() + ":00";
+                mydttowithtime = dtto.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dttoTime.Time.ToString() + ":00";
             }
 
             if (chkjunk.IsChecked == true)

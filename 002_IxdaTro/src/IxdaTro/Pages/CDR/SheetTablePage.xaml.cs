@@ -36,7 +36,7 @@ namespace IxdaTro.Pages.CDR
 			}
 			else
 			{
-				lstsheet = _db.GetSheetAsync(PublicVariables.ProjectCode).Result;
+				lstsheet = _db.GetSheetAsync(text, PublicVariables.ProjectCode).Result;
 				this.SheetListView.ItemsSource = lstsheet;
 			}
 			this.SheetListView.ItemsSource = lstsheet;
@@ -52,7 +52,7 @@ namespace IxdaTro.Pages.CDR
 		void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
 		{
 			SearchBar text = (SearchBar)sender;
-			fillprojects(text.Text);
+			fillprojects(text.Text ?? "");
 		}
 		void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
 		{

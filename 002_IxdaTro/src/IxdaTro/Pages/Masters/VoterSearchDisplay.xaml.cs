@@ -30,13 +30,14 @@ namespace IxdaTro.Pages.Masters
         {
             SearchBar sr = (SearchBar)sender;
             // The filter ignores case and matches the typed text anywhere in name, care-of name,
-            // plot or colony. It always runs over the full list passed in, never over the last
-            // result, so deleting characters widens the list again.
+            // plot or colony; a cleared (null) text or a missing field counts as empty. It always
+            // runs over the full list passed in, never over the last result, so deleting
+            // characters widens the list again.
             var result = vddata.AsEnumerable().Where(
-                       s => s.Name.ToUpper().Contains(sr.Text.ToUpper()) |
-                       s.CareOfName.ToUpper().Contains(sr.Text.ToUpper()) |
-                       s.PlotNo.ToUpper().Contains(sr.Text.ToUpper()) |
-                       s.Colony.ToUpper().Contains(sr.Text.ToUpper())
+                       s => (s.Name ?? "").ToUpper().Contains((sr.Text ?? "").ToUpper()) |
+                       (s.CareOfName ?? "").ToUpper().Contains((sr.Text ?? "").ToUpper()) |
+                       (s.PlotNo ?? "").ToUpper().Contains((sr.Text ?? "").ToUpper()) |
+                       (s.Colony ?? "").ToUpper().Contains((sr.Text ?? "").ToUpper())
                        ).ToList();
             MSCListView.ItemsSource = result;
             lbltotal.Text = "Total Records : " + result.Count.ToString();

@@ -27,9 +27,10 @@ namespace IxdaTro.Pages.Masters
 
             SearchBar b = (SearchBar)sender;
             // Matching compares upper-cased copies of both sides, so case is ignored; an empty
-            // search text matches every record and restores the full list.
-            List<VoterData> i = vddata.AsEnumerable().Where(s => s.Name.ToUpper().Contains(b.Text.ToUpper()) || s.CareOfName.ToUpper().Contains(b.Text.ToUpper())
-           || s.PlotNo.ToUpper().Contains(b.Text.ToUpper()) || s.Colony.ToUpper().Contains(b.Text.ToUpper())).ToList();
+            // search text, cleared (null) or not, matches every record and restores the full list;
+            // a missing field counts as empty.
+            List<VoterData> i = vddata.AsEnumerable().Where(s => (s.Name ?? "").ToUpper().Contains((b.Text ?? "").ToUpper()) || (s.CareOfName ?? "").ToUpper().Contains((b.Text ?? "").ToUpper())
+           || (s.PlotNo ?? "").ToUpper().Contains((b.Text ?? "").ToUpper()) || (s.Colony ?? "").ToUpper().Contains((b.Text ?? "").ToUpper())).ToList();
             this.MSCListView.ItemsSource = i;
             lbltotal.Text = "Total Records : " + i.Count.ToString();
         }

@@ -33,7 +33,7 @@ namespace IxdaTro.Pages.Search
         async Task<string> CaptureScreenshotAsync()
         {
             var screenshot = await Screenshot.CaptureAsync();
-            var stream = await screenshot.OpenReadAsync();
+            using var stream = await screenshot.OpenReadAsync();
             // A fixed file name means each share overwrites the previous screenshot in the cache
             // folder rather than piling up files.
             var file = Path.Combine(FileSystem.CacheDirectory, "screenshot.png");

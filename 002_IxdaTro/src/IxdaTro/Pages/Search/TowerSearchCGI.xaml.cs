@@ -43,7 +43,7 @@ namespace IxdaTro.Pages.Search
         {
             // Captures the whole visible screen, not only the WebView.
             var j = await Screenshot.CaptureAsync();
-            Stream originalStream = await j.OpenReadAsync();
+            using Stream originalStream = await j.OpenReadAsync();
 
             // A fixed file name means each share overwrites the previous screenshot in the cache
             // directory.

@@ -41,11 +41,11 @@ namespace IxdaTro.Pages.Search
 		{
 			var photo = await Screenshot.CaptureAsync();
 
-			var stream = await photo.OpenReadAsync();
+			using var stream = await photo.OpenReadAsync();
 
 			string file = Path.Combine(FileSystem.CacheDirectory, "screenshot.png");
 
-			using (FileStream fs = File.Open(file, FileMode.CreateNew))
+			using (FileStream fs = File.Open(file, FileMode.Create))
 			{
 				await stream.CopyToAsync(fs);
 				await fs.FlushAsync();

@@ -37,10 +37,10 @@ namespace IxdaTro.Pages.Search
             // This captures the whole screen as it appears when Share is tapped, so the shared
             // image holds whatever result the web view currently shows.
             var screen = await Screenshot.CaptureAsync();
-            var stream = await screen.OpenReadAsync();
+            using var stream = await screen.OpenReadAsync();
             var file = Path.Combine(FileSystem.CacheDirectory, "screenshot.png");
 
-            using (var fs = File.Open(file, FileMode.CreateNew))
+            using (var fs = File.Open(file, FileMode.Create))
             {
                 await stream.CopyToAsync(fs);
                 await fs.FlushAsync();

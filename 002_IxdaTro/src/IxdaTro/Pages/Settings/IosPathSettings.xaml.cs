@@ -116,17 +116,21 @@ namespace IxdaTro.Pages.Settings
                 // created above.
                 var finalpath = System.IO.Path.Combine(appDataPath, finalfilename);
 
-                if (File.Exists(finalpath))
+                // The picked file is moved: copied over any file of the same name in the local data
+                // folder, then deleted at the picked location. A file the app may not read or
+                // remove is reported, and a local file it could not replace stays as it was.
+                try
                 {
-                    File.Delete(finalpath);
+                    File.Copy(System.IO.Path.Combine(finaldirectorypath, finalfilename), finalpath, true);
+                    File.Delete(System.IO.Path.Combine(finaldirectorypath, finalfilename));
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Alert", ex.Message, "Ok");
+                    return;
                 }
 
-                // The picked file is moved, not copied, so it no longer exists at the picked
-                // location afterwards. Any existing file of the same name in the local data folder
-                // was deleted first, because File.Move throws when the destination exists.
-                File.Move(System.IO.Path.Combine(finaldirectorypath, finalfilename), finalpath);
-
-                txtpath.Text = System.IO.Path.GetDirectoryName(appDataPath);
+                txtpath.Text = appDataPath;
 
                 filldirecories();
             }

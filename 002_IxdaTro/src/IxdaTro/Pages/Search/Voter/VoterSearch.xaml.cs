@@ -38,9 +38,8 @@ namespace IxdaTro.Pages.Search.Voter
         }
 
         /// <summary>
-        /// Validation and search for the show button. The early returns on failed checks leave the
-        /// spinner running and the button reading "Please wait..", because the reset only happens
-        /// at the end.
+        /// Validation and search for the show button. The spinner and the button text are reset in
+        /// the finally block, so the early returns on failed checks reset them too.
         /// </summary>
         private async void btnshare_Clicked(object sender, EventArgs e)
         {
@@ -51,97 +50,102 @@ namespace IxdaTro.Pages.Search.Voter
             await Task.Delay(1000);
 
 
-            // Only the district is checked, not the state. A district can only be chosen after a
-            // state has loaded the district list, so st is set whenever ht is.
-            if (drpdistrict.SelectedItem == null)
-            {
-                await DisplayAlert("Alert", "Select District", "Ok");
-                return;
-            }
-            if (txtname.Text == null)
-            {
-                await DisplayAlert("Alert", "Enter Name", "Ok");
-                return;
-            }
-            if (txtname.Text.Length < 3)
-            {
-                await DisplayAlert("Alert", "Enter Name with minimum 3 chacter", "Ok");
-                return;
-            }
-            if (txtcolonyname.Text != null)
-            {
-                if (txtcolonyname.Text.Length > 0)
-                {
-                    // Only a one-character colony name fails here, although the message asks for
-                    // 3. Empty or null passes, because colony is optional.
-                    if (txtcolonyname.Text.Length < 2)
-                    {
-                        await DisplayAlert("Alert", "Enter Colony Name with minimum 3 chacter", "Ok");
-                        return;
-                    }
-                }
-            }
-
-            if (drpdagefrom.SelectedItem == null)
-            {
-                await DisplayAlert("Alert", "Select Age From", "Ok");
-                return;
-            }
-            if (drpdageto.SelectedItem == null)
-            {
-                await DisplayAlert("Alert", "Select Age To", "Ok");
-                return;
-            }
-
-
-            VoterJsonModel vj = new VoterJsonModel();
-            vj.vname = txtname.Text;
-            vj.cname = txtcareofname.Text;
-            vj.colony = txtcolonyname.Text;
-            // Plot number is sent as an empty string rather than null. The care-of and colony
-            // names are passed as entered, which may be null.
-            if (txtplotno.Text != null)
-            {
-                vj.plotno = txtplotno.Text;
-            }
-            else
-            {
-                vj.plotno = "";
-            }
-            // The age pickers hold strings, so the ages are sent as text. From and to are not
-            // compared, so a "from" above "to" is sent as it stands.
-            vj.age1 = drpdagefrom.SelectedItem.ToString();
-            vj.age2 = drpdageto.SelectedItem.ToString();
-            vj.did = ht.did;
-            vj.state = st.StateName;
-
             try
             {
-                BL_VoterData bl = new BL_VoterData();
-                List<VoterData> voter = await bl.VoterSearch(vj, st.StateName);
-                if (voter.Count == 0)
+                // Only the district is checked, not the state. A district can only be chosen after a
+                // state has loaded the district list, so st is set whenever ht is.
+                if (drpdistrict.SelectedItem == null)
                 {
-                    await DisplayAlert("Alert", "No Data Found..", "Ok");
+                    await DisplayAlert("Alert", "Select District", "Ok");
+                    return;
+                }
+                if (txtname.Text == null)
+                {
+                    await DisplayAlert("Alert", "Enter Name", "Ok");
+                    return;
+                }
+                if (txtname.Text.Length < 3)
+                {
+                    await DisplayAlert("Alert", "Enter Name with minimum 3 chacter", "Ok");
+                    return;
+                }
+                if (txtcolonyname.Text != null)
+                {
+                    if (txtcolonyname.Text.Length > 0)
+                    {
+                        // A colony name shorter than 3 characters fails here. Empty or null passes,
+                        // because colony is optional.
+                        if (txtcolonyname.Text.Length < 3)
+                        {
+                            await DisplayAlert("Alert", "Enter Colony Name with minimum 3 chacter", "Ok");
+                            return;
+                        }
+                    }
+                }
+
+                if (drpdagefrom.SelectedItem == null)
+                {
+                    await DisplayAlert("Alert", "Select Age From", "Ok");
+                    return;
+                }
+                if (drpdageto.SelectedItem == null)
+                {
+                    await DisplayAlert("Alert", "Select Age To", "Ok");
+                    return;
+                }
+
+
+                VoterJsonModel vj = new VoterJsonModel();
+                vj.vname = txtname.Text;
+                vj.cname = txtcareofname.Text;
+                vj.colony = txtcolonyname.Text;
+                // Plot number is sent as an empty string rather than null. The care-of and colony
+                // names are passed as entered, which may be null.
+                if (txtplotno.Text != null)
+                {
+                    vj.plotno = txtplotno.Text;
                 }
                 else
                 {
-                    VoterSearchDisplay r1 = new VoterSearchDisplay(voter, st.StateName);
-                    // The push is not awaited, so the spinner reset below runs while the results
-                    // page is being shown.
-                    _ = Navigation.PushAsync(r1);
+                    vj.plotno = "";
                 }
+                // The age pickers hold strings, so the ages are sent as text. From and to are not
+                // compared, so a "from" above "to" is sent as it stands.
+                vj.age1 = drpdagefrom.SelectedItem.ToString();
+                vj.age2 = drpdageto.SelectedItem.ToString();
+                vj.did = ht.did;
+                vj.state = st.StateName;
+
+                try
+                {
+                    BL_VoterData bl = new BL_VoterData();
+                    List<VoterData> voter = await bl.VoterSearch(vj, st.StateName);
+                    if (voter.Count == 0)
+                    {
+                        await DisplayAlert("Alert", "No Data Found..", "Ok");
+                    }
+                    else
+                    {
+                        VoterSearchDisplay r1 = new VoterSearchDisplay(voter, st.StateName);
+                        // The push is not awaited, so the spinner reset in finally runs while the
+                        // results page is being shown.
+                        _ = Navigation.PushAsync(r1);
+                    }
 
 
+                }
+                catch
+                {
+                    await DisplayAlert("Alert", "Error : try again after some time..", "Ok");
+                }
             }
-            catch
+            finally
             {
-                await DisplayAlert("Alert", "Error : try again after some time..", "Ok");
+                btnshare.Text = "Show";
+                activity.IsEnabled = false;
+                activity.IsRunning = false;
+                activity.IsVisible = false;
             }
-
-            btnshare.Text = "Show";
-            activity.IsEnabled = false;
-            activity.IsRunning = false;
-            activity.IsVisible = false;
         }
 
         /// <summary>
