@@ -1,3 +1,5 @@
+using System.Data;
+using System.Globalization;
 using System.IO;
 using IxdaTro.Pages.CDR;
 using Microsoft.Data.Sqlite;
@@ -41,6 +43,20 @@ namespace IxdaTro.Tests
             Assert.Contains("row 0: " + Path.GetFileName(file ?? CdrFile), Screen);
             Phone.Row(0);
             Assert.IsType<SheetMenuPage>(Top);
+        }
+
+        /// <summary>Takes the steps on a phone set to another culture, e.g. month-first en-US.</summary>
+        void InCulture(string name, System.Action steps)
+        {
+            var phoneCulture = CultureInfo.DefaultThreadCurrentCulture;
+            void Set(CultureInfo culture)
+            {
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
+                Phone.Ui.Send(_ => CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture, null);
+            }
+            Set(CultureInfo.GetCultureInfo(name));
+            try { steps(); }
+            finally { Set(phoneCulture); }
         }
 
         string Tab(string title)
@@ -112,6 +128,10 @@ namespace IxdaTro.Tests
             Phone.Action(0, "Rename");
             Phone.Answer("Target December");
             Assert.Contains("row 0: Target December", Screen);
+            Phone.Type("search", "november");
+            Assert.Contains("Total Records : 0", Screen);
+            Phone.Type("search", "december");
+            Assert.Contains("Total Records : 1", Screen);
             Phone.Action(0, "Delete");
             Alert("Yes");
             Assert.DoesNotContain("Target December", Screen);
@@ -148,6 +168,24 @@ namespace IxdaTro.Tests
         }
 
         [Fact]
+        public void DataLayerRecordsASheetInTheSchemaItCreates()
+        {
+            // The data layer opens CDR.DB first, so the tables are its own.
+            var data = new DORVILIX.sQLlITEDataLayer();
+            DORVILIX.UtilClass.projectcode = "1234567";
+            var sheet = new DataTable();
+            foreach (var column in new[] { "CALLINGA", "CallingAAddress", "CALLEDB", "CalledBAddress", "CalledBMobileOperator", "CalledBOperatorCircle", "CALLDATE", "CALLDURATION", "CALLTYPE", "FIRSTCELLIDA", "FirstcellidaAddress", "LASTCELLIDA", "IMEIA", "IMSIA", "Latitude", "Langitude", "CalledBCircle", "HandsetDetail", "CallingACircle", "CallingAOperatorCircle", "CallingAMobileOperator", "CALLTIME" })
+                sheet.Columns.Add(column);
+            var row = sheet.NewRow();
+            row["CALLINGA"] = "9810012345";
+            row["CALLDATE"] = "01/12/2026 09:15:00";
+            sheet.Rows.Add(row);
+            data.SaveDataTable(sheet, "1234567", "December", "Delhi-Airtel", "", 0);
+            Assert.Equal("December", data.SheetList().Rows[0]["SheetName"]);
+            Assert.Equal(1, Count("select count(*) from CDRTempall"));
+        }
+
+        [Fact]
         public void MapPinsEachRunOfCallsAtATower()
         {
             ImportAndOpenSheet();
@@ -172,7 +210,8 @@ namespace IxdaTro.Tests
             Phone.SetDate("dtfrom", "01-12-2026");
             Phone.SetDate("dtto", "04-12-2026");
             Phone.Pick("txtDurationFrom", "1");
-            Phone.Tap("Submit");
+            // A month-first phone writes the date bounds as the stored dates are.
+            InCulture("en-US", () => Phone.Tap("Submit"));
             Assert.StartsWith("Filter-", Top.Title);
             var corrected = Tab("Corrected");
             Assert.Contains("01-12-2026 09:15 | 120 | CALL-Out", corrected);
@@ -219,6 +258,8 @@ namespace IxdaTro.Tests
             Assert.Contains("| 2 | 00:01:30 |  | 404-10-1101-21002 | India Gate, Rajpath, New Delhi | 404-10-1101-21001 | Connaught Place, Block A, New Delhi", tracking);
             Assert.Contains("353911101234568 | 10-12-2026 11:00:00", tracking);
             Assert.Contains("| 1 | 00:00:20 |  | 404-10-1101-21002 | India Gate, Rajpath, New Delhi | 404-10-1101-21002 |", tracking);
+            InCulture("en-US", () => tracking = Tab("Daily IMEIA Tracking"));
+            Assert.Contains("353325101234567 | 12/10/2026", tracking);
 
             // "ra" is in the A number's name and in the India Gate tower's address only.
             Phone.Type("search", "filter");
@@ -230,6 +271,16 @@ namespace IxdaTro.Tests
             var corrected = Tab("Corrected");
             Assert.Equal(2, corrected.Split("| India Gate, Rajpath, New Delhi |").Length - 1);
             Assert.DoesNotContain("Connaught Place", corrected);
+
+            // The A side alone finds "ra" at the start of its name, "Ramesh Kumar".
+            Phone.Type("search", "filter");
+            Phone.Row(0);
+            Phone.Type("txtqaddress", "ra");
+            Phone.Check("chknumb", false);
+            Phone.SetDate("dtfrom", "10-12-2026");
+            Phone.SetDate("dtto", "11-12-2026");
+            Phone.Tap("Submit");
+            Assert.Equal(2, Tab("Corrected").Split("| India Gate, Rajpath, New Delhi |").Length - 1);
 
             // Junk, on the filtered sheet, drops the record with B number 1409876543.
             Phone.Type("search", "filter");

@@ -141,6 +141,11 @@ namespace IxdaTro.Tests
             Assert.Contains("Full IMEI :490154203237518", Screen);
             Phone.Tap("Second IMEI Generator");
             Assert.Contains("490154203237526", Screen);
+            // Last three digits 005: the candidates keep fifteen digits, one with a borrow.
+            Phone.Type("txtemie", "49015420323700");
+            Phone.Tap("Second IMEI Generator");
+            Assert.Contains("\n490154203237013", Screen);
+            Assert.Contains("\n490154203236999", Screen);
             Phone.Type("txtemie", "490154203237519");
             Phone.Tap("Validate IMEI");
             Assert.Contains("is Invalid", Screen);
@@ -160,19 +165,25 @@ namespace IxdaTro.Tests
             Open("Citizen Search");
             Phone.Tap("btnshare");
             Assert.Contains("Select District", Alert());
+            Assert.Equal("Show", Phone.Find<Xamarin.Forms.Button>("btnshare").Text);
             Phone.Pick("drpstate", "Rajasthan");
             Phone.Pick("drpdistrict", "Jaipur");
             Phone.Type("txtname", "su");
             Phone.Tap("btnshare");
             Assert.Contains("minimum 3", Alert());
             Phone.Type("txtname", "suresh");
+            Phone.Type("txtcolonyname", "ma");
+            Phone.Tap("btnshare");
+            Assert.Contains("Colony Name with minimum 3", Alert());
+            Phone.Type("txtcolonyname", "");
             Phone.Pick("drpdageto", "60");
             Phone.Tap("btnshare");
             Assert.IsType<VoterSearchDisplay>(Top);
             Assert.Contains("Total Records : 2", Screen);
             Phone.Type("search", "meena");
             Assert.Contains("Total Records : 1", Screen);
-            Phone.Type("search", "");
+            Phone.Type("search", null);
+            Assert.Contains("Total Records : 2", Screen);
             Phone.Action(0, "View Family / Colony");
             Assert.IsType<VoterSearchDisplayByPlot>(Top);
             Assert.Contains("Rohit Sharma", Screen);

@@ -102,6 +102,17 @@ namespace IxdaTro.Tests
         }
 
         [Fact]
+        public void MastersStoreNewMscAndMccMncRecords()
+        {
+            var msc = new IxdaTro.DB.DB_MSCMaster();
+            msc.SaveMSCAsync(new IxdaTro.Model.MSC { MSCCode = "99999", Circle = "Goa", Operator = "Airtel" }).Wait();
+            Assert.Equal("Goa", Assert.Single(msc.GetMSCAsync("99999").Result).Circle);
+            var mccmnc = new IxdaTro.DB.DB_MCCMNCMaster();
+            mccmnc.SaveMCCMNCAsync(new IxdaTro.Model.MCCMNC { MCC = "405", MNC = "999", Circle = "Goa", Operator = "Airtel" }).Wait();
+            Assert.Equal(1, mccmnc.MCCMNCCntExist("405", "999"));
+        }
+
+        [Fact]
         public void DatabaseBackupSharesTheDatabaseFile()
         {
             Open("Database Backup");

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using PhoneHost;
 using Xamarin.Forms;
 using Xunit;
@@ -57,6 +60,19 @@ namespace IxdaTro.Tests
             Phone.Tap("Validate OTP");
             Assert.IsType<IxdaTro.Pages.Dashboard>(Top);
             return mobile;
+        }
+
+        /// <summary>Takes the steps with the network down: the lookup service's port refuses them.</summary>
+        protected void Offline(Action steps)
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var refused = new WebProxy("http://" + closed.LocalEndpoint);
+            closed.Stop();
+            var proxy = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = refused;
+            try { steps(); }
+            finally { HttpClient.DefaultProxy = proxy; }
         }
 
         protected void Open(string dashboardButton)

@@ -37,6 +37,12 @@ namespace IxdaTro.Tests
             Assert.True(Validation.Emailvalidation("officer@police.example", true).flag);
             Assert.Equal("Email is not valid !", Validation.Emailvalidation("officer@", true).message);
             Assert.Equal("Enter at least 3 characters.", Validation.UserNamevalidation("Al", true).message);
+            Assert.True(Validation.UserNamevalidation(null, false).flag);
+            Assert.True(Validation.UserNamevalidation("", false).flag);
+            Assert.True(Validation.GSTvalidation("22AAAAA0000A1Z5", true).flag);
+            Assert.False(Validation.GSTvalidation("122AAAAA0000A1Z56", true).flag);
+            Assert.True(Validation.PANvalidation("ABCDE1234F", true).flag);
+            Assert.False(Validation.PANvalidation("XABCDE1234FY", true).flag);
         }
     }
 }

@@ -30,8 +30,10 @@ namespace IxdaTro.Tests
             Phone.Tap("Submit");
             Assert.Contains("Select State", Alert());
             Phone.Pick("drpstate", "Delhi");
+            Offline(() => { Phone.Tap("Submit"); Assert.Contains("refused", Alert()); });
             Phone.Tap("Submit");
             Assert.Contains("OTP sent", Alert());
+            Offline(() => { Phone.Tap("Validate OTP"); Assert.Contains("refused", Alert()); });
             Phone.Type("txtotp", WrongOtp(mobile));
             Phone.Tap("Validate OTP");
             Assert.Contains("Invalid OTP", Alert());
@@ -56,9 +58,11 @@ namespace IxdaTro.Tests
             Assert.Contains("not registered", Alert());
 
             Phone.Type("txtmobile", mobile);
+            Offline(() => { Phone.Tap("Submit"); Assert.Contains("refused", Alert()); });
             Phone.Tap("Submit");
             Assert.Contains("OTP sent", Alert());
             Phone.Type("Password", WrongOtp(mobile));
+            Offline(() => { Phone.Tap("Login"); Assert.Contains("refused", Alert()); });
             Phone.Tap("Login");
             Assert.Contains("Invalid OTP", Alert());
             Phone.Type("Password", Otp(mobile));

@@ -18,7 +18,7 @@ namespace App2
             // Clearing SelectedItem below re-raises ItemSelected with a null item, which the null
             // check absorbs.
             MasterPage.ListView.ItemSelected += ListView_ItemSelected;
-            Detail = new Xamarin.Forms.NavigationPage(new Dashboard());
+            Detail = new Xamarin.Forms.NavigationPage(page = new Dashboard());
         }
 
         private void ListView_ItemSelected(object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
@@ -42,8 +42,8 @@ namespace App2
 
             else
             {
-                // Any title besides Dashboard or Logout reaches here with page unset on first use,
-                // or with the last page reused.
+                // Any title besides Dashboard or Logout reaches here with the last page reused,
+                // at first the Dashboard the shell opened with.
                 page.Title = item.Title;
                 Detail = new Xamarin.Forms.NavigationPage(page);
                 IsPresented = false;
