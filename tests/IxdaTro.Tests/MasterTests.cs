@@ -113,6 +113,14 @@ namespace IxdaTro.Tests
         }
 
         [Fact]
+        public void StoredNamesKeepANumbersLeadingZero()
+        {
+            var names = new IxdaTro.DB.DB_MobileData();
+            names.SaveAllMobileDataBytrueCallerAsync(new System.Collections.Generic.List<IxdaTro.Model.TrueCaller> { new IxdaTro.Model.TrueCaller { Mobile = "09820054321", Name = "Sunita Sharma" } }).Wait();
+            Assert.Equal("Sunita Sharma", Assert.Single(names.GetMobileDataByCGIAsync("09820054321").Result).Name);
+        }
+
+        [Fact]
         public void DatabaseBackupSharesTheDatabaseFile()
         {
             Open("Database Backup");

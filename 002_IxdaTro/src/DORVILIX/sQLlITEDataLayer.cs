@@ -110,8 +110,8 @@ namespace DORVILIX
 
 
         /// <summary>
-        /// Returns "00000" when PrjName is null or empty. Otherwise it returns the generated code
-        /// even if the insert fails. UtilClass.projectcode and projectname are only updated when
+        /// Returns "00000" when PrjName is null or empty, or when the insert fails. Otherwise it
+        /// returns the generated code. UtilClass.projectcode and projectname are only updated when
         /// the insert succeeds.
         /// </summary>
         public string CreateProject(string PrjName, string ProjectType)
@@ -145,6 +145,7 @@ namespace DORVILIX
 
                 catch (Exception Ex1)
                 {
+                    dbProjectCode = "00000";
                 }
 
                 finally
@@ -186,8 +187,7 @@ namespace DORVILIX
         }
         
         /// <summary>
-        /// Always returns "true". Errors are swallowed, so the return value does not show whether
-        /// the statement ran.
+        /// Returns "true" when the statement ran and "false" when it failed.
         /// </summary>
         public string CDRDBExecQuery(string Query)
         {
@@ -202,6 +202,7 @@ namespace DORVILIX
 
             catch (Exception Ex1)
             {
+                return "false";
             }
 
             finally
@@ -254,7 +255,7 @@ namespace DORVILIX
 
 
         /// <summary>
-        /// Same as CDRDBExecQuery but uses _dbPathconnectionString. Always returns "true".
+        /// Same as CDRDBExecQuery but uses _dbPathconnectionString.
         /// </summary>
         public string CBFSDBExecQuery(string Query)
         {
@@ -269,6 +270,7 @@ namespace DORVILIX
 
             catch (Exception Ex1)
             {
+                return "false";
             }
 
             finally

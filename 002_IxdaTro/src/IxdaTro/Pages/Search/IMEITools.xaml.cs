@@ -137,12 +137,12 @@ namespace IxdaTro.Pages.Search
             try
             {
                 List<IMEIHandset> li = await bdata.IMEIHandsetSearch(txtemie.Text);
-                txtresult.Text = "Brand Name : " + li.FirstOrDefault().BrandName + System.Environment.NewLine + "Company Name : " + li.FirstOrDefault().CompanyName + System.Environment.NewLine + "Model Name: " + li.FirstOrDefault().ModelName + System.Environment.NewLine;
                 if (li.Count == 0)
                 {
                     await DisplayAlert("Alert", "No Data Found..", "Ok");
                     return;
                 }
+                txtresult.Text = "Brand Name : " + li.FirstOrDefault().BrandName + System.Environment.NewLine + "Company Name : " + li.FirstOrDefault().CompanyName + System.Environment.NewLine + "Model Name: " + li.FirstOrDefault().ModelName + System.Environment.NewLine;
             }
             catch
             {
