@@ -184,6 +184,7 @@ namespace IxdaTro.Tests
             Assert.Contains("Total Records : 1", Screen);
             Phone.Type("search", null);
             Assert.Contains("Total Records : 2", Screen);
+            Offline(() => { Phone.Action(0, "View Family / Colony"); Assert.Contains("try again", Alert()); });
             Phone.Action(0, "View Family / Colony");
             Assert.IsType<VoterSearchDisplayByPlot>(Top);
             Assert.Contains("Rohit Sharma", Screen);

@@ -57,15 +57,22 @@ namespace IxdaTro.Pages.Masters
             voterJsonModelFamily.citywardid = vd.citywardid;
             voterJsonModelFamily.ListNo = vd.Listno;
             voterJsonModelFamily.state = stateName;
-            var data = await bL_VoterData.VoterSearchFamily(voterJsonModelFamily, stateName);
-            if (data.Count == 0)
+            try
             {
-                await DisplayAlert("Alert", "No Data Found..", "Ok");
+                var data = await bL_VoterData.VoterSearchFamily(voterJsonModelFamily, stateName);
+                if (data.Count == 0)
+                {
+                    await DisplayAlert("Alert", "No Data Found..", "Ok");
+                }
+                else
+                {
+                    VoterSearchDisplayByPlot voterSearchDisplayByPlot = new VoterSearchDisplayByPlot(data);
+                    Navigation.PushAsync(voterSearchDisplayByPlot);
+                }
             }
-            else
+            catch
             {
-                VoterSearchDisplayByPlot voterSearchDisplayByPlot = new VoterSearchDisplayByPlot(data);
-                Navigation.PushAsync(voterSearchDisplayByPlot);
+                await DisplayAlert("Alert", "Error : try again after some time..", "Ok");
             }
 
         }
@@ -84,18 +91,25 @@ namespace IxdaTro.Pages.Masters
             voterJsonModelFamilyp.citywardid = vd.citywardid;
             // Spaces, hyphens, commas, slashes and dots are stripped from the plot number before
             // the lookup, so "12-A/3" is sent as "12A3".
-            voterJsonModelFamilyp.plotno = vd.PlotNo.Replace(" ", "").Replace("-", "").Replace(",", "").Replace("/", "").Replace(".","");
+            voterJsonModelFamilyp.plotno = (vd.PlotNo ?? "").Replace(" ", "").Replace("-", "").Replace(",", "").Replace("/", "").Replace(".","");
             voterJsonModelFamilyp.colonyno = vd.ColonyNo;
             voterJsonModelFamilyp.state = stateName;
-            var data = await bL_VoterData.VoterSearchFamilyPlot(voterJsonModelFamilyp, stateName);
-            if (data.Count == 0)
+            try
             {
-                await DisplayAlert("Alert", "No Data Found..", "Ok");
+                var data = await bL_VoterData.VoterSearchFamilyPlot(voterJsonModelFamilyp, stateName);
+                if (data.Count == 0)
+                {
+                    await DisplayAlert("Alert", "No Data Found..", "Ok");
+                }
+                else
+                {
+                    VoterSearchDisplayByPlot voterSearchDisplayByPlot = new VoterSearchDisplayByPlot(data);
+                    Navigation.PushAsync(voterSearchDisplayByPlot);
+                }
             }
-            else
+            catch
             {
-                VoterSearchDisplayByPlot voterSearchDisplayByPlot = new VoterSearchDisplayByPlot(data);
-                Navigation.PushAsync(voterSearchDisplayByPlot);
+                await DisplayAlert("Alert", "Error : try again after some time..", "Ok");
             }
 
         }
