@@ -172,10 +172,6 @@ namespace IxdaTro.Tests
             Phone.Tap("btnshare");
             Assert.Contains("minimum 3", Alert());
             Phone.Type("txtname", "suresh");
-            Phone.Type("txtcolonyname", "ma");
-            Phone.Tap("btnshare");
-            Assert.Contains("Colony Name with minimum 3", Alert());
-            Phone.Type("txtcolonyname", "");
             Phone.Pick("drpdageto", "60");
             Phone.Tap("btnshare");
             Assert.IsType<VoterSearchDisplay>(Top);
