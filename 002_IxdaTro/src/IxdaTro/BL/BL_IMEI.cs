@@ -15,13 +15,12 @@ namespace IxdaTro.BL
         public static string Secondimei(string IMEIFull)
         {
 
-            string IMEI = IMEIFull.Substring(IMEIFull.Length - 3);
-            string FullenteredIMEI = IMEIFull.Substring(0, IMEIFull.Length - 3);
             string masterimei = "";
             for (int i = 1; i <= 50; i++)
             {
-                // Added to the whole number, so a carry past 999 reaches the digits before the
-                // last three, and leading zeros keep the IMEI's length.
+                // Candidates are worked out on the whole number, so a carry past 999 or a borrow
+                // below 0 reaches the digits before the last three, and leading zeros keep the
+                // IMEI's length.
                 string add = (Convert.ToInt64(IMEIFull) + i).ToString("D" + IMEIFull.Length);
                 if (PassesTheLuhnCheck(add))
                 {
@@ -32,15 +31,7 @@ namespace IxdaTro.BL
 
             for (int j = 1; j <= 50; j++)
             {
-                string minus = "";
-                if ((Convert.ToInt32(IMEI) - j).ToString().Length == 1)
-                {
-                    minus = FullenteredIMEI + "00" + (Convert.ToInt32(IMEI) - j).ToString();
-                }
-                else
-                {
-                    minus = (Convert.ToInt64(IMEIFull) - j).ToString("D" + IMEIFull.Length);
-                }
+                string minus = (Convert.ToInt64(IMEIFull) - j).ToString("D" + IMEIFull.Length);
 
                 if (PassesTheLuhnCheck(minus))
                 {

@@ -85,6 +85,15 @@ namespace IxdaTro.Pages.BL
             return Convert.ToString(value, CultureInfo.InvariantCulture).Replace("'", "''");
         }
 
+        /// <summary>
+        /// Reads a CallDate in the day-first form Corrected writes, e.g. "10-12-2026 09:00",
+        /// whatever the device culture.
+        /// </summary>
+        private static DateTime CallDate(object value)
+        {
+            return DateTime.ParseExact(value.ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture);
+        }
+
         public DataTable Corrected()
         {
             DB_MSCMaster ds = new DB_MSCMaster();
@@ -372,8 +381,8 @@ namespace IxdaTro.Pages.BL
                     // The key is placed inside single quotes in the filter expression. Compute
                     // returns the count of matching rows, and 0 when none match.
                     dr["Calls"] = i_dSourceTable.Compute("Count(" + i_sAggregateColumn + ")", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
-                    dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).FirstOrDefault();
-                    dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).LastOrDefault();
+                    dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).FirstOrDefault();
+                    dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).LastOrDefault();
                     // In a DataTable filter, string comparison follows the table's CaseSensitive
                     // setting, which is false by default. Here that means 'CALL-IN-Roaming' also
                     // matches 'CALL-IN-ROAMING'.
@@ -676,8 +685,8 @@ namespace IxdaTro.Pages.BL
                 DateTime dtemp = new DateTime(tPH.Ticks);
                 dr["TotalDuration"] = dtemp.ToString("HH:mm:ss");
                 dr["TotalDuration"] = dr["TotalDuration"] + " ( " + i_dSourceTable.Compute("Count(" + i_sAggregateColumn + ")", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'") + " )";
-                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).FirstOrDefault();
-                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).LastOrDefault();
+                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).FirstOrDefault();
+                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).LastOrDefault();
 
                 dr["Call-In"] = i_dSourceTable.AsEnumerable().Where(row => row.Field<string>(i_sGroupByColumn) == dr[i_sGroupByColumn].ToString() && row.Field<string>("CallType") == "CALL-IN").Sum(row => Convert.ToDecimal(row.Field<string>("Callduration")));
                 if (dr["Call-In"] == DBNull.Value) { dr["Call-In"] = 0; }
@@ -926,8 +935,8 @@ namespace IxdaTro.Pages.BL
                 dr["SMS-Out-Roaming"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='SMS-Out-Roaming'");
                 dr["INTERNET"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='INTERNET'");
                 dr["OTHER"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='OTHER'");
-                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).FirstOrDefault();
-                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => DateTime.ParseExact(d, "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture)).LastOrDefault();
+                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).FirstOrDefault();
+                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).LastOrDefault();
             }
 
             return dtable;
@@ -1043,7 +1052,7 @@ namespace IxdaTro.Pages.BL
                     //record calling 
                     mmobile = dt1.Rows[i]["CallingA"].ToString();
                     mimsi = dt1.Rows[i]["IMSIA"].ToString();
-                    mcalldate = DateTime.ParseExact(dt1.Rows[i]["CallDate"].ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString();
+                    mcalldate = CallDate(dt1.Rows[i]["CallDate"]).ToString();
                     mimeia = dt1.Rows[i]["IMEIA"].ToString();
 
                     // beilacell holds the index of the span's first row until the span closes. It
@@ -1056,7 +1065,7 @@ namespace IxdaTro.Pages.BL
 
                     sd = dt1.Rows[i]["FirstCellIDA"].ToString();
                     showEILAdd = dt1.Rows[i]["FirstCellIDAAddress"].ToString();
-                    tomcalldate = DateTime.ParseExact(dt1.Rows[i]["CallDate"].ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString();
+                    tomcalldate = CallDate(dt1.Rows[i]["CallDate"]).ToString();
                     mnos = 1;
 
                     int rowval = i + 1;
@@ -1086,7 +1095,7 @@ namespace IxdaTro.Pages.BL
                         if (rowval == dt1.Rows.Count - 1) { i = rowval; }
 
 
-                        tomcalldate = DateTime.ParseExact(dt1.Rows[rowval]["CallDate"].ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture).ToString();
+                        tomcalldate = CallDate(dt1.Rows[rowval]["CallDate"]).ToString();
                         rowval++;
                         mnos++;
 

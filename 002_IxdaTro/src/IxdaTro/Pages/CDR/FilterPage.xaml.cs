@@ -309,30 +309,10 @@ namespace IxdaTro.Pages.CDR
 
             string selectquery = "";
 
-            // The separator is taken from the formatted date. If '-' appears, it wins over '/'.
-            char cha = '-';
-            var mydtfrom = dtfrom.Date.ToShortDateString();
-            if (mydtfrom.Contains("/"))
-            {
-                cha = '/';
-            }
-
-            if (mydtfrom.Contains("-"))
-            {
-                cha = '-';
-            }
-            string mydtfromwithtime = "";
-            // ToShortDateString depends on the device culture, so in either branch the bound is
-            // written year first from the picker's date itself, as the stored call dates are, and
-            // followed by the time and ":00". For 5 March 2024 it is "2024-03-05 ".
-            if (!(mydtfrom.Split(new char[] { '/' })[0].Length == 2))
-            {
-                mydtfromwithtime = dtfrom.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dtfromTime.Time.ToString() + ":00";
-            }
-            else
-            {
-                mydtfromwithtime = dtfrom.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dtfromTime.Time.ToString() + ":00";
-            }
+            // The bound is written year first from the picker's date itself, as the stored call
+            // dates are, whatever the device culture's short date, and followed by the time and
+            // ":00". For 5 March 2024 it is "2024-03-05 ".
+            string mydtfromwithtime = dtfrom.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dtfromTime.Time.ToString() + ":00";
 
             // This clause is ANDed on top of the earlier A/B address clause, so a row must also
             // have a cell address containing the text.
@@ -342,17 +322,8 @@ namespace IxdaTro.Pages.CDR
             }
 
 
-            string mydtto = dtto.Date.ToShortDateString();
-            string mydttowithtime = "";
             // The "to" bound is written the same way as the "from" bound.
-            if (!(mydtto.Split(new char[] { '/' })[0].Length == 2))
-            {
-                mydttowithtime = dtto.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dttoTime.Time.ToString() + ":00";
-            }
-            else
-            {
-                mydttowithtime = dtto.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dttoTime.Time.ToString() + ":00";
-            }
+            string mydttowithtime = dtto.Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + " " + dttoTime.Time.ToString() + ":00";
 
             if (chkjunk.IsChecked == true)
             {
