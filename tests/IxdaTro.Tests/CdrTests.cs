@@ -171,7 +171,7 @@ namespace IxdaTro.Tests
         public void DataLayerRecordsASheetInTheSchemaItCreates()
         {
             // The data layer opens CDR.DB first, so the tables are its own.
-            var data = new DORVILIX.sQLlITEDataLayer();
+            var data = new DORVILIX.SQLiteDataLayer();
             DORVILIX.UtilClass.projectcode = "1234567";
             var sheet = new DataTable();
             foreach (var column in new[] { "CALLINGA", "CallingAAddress", "CALLEDB", "CalledBAddress", "CalledBMobileOperator", "CalledBOperatorCircle", "CALLDATE", "CALLDURATION", "CALLTYPE", "FIRSTCELLIDA", "FirstcellidaAddress", "LASTCELLIDA", "IMEIA", "IMSIA", "Latitude", "Langitude", "CalledBCircle", "HandsetDetail", "CallingACircle", "CallingAOperatorCircle", "CallingAMobileOperator", "CALLTIME" })

@@ -28,7 +28,7 @@ namespace IxdaTro.BL
             {
                 var dpath = Path.GetFileName(currFile);
                 var sql = " SELECT Mobile, substr(Name || ' ' ||   [CareofName]  || ' ' || Address  || ' ' ||   City,0,480) as Mobileaddress from MobileData  where  Mobile in (" + ids + ")  ";
-                sQLlITEDataLayer obj = new sQLlITEDataLayer();
+                SQLiteDataLayer obj = new SQLiteDataLayer();
                 foreach (System.Data.DataRow dr in obj.ReturnDataTableMobileData(sql, Path.Combine(mdpath, dpath)).Rows)
                 {
                     MobileData dt = new MobileData();
@@ -56,7 +56,7 @@ namespace IxdaTro.BL
             foreach (string currFile in fileslist)
             {
                 var sql = " SELECT Mobile, substr(Name || ' ' ||   [CareofName]  || ' ' || Address  || ' ' ||   City,0,480) as Mobileaddress from MobileData  where  Mobile in (" + ids + ")  ";
-                sQLlITEDataLayer obj = new sQLlITEDataLayer();
+                SQLiteDataLayer obj = new SQLiteDataLayer();
                 foreach (System.Data.DataRow dr in obj.ReturnDataTableMobileData(sql,dpath +"/"+ Path.GetFileName(currFile)).Rows)
                 {
                     MobileData dt = new MobileData();
@@ -81,7 +81,7 @@ namespace IxdaTro.BL
             foreach (string currFile in fileslist)
             {
                 var sql = " SELECT * from MobileData  where  Mobile in (" + ids + ")  ";
-                sQLlITEDataLayer obj = new sQLlITEDataLayer();
+                SQLiteDataLayer obj = new SQLiteDataLayer();
                 foreach (System.Data.DataRow dr in obj.ReturnDataTableMobileData(sql, dpath + "/" + Path.GetFileName(currFile)).Rows)
                 {
                     MobileData dt = new MobileData();

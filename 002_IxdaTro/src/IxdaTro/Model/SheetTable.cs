@@ -3,7 +3,7 @@ using SQLite;
 namespace IxdaTro.Model
 {
     /// <summary>
-    /// One imported sheet of a project. SheetDate is text: sQLlITEDataLayer.SaveDataTable writes
+    /// One imported sheet of a project. SheetDate is text: SQLiteDataLayer.SaveDataTable writes
     /// SQLite datetime text there.
     /// </summary>
     public class SheetTable

@@ -106,7 +106,7 @@ namespace IxdaTro.Pages.BL
             // differences still join.
             string sql1 = " SELECT[CALLINGA]      , CA.Name [CallingAAddress]      ,[CALLEDB]      ,CB.Name [CalledBAddress]      ,m2.Operator [CalledBMobileOperator]      ,m2.Circle [CalledBOperatorCircle]      ,strftime('%d-%m-%Y %H:%M',CALLDATE)  CALLDATE      ,[CALLDURATION]      ,[CALLTYPE] ,[FIRSTCELLIDA]      ,SiteAddress [FirstcellidaAddress]      ,[LASTCELLIDA]      ,[IMEIA] ,[IMSIA]      ,x.Latitude [Latitude]      ,x.Longitude [Langitude]      ,m2.Circle || ',' || m2.Operator  [CalledBCircle]      ,[HandsetDetail]      ,m.Circle || ',' || m.Operator [CallingACircle]  ,m.Circle [CallingAOperatorCircle]      ,m.Operator [CallingAMobileOperator] ,   strftime('%H:%M:%S',CALLTIME) CALLTIME FROM   cdrtempall tt LEFT JOIN  TowerData x on upper(tt.FIRSTCELLIDA) = upper(x.CGI) LEFT JOIN  MSC m on substr(tt.CALLINGA,1,5) = m.MSCCode LEFT JOIN  MSC m2 on substr(tt.CALLEDB,1,5) = m2.MSCCode LEFT JOIN  MobileData CA on tt.CALLINGA = CA.Mobile LEFT JOIN  MobileData CB on tt.CALLEDB = CB.Mobile  where sheetid = '" + SqlValue(UtilClass.sheetid) + "' and projectcode = '" + SqlValue(UtilClass.projectcode) + "'  order by tt.CALLDATE";
 
-            sQLlITEDataLayer q = new sQLlITEDataLayer();
+            SQLiteDataLayer q = new SQLiteDataLayer();
             return q.CBFSDBReturnDataTable(sql1);
 
         }
@@ -122,7 +122,7 @@ namespace IxdaTro.Pages.BL
             string sql1 = " Select sum(Calls)  Calls, Number,mm.Name Name,m.Circle || ',' || m.Operator Circle,strftime('%d-%m-%Y %H:%M',Min(FirstCall)	)  FirstCall,strftime('%d-%m-%Y %H:%M',Max(LastCall)	) LastCall,sum([CALL-IN])  'CALL-IN',sum([CALL-OUT])  'CALL-OUT',sum([SMS-IN])   'SMS-IN',sum([SMS-OUT])  'SMS-OUT' ,sum([CALL-IN-ROAMING])  'CALL-IN-ROAMING',sum([CALL-OUT-ROAMING])  'CALL-OUT-ROAMING',sum([SMS-IN-ROAMING])   'SMS-IN-ROAMING',sum([SMS-OUT-ROAMING])  'SMS-OUT-ROAMING',sum([CALLFORWARDING-IN]) 'CALL-FORWARDING'  ,sum(INTERNET) INTERNET,Sum(OTHER) OTHER From (Select Count(*) Calls ,CalledB Number,calledbCircle Circle,Calltype,CalledBAddress,MIN(CallDate)	 FirstCall,Max(CallDate)	 LastCall,case when Calltype='CALL-IN' then Count(*) else 0 end as [CALL-IN],case when Calltype='CALL-Out' then Count(*) else 0 end as [CALL-Out],case when Calltype='SMS-IN' then Count(*) else 0 end as [SMS-IN],case when Calltype='SMS-Out' then Count(*) else 0 end as [SMS-OUT],case when Calltype='CALL-IN-ROAMING' then Count(*) else 0 end as [CALL-IN-ROAMING],case when Calltype='CALL-OUT-ROAMING' then Count(*) else 0 end as [CALL-OUT-ROAMING],case when Calltype='SMS-IN-ROAMING' then Count(*) else 0 end as [SMS-IN-ROAMING],case when Calltype='SMS-OUT-ROAMING' then Count(*) else 0 end as [SMS-OUT-ROAMING],case when Calltype='CALLFORWARDING-IN' then Count(*) else 0 end as [CALLFORWARDING-IN],case when Calltype='INTERNET' then Count(*) else 0 end as [INTERNET],case when Calltype='OTHER' then Count(*) else 0 end as OTHER from   [CDRTempall] t where t.ProjectCode = '" + SqlValue(UtilClass.projectcode) + "'  and t.Sheetid = '" + SqlValue(UtilClass.sheetid) + "'        group by calledb,calledbCircle, calltype,CalledBAddress,ProjectCode,SheetID  union all Select Count(*) Calls ,callinga Number,callingaCircle Circle,Calltype,CalledBAddress,MIN(CallDate)	 FirstCall,Max(CallDate)	LastCall,case when Calltype='CALL-IN' then Count(*) else 0 end as [CALL-IN],case when Calltype='CALL-Out' then Count(*) else 0 end as [CALL-Out],case when Calltype='SMS-IN' then Count(*) else 0 end as [SMS-IN],case when Calltype='SMS-Out' then Count(*) else 0 end as [SMS-OUT],case when Calltype='CALL-IN-ROAMING' then Count(*) else 0 end as [CALL-IN-ROAMING],case when Calltype='CALL-OUT-ROAMING' then Count(*) else 0 end as [CALL-OUT-ROAMING],case when Calltype='SMS-IN-ROAMING' then Count(*) else 0 end as [SMS-IN-ROAMING],case when Calltype='SMS-OUT-ROAMING' then Count(*) else 0 end as [SMS-OUT-ROAMING],case when Calltype='CALLFORWARDING-IN' then Count(*) else 0 end as [CALLFORWARDING-IN],case when Calltype='INTERNET' then Count(*) else 0 end as [INTERNET],case when Calltype='OTHER' then Count(*) else 0 end as OTHER from   [CDRTempall] t where t.ProjectCode = '" + SqlValue(UtilClass.projectcode) + "'  and t.Sheetid = '" + SqlValue(UtilClass.sheetid) + "'        group by callinga,callingaCircle, calltype,CalledBAddress,ProjectCode,SheetID) tt LEFT JOIN  MSC m on substr(tt.Number,1,5) = m.MSCCode" +
                 "  LEFT JOIN  MobileData mm on tt.Number = mm.Mobile  Group By  Number  order by  Calls desc";
 
-            sQLlITEDataLayer q = new sQLlITEDataLayer();
+            SQLiteDataLayer q = new SQLiteDataLayer();
             return q.CBFSDBReturnDataTable(sql1);
         }
         public DataTable MaxDuration()
@@ -138,7 +138,7 @@ namespace IxdaTro.Pages.BL
                 "" +
                 " LEFT JOIN  MobileData mm on tt.Number = mm.Mobile Group By  Number  order by  sum(CallDuration) desc";
 
-            sQLlITEDataLayer q = new sQLlITEDataLayer();
+            SQLiteDataLayer q = new SQLiteDataLayer();
             return q.CBFSDBReturnDataTable(sql1);
         }
         public DataTable MaxLocation()
@@ -151,7 +151,7 @@ namespace IxdaTro.Pages.BL
 
 
 
-            sQLlITEDataLayer q = new sQLlITEDataLayer();
+            SQLiteDataLayer q = new SQLiteDataLayer();
             return q.CBFSDBReturnDataTable(sql1);
         }
 
@@ -316,7 +316,7 @@ namespace IxdaTro.Pages.BL
             // CallingA of the earliest record by CALLDATE.
             string sql2 = "	Select '-' '--', COUNT(*) TotalRecords,strftime('%d-%m-%Y %H:%M',MIN(CallDate)	) MinCallDate,strftime('%d-%m-%Y %H:%M',MAX(CallDate)) MaxCallDate,	(Select COUNT(*) from cdrtempall t where  CALLTYPE = 'CALL-IN' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   CALLIN,(Select COUNT(*) from cdrtempall t where CALLTYPE = 'CALL-Out' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   CALLOut,  (Select COUNT(*) from cdrtempall t where CALLTYPE = 'SMS-IN' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   SMSIN, (Select COUNT(*) from cdrtempall t where CALLTYPE = 'SMS-Out' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   SMSOut,  (Select COUNT(*) from cdrtempall t where CALLTYPE = 'CALL-IN-ROAMING' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   CALLINROAMING, (Select COUNT(*) from cdrtempall t where CALLTYPE = 'CALL-OUT-ROAMING' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   CALLOutROAMING,(Select COUNT(*) from cdrtempall t where CALLTYPE = 'SMS-IN-ROAMING' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   SMSINROAMING,  (Select COUNT(*) from cdrtempall t where CALLTYPE = 'SMS-OUT-ROAMING' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   SMSOutROAMING, (Select COUNT(*) from cdrtempall t where CALLTYPE = 'INTERNET' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   INTERNET,  (Select COUNT(*) from cdrtempall t where CALLTYPE = 'OTHER' and t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid)   OTHER,  (Select  CallingA from cdrtempall t where t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid order by CALLDATE Limit 1 )   SubscriberNo,( Select Name from MobileData where Mobile = (Select  CallingA from cdrtempall t where t.projectcode = tt.projectcode  and t.sheetid = tt.sheetid order by CALLDATE Limit 1 ))   SubscriberDetail   From cdrtempall tt where sheetid = '" + SqlValue(UtilClass.sheetid) + "' and projectcode = '" + SqlValue(UtilClass.projectcode) + "'  group by projectcode,sheetid";
 
-            sQLlITEDataLayer q = new sQLlITEDataLayer();
+            SQLiteDataLayer q = new SQLiteDataLayer();
             return GenerateTransposedTable(q.CBFSDBReturnDataTable(sql2));
         }
 

@@ -369,8 +369,8 @@ namespace IxdaTro.Pages.CDR
             // string.
             selectquery = selectquery + " order by CALLDATE ";
 
-            var sQLi = new sQLlITEDataLayer();
-            var dt = sQLi.CBFSDBReturnDataTable(selectquery);
+            var dataLayer = new SQLiteDataLayer();
+            var dt = dataLayer.CBFSDBReturnDataTable(selectquery);
 
 
             dt = OrderTable(dt);
@@ -383,13 +383,13 @@ namespace IxdaTro.Pages.CDR
             long randomsheetno = random.Next(100000, 999999);
             randomsheetno = randomsheetno + 1000000;
 
-            var parentsheet = sQLi.GetInfoSqlite("Select SheetCircle From SheetTable where SheetID = '" + EscapeSqlValue(UtilClass.sheetid) + "'");
+            var parentsheet = dataLayer.GetInfoSqlite("Select SheetCircle From SheetTable where SheetID = '" + EscapeSqlValue(UtilClass.sheetid) + "'");
 
             var first4strandno = randomsheetno.ToString().Substring(0, 4);
             var sheetnumber = "Filter-" + first4strandno + "_" + UtilClass.sheetname;
             // The result is saved under the current project, with the source sheet's SheetCircle
             // as its parent, even when no rows match.
-            sQLi.SaveDataTable(dt, UtilClass.projectcode, sheetnumber, parentsheet, "", 0);
+            dataLayer.SaveDataTable(dt, UtilClass.projectcode, sheetnumber, parentsheet, "", 0);
 
             GC.Collect();
             GC.WaitForPendingFinalizers();

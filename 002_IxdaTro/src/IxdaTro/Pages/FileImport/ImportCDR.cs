@@ -21,7 +21,7 @@ namespace IxdaTro.Pages.FileImport
     /// </summary>
     public class ImportCDR : ContentPage
     {
-        /// <summary>The columns sQLlITEDataLayer.SaveDataTable stores.</summary>
+        /// <summary>The columns SQLiteDataLayer.SaveDataTable stores.</summary>
         static readonly string[] SheetColumns = { "CALLINGA", "CallingAAddress", "CALLEDB", "CalledBAddress", "CalledBMobileOperator",
             "CalledBOperatorCircle", "CALLDATE", "CALLDURATION", "CALLTYPE", "FIRSTCELLIDA", "FirstcellidaAddress", "LASTCELLIDA", "IMEIA",
             "IMSIA", "Latitude", "Langitude", "CalledBCircle", "HandsetDetail", "CallingACircle", "CallingAOperatorCircle",
@@ -89,7 +89,7 @@ namespace IxdaTro.Pages.FileImport
             string cellIds = Values("FIRSTCELLIDA", "LASTCELLIDA");
             string numbers = Values("CALLINGA", "CALLEDB");
 
-            var data = new sQLlITEDataLayer();
+            var data = new SQLiteDataLayer();
             data.SaveDataTable(table, UtilClass.projectcode, Path.GetFileName(file.Text), ((MCCMNCFull)circle.SelectedItem).OperatorCircle, "", 0);
 
             await new BL_TowerData().TowerSearchBulkAndSaveAsync(cellIds);

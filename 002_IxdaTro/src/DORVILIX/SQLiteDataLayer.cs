@@ -7,7 +7,7 @@ using System.IO;
 
 namespace DORVILIX
 {
-    public class sQLlITEDataLayer
+    public class SQLiteDataLayer
     {
         private SqliteConnection myConnection = new SqliteConnection();
         private DataSet myDataSet = new DataSet();
@@ -25,7 +25,7 @@ namespace DORVILIX
         public string dbPath = "";
         public string _dbPathconnectionString = "";
         
-             public sQLlITEDataLayer()
+             public SQLiteDataLayer()
         {
 
             // These statics are shared by all instances and are refreshed from UtilClass every
