@@ -32,7 +32,7 @@ namespace IxdaTro.Pages
             Add("Mobile Search", () => new MobileSearchAsk());
             Add("Header Master", () => new HeaderMaster());
             Add("Call Type Master", () => new CallTypeMaster());
-            Add("Settings", () => Device.RuntimePlatform == Device.iOS ? (Page)new Settings.IosPathSettings() : new Settings.Settings());
+            Add("Settings", () => Device.RuntimePlatform == Device.iOS ? new Settings.IosPathSettings() : new Settings.Settings());
             Add("Database Backup", () => new DBBackup());
             Content = new ScrollView { Content = buttons };
         }

@@ -33,7 +33,7 @@ namespace XF_Login.Pages
                     {
 
                         UserValidation userValidation = new UserValidation();
-                        var deviceId = (IDevice)DependencyService.Get<IDevice>();
+                        var deviceId = DependencyService.Get<IDevice>();
                         userValidation.deviceID = deviceId.GetIdentifier();
                         userValidation.mobile = Preferences.Get("Mobile", string.Empty);
                         var j = JsonConvert.SerializeObject(userValidation);
@@ -117,7 +117,7 @@ namespace XF_Login.Pages
                 return;
             }
             UserOTPSubmit userOTP = new UserOTPSubmit();
-            var deviceId = (IDevice)DependencyService.Get<IDevice>();
+            var deviceId = DependencyService.Get<IDevice>();
             userOTP.deviceID = deviceId.GetIdentifier();
             // Commas in the maker or device name become spaces, e.g. "Acme Phone,2" is sent as
             // "Acme Phone 2".
@@ -187,7 +187,7 @@ namespace XF_Login.Pages
                 return;
             }
             UserOTP userOTP = new UserOTP();
-            var deviceId = (IDevice)DependencyService.Get<IDevice>();
+            var deviceId = DependencyService.Get<IDevice>();
             userOTP.deviceID = deviceId.GetIdentifier();
             userOTP.deviceModel = (DeviceInfo.Manufacturer + " " + DeviceInfo.Name).Replace(",", " ");
             userOTP.deviceOS = DeviceInfo.Platform.ToString();
@@ -247,7 +247,7 @@ namespace XF_Login.Pages
         /// </summary>
         private async void btntest_Clicked(object sender, EventArgs e)
         {
-            var deviceId = (IDevice)DependencyService.Get<IDevice>();
+            var deviceId = DependencyService.Get<IDevice>();
             await DisplayAlert("Alert", deviceId.GetIdentifier(), "Ok");
         }
     }
