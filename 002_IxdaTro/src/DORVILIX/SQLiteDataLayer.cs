@@ -121,7 +121,6 @@ namespace DORVILIX
             if (!string.IsNullOrEmpty(PrjName))
             {
 
-                PrjName = PrjName;
                 Random rnd = new Random();
                 // Same range as sheet IDs: 1100000..1999998 after the offset.
                 Int64 PCode = rnd.Next(100000, 999999);
@@ -164,9 +163,8 @@ namespace DORVILIX
             SqliteConnection myConnection = new SqliteConnection();
             myConnection.ConnectionString = _dbPathconnectionString;
 
-            // The trailing-comma replace does nothing on this fixed text. Fill opens and closes
-            // the connection itself.
-            SqliteDataAdapter myDataAdapter = new SqliteDataAdapter("Select ProjectCode,ProjectName,CreateDate From Projectmaster Order by CreateDate Desc ".Replace(",)", ")"), myConnection);
+            // Fill opens and closes the connection itself.
+            SqliteDataAdapter myDataAdapter = new SqliteDataAdapter("Select ProjectCode,ProjectName,CreateDate From Projectmaster Order by CreateDate Desc ", myConnection);
             DataTable dt = new DataTable();
             myDataAdapter.Fill(dt);
             return dt;
@@ -180,7 +178,7 @@ namespace DORVILIX
             SqliteConnection myConnection = new SqliteConnection();
             myConnection.ConnectionString = _dbPathconnectionString;
 
-            SqliteDataAdapter myDataAdapter = new SqliteDataAdapter("Select ProjectCode,ProjectName,CreateDate From Projectmaster Order by CreateDate Desc ".Replace(",)", ")"), myConnection);
+            SqliteDataAdapter myDataAdapter = new SqliteDataAdapter("Select ProjectCode,ProjectName,CreateDate From Projectmaster Order by CreateDate Desc ", myConnection);
             DataTable dt = new DataTable();
             myDataAdapter.Fill(dt);
             return dt;
@@ -319,7 +317,7 @@ namespace DORVILIX
             try {
                 myDataAdapter.Fill(dt);
             }
-            catch (Exception Ex) { Ex.Message.ToString(); }
+            catch (Exception Ex) { }
             return dt;
         }
         
@@ -328,9 +326,8 @@ namespace DORVILIX
             SqliteConnection myConnection = new SqliteConnection();
             myConnection.ConnectionString = _dbPathconnectionString;
 
-            // Because of operator precedence, Replace applies only to the " order by SheetDate"
-            // literal. An unset projectcode is bound as "".
-            SqliteDataAdapter myDataAdapter = new SqliteDataAdapter("Select SheetID,SheetName,SheetDate from SheetTable where ProjectCode = @ProjectCode" + " order by SheetDate".Replace(",)", ")"), myConnection);
+            // An unset projectcode is bound as "".
+            SqliteDataAdapter myDataAdapter = new SqliteDataAdapter("Select SheetID,SheetName,SheetDate from SheetTable where ProjectCode = @ProjectCode" + " order by SheetDate", myConnection);
             myDataAdapter.SelectCommand.Parameters.AddWithValue("@ProjectCode", UtilClass.projectcode ?? "");
             DataTable dt = new DataTable();
             myDataAdapter.Fill(dt);
@@ -585,8 +582,6 @@ namespace DORVILIX
         public void SaveDataTable(DataTable ParamDT, string ProjectCode, string SheetName, string SheetCircle, string originaltablestring,int isFilter)
         {
 
-            int count = ParamDT.Rows.Count;
-
             // The caller's table is disposed right after this copy, so the caller must not use
             // ParamDT after this call.
             DataTable DT = ParamDT.Copy(); 
@@ -604,8 +599,6 @@ namespace DORVILIX
                     "CALLDATE", "CALLDURATION", "CALLTYPE", "FIRSTCELLIDA", "FirstcellidaAddress",
                     "LASTCELLIDA", "IMEIA", "IMSIA", "Latitude", "Langitude", "CalledBCircle", "HandsetDetail",
                     "CallingACircle", "CallingAOperatorCircle", "CallingAMobileOperator", "CALLTIME");
-
-                int DTLength = DT.Rows.Count;
 
                 string dbSheetID;
 
@@ -740,7 +733,7 @@ namespace DORVILIX
                         Foocmd.Parameters.AddWithValue("@CalledBAddress", CleanValue(dr1["CalledBAddress"].ToString().Trim()));
                         Foocmd.Parameters.AddWithValue("@CalledBMobileOperator", CleanValue(dr1["CalledBMobileOperator"].ToString().Trim()));
                         Foocmd.Parameters.AddWithValue("@CalledBOperatorCircle", CleanValue(dr1["CalledBOperatorCircle"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CALLDATE", CleanValue(callDate.ToString().Trim()));
+                        Foocmd.Parameters.AddWithValue("@CALLDATE", CleanValue(callDate.Trim()));
                         Foocmd.Parameters.AddWithValue("@CALLDURATION", CleanValue(dr1["CALLDURATION"]));
                         Foocmd.Parameters.AddWithValue("@CALLTYPE", CleanValue(dr1["CALLTYPE"]));
                         Foocmd.Parameters.AddWithValue("@FIRSTCELLIDA", CleanValue(dr1["FIRSTCELLIDA"]));
@@ -764,9 +757,7 @@ namespace DORVILIX
                     }
                     catch (Exception Ex1)
                     {
-                        // The message is kept only in a local variable, so a failed row leaves no
-                        // trace in the result.
-                        string log = Ex1.Message;
+                        // A failed row leaves no trace in the result.
                     }
                     finally
                     {

@@ -38,7 +38,7 @@ namespace DORVILIX
             for (int i = 0; i < dt.Columns.Count; i++)
             {
                 DataRow row = dt1.NewRow();
-                row[0] = dt.Columns[i].ColumnName.ToString();
+                row[0] = dt.Columns[i].ColumnName;
                 for (int j = 0; j < dt.Rows.Count; j++)
                 {
                     // Source row j goes in column j + 1 because column 0 holds the name.

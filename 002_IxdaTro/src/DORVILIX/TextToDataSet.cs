@@ -95,7 +95,7 @@ namespace DORVILIX
                         foreach (string temp in tempRow)
                         {
 
-                            string col = temp.ToString();
+                            string col = temp;
                             dt.Columns.Add(col);
                         }
                         x = 1;
@@ -111,7 +111,7 @@ namespace DORVILIX
                             i = 0;
                             foreach (string temp in tempRow)
                             {
-                                dr[i] = temp.ToString();
+                                dr[i] = temp;
                                 i = i + 1;
                             }
                             dt.Rows.Add(dr);

@@ -164,7 +164,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
         }
 
@@ -190,7 +189,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }

@@ -36,7 +36,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
         }
         public async Task<List<TowerData>> TowerSearchbyCGI(string searchdataids)
@@ -61,7 +60,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }
@@ -84,7 +82,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }

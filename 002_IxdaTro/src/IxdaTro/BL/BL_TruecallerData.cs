@@ -37,7 +37,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
         }
 
@@ -63,7 +62,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }

@@ -30,7 +30,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }
@@ -53,7 +52,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }
@@ -80,7 +78,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }
@@ -106,7 +103,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }
@@ -132,7 +128,6 @@ namespace IxdaTro.BL
             }
             catch (Exception ex)
             {
-                string t = ex.Message.ToString();
             }
             return flist;
         }

@@ -43,9 +43,7 @@ namespace IxdaTro.DB
         /// </summary>
         public Hashtable CallTypehashtable()
         {
-            List<CallType> alternateEmailList = new List<CallType>();
-
-            alternateEmailList = database.Table<CallType>().ToListAsync().Result;
+            List<CallType> alternateEmailList = database.Table<CallType>().ToListAsync().Result;
 
             Hashtable tbmobile = new Hashtable();
             foreach (CallType lm in alternateEmailList)
@@ -59,7 +57,6 @@ namespace IxdaTro.DB
                 }
                 catch (Exception ex)
                 {
-                    string message = ex.Message;
                 }
 
 

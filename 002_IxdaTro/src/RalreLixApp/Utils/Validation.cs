@@ -56,8 +56,7 @@ namespace RalreLixApp.Utils
             // "Value Required". When it is not required, null or empty passes at once.
             if (required)
             {
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;
@@ -100,8 +99,7 @@ namespace RalreLixApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required)
             {
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;
@@ -145,8 +143,7 @@ namespace RalreLixApp.Utils
             if (required)
             {
 
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;
@@ -185,8 +182,7 @@ namespace RalreLixApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required)
             {
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;
@@ -226,8 +222,7 @@ namespace RalreLixApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required)
             {
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;
@@ -274,8 +269,7 @@ namespace RalreLixApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required)
             {
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;
@@ -315,8 +309,7 @@ namespace RalreLixApp.Utils
             Resultvalidation result = new Resultvalidation();
             if (required)
             {
-                Resultvalidation result1 = new Resultvalidation();
-                result1 = Validation.requiredvalidation(inputstring);
+                Resultvalidation result1 = Validation.requiredvalidation(inputstring);
                 if (result1.flag == false)
                 {
                     return result1;

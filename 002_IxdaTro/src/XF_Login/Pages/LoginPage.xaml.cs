@@ -41,7 +41,6 @@ namespace XF_Login.Pages
                         HttpClient client = new HttpClient();
                         var response = await client.PostAsync(PublicVariables.AuthSiteDomain()+"type=verifyapp", new StringContent(j, Encoding.UTF8, "application/json"));
                         var serverResponse = await response.Content.ReadAsStringAsync();
-                        UserMessage user1 = new UserMessage();
                         var user = JsonConvert.DeserializeObject<UserMessage>(serverResponse);
 
                         // Any answer other than "success" from verifyapp drops every saved
@@ -131,8 +130,7 @@ namespace XF_Login.Pages
                 HttpClient client = new HttpClient();
                 var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=verifyloginotp", new StringContent(j, Encoding.UTF8, "application/json"));
                 var serverResponse = await response.Content.ReadAsStringAsync();
-                UserDataWithMessage user = new UserDataWithMessage();
-                user = JsonConvert.DeserializeObject<UserDataWithMessage>(serverResponse);
+                UserDataWithMessage user = JsonConvert.DeserializeObject<UserDataWithMessage>(serverResponse);
 
                 if (user.response == "success")
                 {
@@ -198,8 +196,7 @@ namespace XF_Login.Pages
                 HttpClient client = new HttpClient();
                 var response = await client.PostAsync(PublicVariables.AuthSiteDomain() + "type=loginwithotp", new StringContent(j, Encoding.UTF8, "application/json"));
                 var serverResponse = await response.Content.ReadAsStringAsync();
-                UserMessage user = new UserMessage();
-                user = JsonConvert.DeserializeObject<UserMessage>(serverResponse);
+                UserMessage user = JsonConvert.DeserializeObject<UserMessage>(serverResponse);
 
                 if (user.response == "success")
                 {

@@ -3,7 +3,6 @@ using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net.Http;
-using system = System.Net.Http;
 using Newtonsoft.Json;
 using App2;
 using BasicApp.Models;
@@ -64,8 +63,7 @@ namespace XF_Login.Pages
                         new StringContent(json, Encoding.UTF8, "application/json"));
                     var content = await response.Content.ReadAsStringAsync();
 
-                    UserMessage obj = new UserMessage();
-                    obj = JsonConvert.DeserializeObject<UserMessage>(content);
+                    UserMessage obj = JsonConvert.DeserializeObject<UserMessage>(content);
                     // Only the exact lowercase "success" continues; any other value shows the server's
                     // message.
                     if (obj.response == "success")
@@ -92,8 +90,7 @@ namespace XF_Login.Pages
                             new StringContent(userdetail, Encoding.UTF8, "application/json"));
                         var content2 = await Response2.Content.ReadAsStringAsync();
 
-                        UserDataWithMessage obj2 = new UserDataWithMessage();
-                        obj2 = JsonConvert.DeserializeObject<UserDataWithMessage>(content2);
+                        UserDataWithMessage obj2 = JsonConvert.DeserializeObject<UserDataWithMessage>(content2);
                         // On success the first entry of userDetails is read, so the server must return
                         // at least one user record.
                         if (obj2.response == "success")
@@ -202,8 +199,7 @@ namespace XF_Login.Pages
                     new StringContent(json, Encoding.UTF8, "application/json"));
                     var content = await response.Content.ReadAsStringAsync();
 
-                    UserMessage obj = new UserMessage();
-                    obj = JsonConvert.DeserializeObject<UserMessage>(content);
+                    UserMessage obj = JsonConvert.DeserializeObject<UserMessage>(content);
                     if (obj.response == "success")
                     {
                         await DisplayAlert("Alert", obj.message, "Ok");

@@ -24,48 +24,48 @@ namespace IxdaTro.Pages.BL
         public void showtab(string TitleFormatted, WebView webview)
         {
 
-            if (TitleFormatted.ToString() == "Summary")
+            if (TitleFormatted == "Summary")
             {
                 TableFormatDisplay.ShowTableColoured(SummeryDtFn(), webview);
             }
-            if (TitleFormatted.ToString() == "Corrected")
+            if (TitleFormatted == "Corrected")
             {
                 TableFormatDisplay.ShowTable(Corrected(), webview);
             }
-            if (TitleFormatted.ToString() == "Max Call")
+            if (TitleFormatted == "Max Call")
             {
                 TableFormatDisplay.ShowTable(MaxCall(), webview);
             }
 
-            if (TitleFormatted.ToString() == "Max Circle Call")
+            if (TitleFormatted == "Max Circle Call")
             {
                 TableFormatDisplay.ShowTable(MaxCircleCall(Corrected()), webview);
             }
-            if (TitleFormatted.ToString() == "Daily First Last Call")
+            if (TitleFormatted == "Daily First Last Call")
             {
                 TableFormatDisplay.ShowTable(DailyFirstLastSheet(Corrected()), webview);
             }
-            if (TitleFormatted.ToString() == "Max Duration")
+            if (TitleFormatted == "Max Duration")
             {
                 TableFormatDisplay.ShowTable(MaxDuration(), webview);
             }
-            if (TitleFormatted.ToString() == "Max IMEI")
+            if (TitleFormatted == "Max IMEI")
             {
                 TableFormatDisplay.ShowTable(MAXIMEIA(Corrected()), webview);
             }
-            if (TitleFormatted.ToString() == "Daily IMEIA Tracking")
+            if (TitleFormatted == "Daily IMEIA Tracking")
             {
                 TableFormatDisplay.ShowTable(DailyIMEIATracking(Corrected()), webview);
             }
-            if (TitleFormatted.ToString() == "Max Location")
+            if (TitleFormatted == "Max Location")
             {
                 TableFormatDisplay.ShowTable(MaxLocation(), webview);
             }
-            if (TitleFormatted.ToString() == "Daily First Last Location")
+            if (TitleFormatted == "Daily First Last Location")
             {
                 TableFormatDisplay.ShowTable(DailyFirstLastLocation(Corrected()), webview);
             }
-            if (TitleFormatted.ToString() == "Roaming Calls")
+            if (TitleFormatted == "Roaming Calls")
             {
                 DataView RFlterDt = new DataView(Corrected());
                 // DataView LIKE follows the table's case setting, which is case-insensitive by
@@ -134,8 +134,6 @@ namespace IxdaTro.Pages.BL
             // only its minutes and seconds. For example, 3725 seconds gives 1 and "02:05", shown
             // as "1:02:05". Hours are not capped at 24.
             string sql1 = " Select (sum(CallDuration) /3600) || ':' || strftime('%M:%S', sum(CallDuration) /86400.0) TotalDuration, Number,mm.Name Name,m.Circle || ',' || m.Operator Circle,strftime('%d-%m-%Y %H:%M',Min(FirstCall)) FirstCall,strftime('%d-%m-%Y %H:%M',Max(LastCall) ) LastCall ,(sum([CALL-IN]) /3600) || ':' || strftime('%M:%S', sum([CALL-IN]) /86400.0) 'CALL-IN' ,(sum([CALL-OUT]) /3600) || ':' || strftime('%M:%S', sum([CALL-OUT]) /86400.0) 'CALL-OUT' ,(sum([SMS-IN]) /3600) || ':' || strftime('%M:%S', sum([SMS-IN]) /86400.0) 'SMS-IN' ,(sum([SMS-OUT]) /3600) || ':' || strftime('%M:%S', sum([SMS-OUT]) /86400.0) 'SMS-OUT' ,(sum([CALL-IN-ROAMING]) /3600) || ':' || strftime('%M:%S', sum([CALL-IN-ROAMING]) /86400.0) 'CALL-IN-ROAMING' ,(sum([CALL-OUT-ROAMING]) /3600) || ':' || strftime('%M:%S', sum([CALL-OUT-ROAMING]) /86400.0) 'CALL-OUT-ROAMING' ,(sum([SMS-IN-ROAMING]) /3600) || ':' || strftime('%M:%S', sum([SMS-IN-ROAMING]) /86400.0) 'SMS-IN-ROAMING' ,(sum([SMS-OUT-ROAMING]) /3600) || ':' || strftime('%M:%S', sum([SMS-OUT-ROAMING]) /86400.0) 'SMS-OUT-ROAMING' ,(sum([CALLFORWARDING-IN]) /3600) || ':' || strftime('%M:%S', sum([CALLFORWARDING-IN]) /86400.0) 'CALL-FORWARDING' ,(sum([INTERNET]) /3600) || ':' || strftime('%M:%S', sum([INTERNET]) /86400.0) 'INTERNET' ,(sum([OTHER]) /3600) || ':' || strftime('%M:%S', sum([OTHER]) /86400.0) 'OTHER' From (Select sum(CallDuration) CallDuration ,CalledB Number, Calltype,MIN(CallDate)	 FirstCall,Max(CallDate)	 LastCall,case when Calltype='CALL-IN' then sum(CallDuration) else 0 end as [CALL-IN],case when Calltype='CALL-Out' then sum(CallDuration) else 0 end as [CALL-Out],case when Calltype='SMS-IN' then sum(CallDuration) else 0 end as [SMS-IN],case when Calltype='SMS-Out' then sum(CallDuration) else 0 end as [SMS-OUT],case when Calltype='CALL-IN-ROAMING' then sum(CallDuration) else 0 end as [CALL-IN-ROAMING],case when Calltype='CALL-OUT-ROAMING' then sum(CallDuration) else 0 end as [CALL-OUT-ROAMING],case when Calltype='SMS-IN-ROAMING' then sum(CallDuration) else 0 end as [SMS-IN-ROAMING],case when Calltype='SMS-OUT-ROAMING' then sum(CallDuration) else 0 end as [SMS-OUT-ROAMING],case when Calltype='CALLFORWARDING-IN' then sum(CallDuration) else 0 end as [CALLFORWARDING-IN],case when Calltype='INTERNET' then sum(CallDuration) else 0 end as [INTERNET],case when Calltype='OTHER' then sum(CallDuration) else 0 end as OTHER from   [CDRTempall] t where t.ProjectCode = '" + SqlValue(UtilClass.projectcode) + "'  and t.Sheetid = '" + SqlValue(UtilClass.sheetid) + "'        group by calledb,calledbCircle, calltype,CalledBAddress,ProjectCode,SheetID  union all Select sum(CallDuration) CallDuration ,callinga Number,Calltype,MIN(CallDate)	 FirstCall,Max(CallDate)	 LastCall,case when Calltype='CALL-IN' then sum(CallDuration) else 0 end as [CALL-IN],case when Calltype='CALL-Out' then sum(CallDuration) else 0 end as [CALL-Out],case when Calltype='SMS-IN' then sum(CallDuration) else 0 end as [SMS-IN],case when Calltype='SMS-Out' then sum(CallDuration) else 0 end as [SMS-OUT],case when Calltype='CALL-IN-ROAMING' then sum(CallDuration) else 0 end as [CALL-IN-ROAMING],case when Calltype='CALL-OUT-ROAMING' then sum(CallDuration) else 0 end as [CALL-OUT-ROAMING],case when Calltype='SMS-IN-ROAMING' then sum(CallDuration) else 0 end as [SMS-IN-ROAMING],case when Calltype='SMS-OUT-ROAMING' then sum(CallDuration) else 0 end as [SMS-OUT-ROAMING],case when Calltype='CALLFORWARDING-IN' then sum(CallDuration) else 0 end as [CALLFORWARDING-IN],case when Calltype='INTERNET' then sum(CallDuration) else 0 end as [INTERNET],case when Calltype='OTHER' then sum(CallDuration) else 0 end as OTHER from   [CDRTempall] t where t.ProjectCode = '" + SqlValue(UtilClass.projectcode) + "'  and t.Sheetid = '" + SqlValue(UtilClass.sheetid) + "'        group by callinga,callingaCircle, calltype,callingaAddress,ProjectCode,SheetID) tt LEFT JOIN  MSC m on substr(tt.Number,1,5) = m.MSCCode" +
-                "" +
-                "" +
                 " LEFT JOIN  MobileData mm on tt.Number = mm.Mobile Group By  Number  order by  sum(CallDuration) desc";
 
             SQLiteDataLayer q = new SQLiteDataLayer();
@@ -227,8 +225,7 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable CurrentSheetMapData()
         {
-            DataTable SelectedSheet = new DataTable();
-            SelectedSheet = Corrected();
+            DataTable SelectedSheet = Corrected();
             DataTable dtTemp2 = new DataTable();
 
             dtTemp2.Columns.Add("FIRSTCELLIDA");
@@ -326,8 +323,7 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable MaxCall(DataTable Newdt)
         {
-            DataView myview = new DataView();
-            myview = new DataView(GroupBymAXCALL("calledB", "calledB", Newdt));
+            DataView myview = new DataView(GroupBymAXCALL("calledB", "calledB", Newdt));
 
             myview.Sort = "Calls DESC";
 
@@ -341,7 +337,6 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable GroupBymAXCALL(string i_sGroupByColumn, string i_sAggregateColumn, DataTable i_dSourceTable)
         {
-            DataView dv = new DataView(i_dSourceTable);
             DataTable dtable = new DataTable();
             i_sGroupByColumn = "CalledB";
             DataColumn dcGroupBy = new DataColumn("CalledB");
@@ -409,8 +404,7 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable MaxCircleCall(DataTable Newdt)
         {
-            DataView myview = new DataView();
-            myview = new DataView(GroupByCircleCall("calledB", "calledB", Newdt));
+            DataView myview = new DataView(GroupByCircleCall("calledB", "calledB", Newdt));
 
             myview.Sort = "OperatorCircle ASC";
             return myview.ToTable(false, new string[11] { "OperatorCircle", "Call-In", "Call-Out", "SMS-In", "SMS-Out", "Call-In-Roaming", "Call-Out-Roaming", "SMS-In-Roaming", "SMS-Out-Roaming", "INTERNET", "OTHER" });
@@ -429,7 +423,6 @@ namespace IxdaTro.Pages.BL
             catch (Exception ex)
             {
             }
-            DataView dv = new DataView(i_dSourceTable);
             DataTable dtable = new DataTable();
             i_sGroupByColumn = "OperatorCircle";
             DataColumn dcGroupBy = new DataColumn("OperatorCircle");
@@ -505,8 +498,7 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable DailyFirstLastSheet(DataTable dt)
         {
-            DataTable firscalDt = null;
-            firscalDt = dt.Copy();
+            DataTable firscalDt = dt.Copy();
             try
             {
                 firscalDt.Columns.Add("DeleteFlag");
@@ -545,8 +537,7 @@ namespace IxdaTro.Pages.BL
 
 
 
-            DataTable dt1 = new DataTable();
-            dt1 = dt.Copy();
+            DataTable dt1 = dt.Copy();
             try
             {
                 dt1.Columns.Add("DeleteFlag");
@@ -610,8 +601,7 @@ namespace IxdaTro.Pages.BL
 
         public DataTable MaXDuration(DataTable Newdt)
         {
-            DataView myview = new DataView();
-            myview = new DataView(GroupBymAXDuration("CalledB", "Callduration", Newdt));
+            DataView myview = new DataView(GroupBymAXDuration("CalledB", "Callduration", Newdt));
 
             myview.Sort = "Callduration DESC";
 
@@ -626,7 +616,6 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable GroupBymAXDuration(string i_sGroupByColumn, string i_sAggregateColumn, DataTable i_dSourceTable)
         {
-            DataView dv = new DataView(i_dSourceTable.Copy());
             DataTable dtable = new DataTable();
             i_sGroupByColumn = "CalledB";
             DataColumn dcGroupBy = new DataColumn("CalledB");
@@ -644,7 +633,6 @@ namespace IxdaTro.Pages.BL
                 }
                 catch (Exception ex)
                 {
-                    string emgr = ex.Message;
                 }
             }
             dtable.Columns.Add("Callduration", typeof(int));
@@ -860,15 +848,13 @@ namespace IxdaTro.Pages.BL
             }
             catch (Exception ex)
             {
-                string errmgr = ex.Message;
             }
             return FirstLastDt;
         }
 
         public DataTable MaXTL(DataTable Newdt)
         {
-            DataView myview = new DataView();
-            myview = new DataView(GroupBymAXTl("firstcellida", "firstcellida", Newdt));
+            DataView myview = new DataView(GroupBymAXTl("firstcellida", "firstcellida", Newdt));
 
             myview.Sort = "Calls DESC";
             return myview.ToTable(false, new string[15] { "Calls", "firstcellida", "TowerAddress", "FirstCall", "LastCall", "Call-In", "Call-Out", "SMS-In", "SMS-Out", "Call-In-Roaming", "Call-Out-Roaming", "SMS-In-Roaming", "SMS-Out-Roaming", "INTERNET", "OTHER" });
@@ -880,7 +866,6 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable GroupBymAXTl(string i_sGroupByColumn, string i_sAggregateColumn, DataTable i_dSourceTable)
         {
-            DataView dv = new DataView(i_dSourceTable);
             DataTable dtable = new DataTable();
             i_sGroupByColumn = "FirstCellIdA";
             DataColumn dcGroupBy = new DataColumn("FirstCellIdA");
@@ -947,8 +932,7 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable MAXIMEIA(DataTable Newdt)
         {
-            DataView myview = new DataView();
-            myview = new DataView(GroupBymAXimei("IMEIA", "IMEIA", Newdt));
+            DataView myview = new DataView(GroupBymAXimei("IMEIA", "IMEIA", Newdt));
 
             myview.Sort = "Calls DESC";
             return myview.ToTable(false, new string[4] { "Calls", "IMEIA", "HandsetDetail", "UsedNumbers" });
@@ -959,7 +943,6 @@ namespace IxdaTro.Pages.BL
         /// </summary>
         public DataTable GroupBymAXimei(string i_sGroupByColumn, string i_sAggregateColumn, DataTable i_dSourceTable)
         {
-            DataView dv = new DataView(i_dSourceTable);
             DataTable dtable = new DataTable();
             i_sGroupByColumn = "IMEIA";
             DataColumn dcGroupBy = new DataColumn("IMEIA");
@@ -989,7 +972,6 @@ namespace IxdaTro.Pages.BL
 
                     DataView myview = new DataView(i_dSourceTable);
                     myview.RowFilter = "IMEIA = '" + dr["IMEIA"] + "'";
-                    BL_SheetData mymod = new BL_SheetData();
 
                     // ToTable(true, ...) returns distinct values, so each number is listed once.
                     DataTable dt = myview.ToTable(true, "CallingA");
@@ -1020,8 +1002,7 @@ namespace IxdaTro.Pages.BL
 
 
 
-                DataTable dt1 = new DataTable();
-                dt1 = Newdt.Copy();
+                DataTable dt1 = Newdt.Copy();
 
                 int i = 0;
 

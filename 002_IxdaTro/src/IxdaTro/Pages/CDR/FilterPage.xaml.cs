@@ -179,7 +179,7 @@ namespace IxdaTro.Pages.CDR
             if (!string.IsNullOrEmpty(txtCalledBNumber.Text))
             {
 
-                if (txtCalledBNumber.Text.ToString().Contains(","))
+                if (txtCalledBNumber.Text.Contains(","))
                 {
                     // A comma list becomes quoted items. For "111,222" the result is '111','222'.
                     // Items are not trimmed, so any spaces typed around the commas become part of
@@ -218,34 +218,28 @@ namespace IxdaTro.Pages.CDR
                     filterstring = filterstring + " and  ([CalledB]  in ( " + s + "))";
                 }
             }
-            string word = null;
-            string word2 = null;
-            word = "";
-            word2 = "";
-
             // The address filter applies only to the sides that are checked, and finds the text
             // anywhere in the stored address.
             if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == true && chknumb.IsChecked == true)
             {
-                filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%'";
-                filterstring = filterstring + " Or  [CallingAAddress]   Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+                filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + EscapeSqlValue(txtqaddress.Text) + "%'";
+                filterstring = filterstring + " Or  [CallingAAddress]   Like  '%" + EscapeSqlValue(txtqaddress.Text) + "%')";
             }
             else if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == true && chknumb.IsChecked == false)
             {
-                filterstring = filterstring + " and   ([CallingAAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+                filterstring = filterstring + " and   ([CallingAAddress]  Like  '%" + EscapeSqlValue(txtqaddress.Text) + "%')";
             }
             else if (!string.IsNullOrEmpty(txtqaddress.Text) && chknuma.IsChecked == false && chknumb.IsChecked == true)
             {
-                filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + word + EscapeSqlValue(txtqaddress.Text) + word2 + "%')";
+                filterstring = filterstring + " and  ([CalledBAddress]  Like  '%" + EscapeSqlValue(txtqaddress.Text) + "%')";
             }
 
             if (!string.IsNullOrEmpty(txttowerid.Text))
             {
-                if (txttowerid.Text.ToString().Contains(","))
+                if (txttowerid.Text.Contains(","))
                 {
                     var ss = txttowerid.Text.Split(new char[] { ',' });
-                    string nn = "";
-                    nn = "'";
+                    string nn = "'";
                     foreach (var item in ss)
                     {
                         nn = nn + EscapeSqlValue(item) + "','";
@@ -264,7 +258,7 @@ namespace IxdaTro.Pages.CDR
             }
             if (!string.IsNullOrEmpty(txtimeiNo.Text))
             {
-                if (txtimeiNo.Text.ToString().Contains(","))
+                if (txtimeiNo.Text.Contains(","))
                 {
                     var ss = txtimeiNo.Text.Split(new char[] { ',' });
                     imei = "'";
@@ -305,7 +299,7 @@ namespace IxdaTro.Pages.CDR
             // and 60 * 3600 = 216000 is computed as int. The bounds are quoted strings, so SQLite
             // compares the integer cast against them under its own type affinity rules.
             filterstring = filterstring
-                + " and CAST(CallDuration AS INTEGER) >= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationFrom.SelectedItem.ToString())) * loop) + "' AND CAST(CallDuration AS INTEGER) <= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationTo.SelectedItem)) * loop) + "' ";
+                + " and CAST(CallDuration AS INTEGER) >= '" + Convert.ToString(Convert.ToInt16(txtDurationFrom.SelectedItem.ToString()) * loop) + "' AND CAST(CallDuration AS INTEGER) <= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationTo.SelectedItem)) * loop) + "' ";
 
             string selectquery = "";
 
@@ -364,7 +358,7 @@ namespace IxdaTro.Pages.CDR
                                        " where ProjectCode = '" + EscapeSqlValue(UtilClass.projectcode) + "'  and Sheetid = '" + EscapeSqlValue(UtilClass.sheetid) + "' " +
                                        "and calldate >=   '" + mydtfromwithtime + "'"
                                        + "   and calldate <=   '" + mydttowithtime + "'  ";
-            selectquery = selectquery + "" + filterstring + "";
+            selectquery = selectquery + filterstring;
             // Rows are ordered by CALLDATE, the text cast of the call date, so the order is by
             // string.
             selectquery = selectquery + " order by CALLDATE ";

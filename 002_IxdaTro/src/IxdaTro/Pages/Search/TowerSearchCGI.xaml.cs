@@ -74,8 +74,7 @@ namespace IxdaTro.Pages.Search
             }
             try
             {
-                List<TowerData> lsttwr = new List<TowerData>();
-                lsttwr = await bL_TowerData.TowerSearchbyCGI(txtcgi.Text);
+                List<TowerData> lsttwr = await bL_TowerData.TowerSearchbyCGI(txtcgi.Text);
                 ListtoDataTableConverter converter = new ListtoDataTableConverter();
                 // The transpose turns each field into a row, so column 0 holds field names and
                 // column 1 their values; renaming assumes at least two columns exist, otherwise
