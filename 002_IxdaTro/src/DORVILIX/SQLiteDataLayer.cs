@@ -43,7 +43,6 @@ namespace DORVILIX
             _connectionString = "Data Source=" + dbPath + ";New=True;Compress=True;Synchronous=Off";
 
 
-            // Receives the full file path, not a folder.
             CBFSDatabaseManager(dbPath);
 
         }
@@ -53,45 +52,42 @@ namespace DORVILIX
         /// Creates the file and the three tables only when the file did not exist before this call.
         /// An existing file is opened as is, and missing tables are not added.
         /// </summary>
-        public void CBFSDatabaseManager(string dbFolderPath)
+        public void CBFSDatabaseManager(string dbFilePath)
         {
 
-            string strDeveloperDbFullPath = dbFolderPath;
-
-            SqliteConnection developerdbcon;
-            developerdbcon = new SqliteConnection("Data Source = " + strDeveloperDbFullPath + "; Version = 3;");
+            SqliteConnection dbConnection = new SqliteConnection("Data Source = " + dbFilePath + "; Version = 3;");
 
             // Checked before CreateFile so the same flag can decide whether the tables are created
             // after opening.
-            bool strConnectionStatus = File.Exists(strDeveloperDbFullPath);
+            bool dbFileExists = File.Exists(dbFilePath);
             
 
 
-            if (strConnectionStatus == false)
+            if (dbFileExists == false)
             {
-                SqliteConnection.CreateFile(strDeveloperDbFullPath);
+                SqliteConnection.CreateFile(dbFilePath);
 
             }
             
 
-            developerdbcon.Open();
+            dbConnection.Open();
 
 
 
-            if (strConnectionStatus == false)
+            if (dbFileExists == false)
             {
-                using (SqliteCommand cmd = new SqliteCommand(developerdbcon))
+                using (SqliteCommand cmd = new SqliteCommand(dbConnection))
                 {
                     cmd.CommandText = "CREATE TABLE [ProjectMaster]([ProjectCode] [nvarchar](50) NOT NULL, [ProjectName][nvarchar](100) NOT NULL,[FIRNo] [nvarchar](100) NULL,[Remark] [nvarchar](500) NULL,[CreateDate] [datetime] NULL,[LastUpdateDate] [datetime] NULL); ";
                     cmd.ExecuteNonQuery();                  
                 }
-                using (SqliteCommand cmd = new SqliteCommand(developerdbcon))
+                using (SqliteCommand cmd = new SqliteCommand(dbConnection))
                 {
                     cmd.CommandText = "CREATE TABLE [SheetTable]([SheetID] [int] NOT NULL,[SheetName] [nvarchar](500) NOT NULL,[SheetDate] [datetime] NOT NULL,[ProjectCode] [nvarchar](50) NOT NULL,[SheetCircle] [nvarchar](50) NOT NULL,[OriginalTable] [xml] NOT NULL); ";
                     cmd.ExecuteNonQuery();                  
                 }
 
-                using (SqliteCommand cmd = new SqliteCommand(developerdbcon))
+                using (SqliteCommand cmd = new SqliteCommand(dbConnection))
                 {
                     cmd.CommandText = "CREATE TABLE [CDRTempall]( [CALLINGA] nvarchar(100), [CallingAAddress] nvarchar(500), [CALLEDB] nvarchar(50),  [CalledBAddress] nvarchar(500),  [CalledBMobileOperator] nvarchar(100), [CalledBOperatorCircle] nvarchar(100), [CALLDATE] datetime, [CALLDURATION] int, [CALLTYPE] nvarchar(100), [FIRSTCELLIDA] nvarchar(5000), [FirstcellidaAddress] nvarchar(5000), [LASTCELLIDA] nvarchar(5000),  [IMEIA] nvarchar(100),  [IMSIA] nvarchar(100),  [Latitude] nvarchar(100), [Langitude] nvarchar(100),   [CalledBCircle] nvarchar(200),  [HandsetDetail] nvarchar(500),  [CallingACircle] nvarchar(200), [CallingAOperatorCircle] nvarchar(100), [CallingAMobileOperator] nvarchar(100), [CALLTIME] datetime, [ProjectCode] int NOT NULL,  [SheetID] int NOT NULL); ";
                     cmd.ExecuteNonQuery();
@@ -100,7 +96,7 @@ namespace DORVILIX
 
             }
 
-            developerdbcon.Close();
+            dbConnection.Close();
         }
 
 
@@ -626,37 +622,37 @@ namespace DORVILIX
                 dc2.DefaultValue = dbSheetID;
                 DT.Columns.Add(dc2);
 
-                SqliteConnection myConnection4 = new SqliteConnection();
-                myConnection4.ConnectionString = _dbPathconnectionString;
+                SqliteConnection connection = new SqliteConnection();
+                connection.ConnectionString = _dbPathconnectionString;
 
                 try
                 {
-                    myConnection4.Open();
+                    connection.Open();
                     try
                     {
                         // This positional insert supplies six values, one for each column of the
                         // SheetTable this class creates, or of the one DB_SheetTable creates.
-                        SqliteCommand cmd4 = new SqliteCommand("insert  into SheetTable values (@SheetID,@SheetName , datetime('now','localtime')    , @ProjectCode , @SheetCircle , @OriginalTable)", myConnection4);
-                        cmd4.Parameters.AddWithValue("@SheetID", dbSheetID);
-                        cmd4.Parameters.AddWithValue("@SheetName", SheetName ?? "");
-                        cmd4.Parameters.AddWithValue("@ProjectCode", ProjectCode ?? "");
-                        cmd4.Parameters.AddWithValue("@SheetCircle", SheetCircle ?? "");
-                        cmd4.Parameters.AddWithValue("@OriginalTable", originaltablestring ?? "");
+                        SqliteCommand cmd = new SqliteCommand("insert  into SheetTable values (@SheetID,@SheetName , datetime('now','localtime')    , @ProjectCode , @SheetCircle , @OriginalTable)", connection);
+                        cmd.Parameters.AddWithValue("@SheetID", dbSheetID);
+                        cmd.Parameters.AddWithValue("@SheetName", SheetName ?? "");
+                        cmd.Parameters.AddWithValue("@ProjectCode", ProjectCode ?? "");
+                        cmd.Parameters.AddWithValue("@SheetCircle", SheetCircle ?? "");
+                        cmd.Parameters.AddWithValue("@OriginalTable", originaltablestring ?? "");
 
-                        cmd4.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                     catch
                     {
                         // If the positional insert fails, this retries with an explicit column
                         // list. Here the original-table text goes into SelectedSheetType.
-                        SqliteCommand cmd4 = new SqliteCommand("insert  into SheetTable(SheetID,SheetName,SheetDate,ProjectCode,SheetCircle,SelectedSheetType) values (@SheetID,@SheetName , datetime('now','localtime')    , @ProjectCode , @SheetCircle , @OriginalTable)", myConnection4);
-                        cmd4.Parameters.AddWithValue("@SheetID", dbSheetID);
-                        cmd4.Parameters.AddWithValue("@SheetName", SheetName ?? "");
-                        cmd4.Parameters.AddWithValue("@ProjectCode", ProjectCode ?? "");
-                        cmd4.Parameters.AddWithValue("@SheetCircle", SheetCircle ?? "");
-                        cmd4.Parameters.AddWithValue("@OriginalTable", originaltablestring ?? "");
+                        SqliteCommand cmd = new SqliteCommand("insert  into SheetTable(SheetID,SheetName,SheetDate,ProjectCode,SheetCircle,SelectedSheetType) values (@SheetID,@SheetName , datetime('now','localtime')    , @ProjectCode , @SheetCircle , @OriginalTable)", connection);
+                        cmd.Parameters.AddWithValue("@SheetID", dbSheetID);
+                        cmd.Parameters.AddWithValue("@SheetName", SheetName ?? "");
+                        cmd.Parameters.AddWithValue("@ProjectCode", ProjectCode ?? "");
+                        cmd.Parameters.AddWithValue("@SheetCircle", SheetCircle ?? "");
+                        cmd.Parameters.AddWithValue("@OriginalTable", originaltablestring ?? "");
 
-                        cmd4.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                     // These are only set if one of the two inserts succeeds. On failure they keep
                     // their previous values, and no rows are inserted below.
@@ -669,7 +665,7 @@ namespace DORVILIX
                 }
                 finally
                 {
-                    myConnection4.Close();
+                    connection.Close();
                 }
 
                 foreach (DataRow dr1 in DT.Rows)
@@ -725,35 +721,35 @@ namespace DORVILIX
 
                         // The connection is opened and closed once per row, so each row commits on
                         // its own, and a failed row does not undo earlier ones.
-                        myConnection4.Open();
-                        SqliteCommand Foocmd = new SqliteCommand(strQuery, myConnection4);
-                        Foocmd.Parameters.AddWithValue("@CALLINGA", CleanValue(dr1["CALLINGA"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CallingAAddress", CleanValue(dr1["CallingAAddress"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CALLEDB", CleanValue(dr1["CALLEDB"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CalledBAddress", CleanValue(dr1["CalledBAddress"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CalledBMobileOperator", CleanValue(dr1["CalledBMobileOperator"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CalledBOperatorCircle", CleanValue(dr1["CalledBOperatorCircle"].ToString().Trim()));
-                        Foocmd.Parameters.AddWithValue("@CALLDATE", CleanValue(callDate.Trim()));
-                        Foocmd.Parameters.AddWithValue("@CALLDURATION", CleanValue(dr1["CALLDURATION"]));
-                        Foocmd.Parameters.AddWithValue("@CALLTYPE", CleanValue(dr1["CALLTYPE"]));
-                        Foocmd.Parameters.AddWithValue("@FIRSTCELLIDA", CleanValue(dr1["FIRSTCELLIDA"]));
-                        Foocmd.Parameters.AddWithValue("@FirstcellidaAddress", CleanValue(dr1["FirstcellidaAddress"]));
-                        Foocmd.Parameters.AddWithValue("@LASTCELLIDA", CleanValue(dr1["LASTCELLIDA"]));
-                        Foocmd.Parameters.AddWithValue("@IMEIA", CleanValue(dr1["IMEIA"]));
-                        Foocmd.Parameters.AddWithValue("@IMSIA", CleanValue(dr1["IMSIA"]));
-                        Foocmd.Parameters.AddWithValue("@Latitude", CleanValue(dr1["Latitude"]));
-                        Foocmd.Parameters.AddWithValue("@Langitude", CleanValue(dr1["Langitude"]));
-                        Foocmd.Parameters.AddWithValue("@CalledBCircle", CleanValue(dr1["CalledBCircle"]));
-                        Foocmd.Parameters.AddWithValue("@HandsetDetail", CleanValue(dr1["HandsetDetail"]));
-                        Foocmd.Parameters.AddWithValue("@CallingACircle", CleanValue(dr1["CallingACircle"]));
-                        Foocmd.Parameters.AddWithValue("@CallingAOperatorCircle", CleanValue(dr1["CallingAOperatorCircle"]));
-                        Foocmd.Parameters.AddWithValue("@CallingAMobileOperator", CleanValue(dr1["CallingAMobileOperator"]));
-                        Foocmd.Parameters.AddWithValue("@CALLTIME", CleanValue(dr1["CALLTIME"]));
+                        connection.Open();
+                        SqliteCommand insertCmd = new SqliteCommand(strQuery, connection);
+                        insertCmd.Parameters.AddWithValue("@CALLINGA", CleanValue(dr1["CALLINGA"].ToString().Trim()));
+                        insertCmd.Parameters.AddWithValue("@CallingAAddress", CleanValue(dr1["CallingAAddress"].ToString().Trim()));
+                        insertCmd.Parameters.AddWithValue("@CALLEDB", CleanValue(dr1["CALLEDB"].ToString().Trim()));
+                        insertCmd.Parameters.AddWithValue("@CalledBAddress", CleanValue(dr1["CalledBAddress"].ToString().Trim()));
+                        insertCmd.Parameters.AddWithValue("@CalledBMobileOperator", CleanValue(dr1["CalledBMobileOperator"].ToString().Trim()));
+                        insertCmd.Parameters.AddWithValue("@CalledBOperatorCircle", CleanValue(dr1["CalledBOperatorCircle"].ToString().Trim()));
+                        insertCmd.Parameters.AddWithValue("@CALLDATE", CleanValue(callDate.Trim()));
+                        insertCmd.Parameters.AddWithValue("@CALLDURATION", CleanValue(dr1["CALLDURATION"]));
+                        insertCmd.Parameters.AddWithValue("@CALLTYPE", CleanValue(dr1["CALLTYPE"]));
+                        insertCmd.Parameters.AddWithValue("@FIRSTCELLIDA", CleanValue(dr1["FIRSTCELLIDA"]));
+                        insertCmd.Parameters.AddWithValue("@FirstcellidaAddress", CleanValue(dr1["FirstcellidaAddress"]));
+                        insertCmd.Parameters.AddWithValue("@LASTCELLIDA", CleanValue(dr1["LASTCELLIDA"]));
+                        insertCmd.Parameters.AddWithValue("@IMEIA", CleanValue(dr1["IMEIA"]));
+                        insertCmd.Parameters.AddWithValue("@IMSIA", CleanValue(dr1["IMSIA"]));
+                        insertCmd.Parameters.AddWithValue("@Latitude", CleanValue(dr1["Latitude"]));
+                        insertCmd.Parameters.AddWithValue("@Langitude", CleanValue(dr1["Langitude"]));
+                        insertCmd.Parameters.AddWithValue("@CalledBCircle", CleanValue(dr1["CalledBCircle"]));
+                        insertCmd.Parameters.AddWithValue("@HandsetDetail", CleanValue(dr1["HandsetDetail"]));
+                        insertCmd.Parameters.AddWithValue("@CallingACircle", CleanValue(dr1["CallingACircle"]));
+                        insertCmd.Parameters.AddWithValue("@CallingAOperatorCircle", CleanValue(dr1["CallingAOperatorCircle"]));
+                        insertCmd.Parameters.AddWithValue("@CallingAMobileOperator", CleanValue(dr1["CallingAMobileOperator"]));
+                        insertCmd.Parameters.AddWithValue("@CALLTIME", CleanValue(dr1["CALLTIME"]));
                         // Comes from the ProjectCode column default set above, not from the
                         // ProjectCode argument. The argument is only written to SheetTable.
-                        Foocmd.Parameters.AddWithValue("@ProjectCode", CleanValue(dr1["ProjectCode"]));
-                        Foocmd.Parameters.AddWithValue("@SheetID", CleanValue(dbSheetID));
-                        Foocmd.ExecuteNonQuery();
+                        insertCmd.Parameters.AddWithValue("@ProjectCode", CleanValue(dr1["ProjectCode"]));
+                        insertCmd.Parameters.AddWithValue("@SheetID", CleanValue(dbSheetID));
+                        insertCmd.ExecuteNonQuery();
                     }
                     catch (Exception Ex1)
                     {
@@ -761,7 +757,7 @@ namespace DORVILIX
                     }
                     finally
                     {
-                        myConnection4.Close();
+                        connection.Close();
                     }
                 }
                 // Reached after the loop even if every row failed.

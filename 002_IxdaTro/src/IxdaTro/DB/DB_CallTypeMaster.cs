@@ -43,10 +43,10 @@ namespace IxdaTro.DB
         /// </summary>
         public Hashtable CallTypehashtable()
         {
-            List<CallType> alternateEmailList = database.Table<CallType>().ToListAsync().Result;
+            List<CallType> callTypes = database.Table<CallType>().ToListAsync().Result;
 
             Hashtable tbmobile = new Hashtable();
-            foreach (CallType lm in alternateEmailList)
+            foreach (CallType lm in callTypes)
             {
 
                 try

@@ -19,7 +19,7 @@ namespace XF_Login.Pages
 
         /// <summary>
         /// Silent re-login for a returning device: runs only when a "Name" preference exists, which
-        /// ForgotP_Clicked writes after a successful code check. It is async void, so the
+        /// VerifyOtp_Clicked writes after a successful code check. It is async void, so the
         /// constructor cannot await it and the page shows first, then may be replaced.
         /// </summary>
         public async void validate()
@@ -49,7 +49,7 @@ namespace XF_Login.Pages
                         {
                             if(Device.RuntimePlatform == "iOS")
                             {
-                                // Stored here and in ForgotP_Clicked only on iOS; both paths that
+                                // Stored here and in VerifyOtp_Clicked only on iOS; both paths that
                                 // open MasterDetailPage1 set it first.
                                 Preferences.Set("mdpath", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
                             }
@@ -94,7 +94,7 @@ namespace XF_Login.Pages
         /// Second step: sends the entered code with the same mobile number and device details as
         /// OnLogin. The button shown for this step is labelled "Login".
         /// </summary>
-        private async void ForgotP_Clicked(object sender, EventArgs e)
+        private async void VerifyOtp_Clicked(object sender, EventArgs e)
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
@@ -203,7 +203,7 @@ namespace XF_Login.Pages
                     await DisplayAlert("Alert", user.message, "Ok");
                     Password.IsVisible = true;
                     btnsubmitotp.IsVisible = true;
-                    // The number field is hidden but keeps its text, which ForgotP_Clicked sends as
+                    // The number field is hidden but keeps its text, which VerifyOtp_Clicked sends as
                     // the mobile.
                     txtmobile.IsVisible = false;
                     btnloginotp.IsVisible = false;

@@ -1022,10 +1022,10 @@ namespace IxdaTro.Pages.BL
 
                 string mmobile, mimsi, mcalldate, mimeia, tomcalldate;
                 int mnos, mtotalduration;
-                string sd = "";
-                string beilacell = "";
-                string showEILAdd = "";
-                string showl = "";
+                string rowCell = "";
+                string otherEndCell = "";
+                string rowCellAddress = "";
+                string otherEndCellAddress = "";
                 int flg = 0;
 
                 for (; i < dt1.Rows.Count; i++)
@@ -1036,16 +1036,16 @@ namespace IxdaTro.Pages.BL
                     mcalldate = CallDate(dt1.Rows[i]["CallDate"]).ToString();
                     mimeia = dt1.Rows[i]["IMEIA"].ToString();
 
-                    // beilacell holds the index of the span's first row until the span closes. It
+                    // otherEndCell holds the index of the span's first row until the span closes. It
                     // then holds that row's cell ID.
-                    if (beilacell == "")
+                    if (otherEndCell == "")
                     {
-                        beilacell = i.ToString();
+                        otherEndCell = i.ToString();
 
                     }
 
-                    sd = dt1.Rows[i]["FirstCellIDA"].ToString();
-                    showEILAdd = dt1.Rows[i]["FirstCellIDAAddress"].ToString();
+                    rowCell = dt1.Rows[i]["FirstCellIDA"].ToString();
+                    rowCellAddress = dt1.Rows[i]["FirstCellIDAAddress"].ToString();
                     tomcalldate = CallDate(dt1.Rows[i]["CallDate"]).ToString();
                     mnos = 1;
 
@@ -1064,12 +1064,12 @@ namespace IxdaTro.Pages.BL
                         if (mimeia.ToUpper() != dt1.Rows[rowval]["IMEIA"].ToString().ToUpper() || mimsi.ToUpper() != dt1.Rows[rowval]["IMSIA"].ToString().ToUpper())
                         {
                             rowval = dt1.Rows.Count;
-                            int k = Convert.ToInt32(beilacell);
-                            beilacell = dt1.Rows[k]["FirstCellIDA"].ToString();
-                            showl = dt1.Rows[k]["FirstCellIDAAddress"].ToString();
+                            int k = Convert.ToInt32(otherEndCell);
+                            otherEndCell = dt1.Rows[k]["FirstCellIDA"].ToString();
+                            otherEndCellAddress = dt1.Rows[k]["FirstCellIDAAddress"].ToString();
 
-                            sd = dt1.Rows[i]["FirstCellIDA"].ToString();
-                            showEILAdd = dt1.Rows[i]["FirstCellIDAAddress"].ToString();
+                            rowCell = dt1.Rows[i]["FirstCellIDA"].ToString();
+                            rowCellAddress = dt1.Rows[i]["FirstCellIDAAddress"].ToString();
                             flg = 1;
                             break;
                         }
@@ -1094,18 +1094,18 @@ namespace IxdaTro.Pages.BL
                     if (flg == 1)
                     {
 
-                        dtTemp1.Rows.Add(mmobile, mimsi, mimeia, mcalldate, tomcalldate, mnos, showDurTime, "", beilacell, showl, sd, showEILAdd);
+                        dtTemp1.Rows.Add(mmobile, mimsi, mimeia, mcalldate, tomcalldate, mnos, showDurTime, "", otherEndCell, otherEndCellAddress, rowCell, rowCellAddress);
                     }
                     else
                     {
-                        beilacell = dt1.Rows[rowval - 1]["FirstCellIDA"].ToString();
-                        showl = dt1.Rows[rowval - 1]["FirstCellIDAAddress"].ToString();
+                        otherEndCell = dt1.Rows[rowval - 1]["FirstCellIDA"].ToString();
+                        otherEndCellAddress = dt1.Rows[rowval - 1]["FirstCellIDAAddress"].ToString();
 
                         // When no change was found, the span ran to the end of the table, and its
                         // last cell comes from the final row.
-                        dtTemp1.Rows.Add(mmobile, mimsi, mimeia, mcalldate, tomcalldate, mnos, showDurTime, "", sd, showEILAdd, beilacell, showl);
+                        dtTemp1.Rows.Add(mmobile, mimsi, mimeia, mcalldate, tomcalldate, mnos, showDurTime, "", rowCell, rowCellAddress, otherEndCell, otherEndCellAddress);
                     }
-                    beilacell = "";
+                    otherEndCell = "";
 
                 }
             }

@@ -15,8 +15,8 @@ public partial class DisplayMap : global::Xamarin.Forms.ContentPage {
 		InitializeComponent ();
 		this.Title = "Map";
 		try {
-			var call_logger = new IxdaTro.Pages.BL.BL_SheetData ();
-			var dataTable = call_logger.CurrentSheetMapData ();
+			var sheetData = new IxdaTro.Pages.BL.BL_SheetData ();
+			var dataTable = sheetData.CurrentSheetMapData ();
 			// The first row with an address sets the start view; if none has one, mapSpan stays
 			// null and the map gets no start region.
 			foreach (System.Data.DataRow dr in dataTable.Rows) {

@@ -11,8 +11,8 @@ public partial class DisplaySheet : global::Xamarin.Forms.ContentPage {
 		this.fillprojects ("");
 	}
 	private void fillprojects (string text) {
-		var cls_MMT = new IxdaTro.Pages.BL.BL_SheetData ();
-		cls_MMT.showtab (DORVILIX.UtilClass.sheettabtext, this.webview);
+		var sheetData = new IxdaTro.Pages.BL.BL_SheetData ();
+		sheetData.showtab (DORVILIX.UtilClass.sheettabtext, this.webview);
 	}
 	async void AddNew_Clicked (object sender, EventArgs e) {
 		IxdaTro.Util.PublicVariables.SheetID = 0;

@@ -281,25 +281,25 @@ namespace IxdaTro.Pages.CDR
                 }
                 filterstring = filterstring + " and  [imeia] in (" + imei + ")";
             }
-            int loop = 0;
+            int unitSeconds = 0;
             if ((cmbdurationType.SelectedIndex == 0))
             {
-                loop = 60;
+                unitSeconds = 60;
             }
             else if ((cmbdurationType.SelectedIndex == 1))
             {
-                loop = 3600;
+                unitSeconds = 3600;
             }
             else
             {
-                loop = 1;
+                unitSeconds = 1;
             }
             // Duration bounds are picker values times the unit factor, so 5 in Hours gives 5 *
             // 3600 = 18000 seconds. Convert.ToInt16 is safe here because the pickers stop at 60,
             // and 60 * 3600 = 216000 is computed as int. The bounds are quoted strings, so SQLite
             // compares the integer cast against them under its own type affinity rules.
             filterstring = filterstring
-                + " and CAST(CallDuration AS INTEGER) >= '" + Convert.ToString(Convert.ToInt16(txtDurationFrom.SelectedItem.ToString()) * loop) + "' AND CAST(CallDuration AS INTEGER) <= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationTo.SelectedItem)) * loop) + "' ";
+                + " and CAST(CallDuration AS INTEGER) >= '" + Convert.ToString(Convert.ToInt16(txtDurationFrom.SelectedItem.ToString()) * unitSeconds) + "' AND CAST(CallDuration AS INTEGER) <= '" + Convert.ToString(Convert.ToInt16(Convert.ToString(txtDurationTo.SelectedItem)) * unitSeconds) + "' ";
 
             string selectquery = "";
 

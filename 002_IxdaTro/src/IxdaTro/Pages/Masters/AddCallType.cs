@@ -24,8 +24,8 @@ namespace IxdaTro.Pages.Masters
         {
             //fill dropdown
             DB_CallTypeMaster db = new DB_CallTypeMaster();
-            var songs = db.allCTheadername();
-            drp_CallType.ItemsSource = songs;
+            var headerNames = db.allCTheadername();
+            drp_CallType.ItemsSource = headerNames;
 
            
         }
@@ -37,8 +37,8 @@ namespace IxdaTro.Pages.Masters
             DB_CallTypeMaster db = new DB_CallTypeMaster();
             // This waits on the task synchronously, so the list is loaded before the caller moves
             // on.
-            var songs = db.GetCallTypeAsync().Result;
-            PublicVariables.CallTypeListView.ItemsSource = songs;
+            var callTypes = db.GetCallTypeAsync().Result;
+            PublicVariables.CallTypeListView.ItemsSource = callTypes;
         }
         //edit and update
         public AddCallType(CallType data)

@@ -39,10 +39,10 @@ namespace IxdaTro.Pages.Search
                 await DisplayAlert("Alert", "Enter 15 Digit IMEI ", "Ok");
                 return;
             }
-            var iseed = BL_IMEI.PassesTheLuhnCheck(txtemie.Text);
+            var isValid = BL_IMEI.PassesTheLuhnCheck(txtemie.Text);
             // A valid result shows an alert and sets the result text. An invalid one only updates
             // the result text, without an alert.
-            if(iseed == true)
+            if(isValid == true)
             {
                 await DisplayAlert("Alert", "IMEI is Valid ", "Ok");
                 txtresult.Text =txtemie.Text+ System.Environment.NewLine +" is Valid";
@@ -97,8 +97,8 @@ namespace IxdaTro.Pages.Search
             }
             // The last digit is computed twice from the same text, so both parts of the message
             // always show the same digit.
-            var iscnt = "Last Digit : "+BL_IMEI.LuhnCalculateLastDigit(txtemie.Text).ToString()+ System.Environment.NewLine+"Full IMEI :"+ txtemie.Text + BL_IMEI.LuhnCalculateLastDigit(txtemie.Text).ToString();
-            txtresult.Text = iscnt;
+            var lastDigitResult = "Last Digit : "+BL_IMEI.LuhnCalculateLastDigit(txtemie.Text).ToString()+ System.Environment.NewLine+"Full IMEI :"+ txtemie.Text + BL_IMEI.LuhnCalculateLastDigit(txtemie.Text).ToString();
+            txtresult.Text = lastDigitResult;
         }
 
         private async void btnshare_Clicked(object sender, EventArgs e)

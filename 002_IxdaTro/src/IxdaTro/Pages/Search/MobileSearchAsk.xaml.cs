@@ -15,15 +15,15 @@ namespace IxdaTro.Pages.Search {
         /// </summary>
         void btnsearchsub_Clicked(object sender, System.EventArgs e)
         {
-            var maps = new MobileDataSearch();
+            var page = new MobileDataSearch();
             // Not awaited, so the handler returns before the new page appears.
-            Navigation.PushAsync(maps);
+            Navigation.PushAsync(page);
         }
 
         void btnsearchtruecaller_Clicked(object sender, System.EventArgs e)
         {
-            var maps = new TrueCallerSearch();
-            Navigation.PushAsync(maps);
+            var page = new TrueCallerSearch();
+            Navigation.PushAsync(page);
         }
     }
 }

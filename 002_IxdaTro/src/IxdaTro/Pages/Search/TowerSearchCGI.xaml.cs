@@ -42,8 +42,8 @@ namespace IxdaTro.Pages.Search
         async Task<string> CaptureScreenshotAsync()
         {
             // Captures the whole visible screen, not only the WebView.
-            var j = await Screenshot.CaptureAsync();
-            using Stream originalStream = await j.OpenReadAsync();
+            var screenshot = await Screenshot.CaptureAsync();
+            using Stream originalStream = await screenshot.OpenReadAsync();
 
             // A fixed file name means each share overwrites the previous screenshot in the cache
             // directory.
