@@ -147,7 +147,7 @@ namespace IxdaTro.BL
 
             searchdataids = STRTCryptorEngine.Encrypt(searchdataids);
             List<TrueCaller> flist = new List<TrueCaller>();
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=TrueSearchsql");
+            string url = PublicVariables.AuthSiteDomain() + "type=TrueSearchsql";
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/text"))).Content.ReadAsStringAsync();
 
@@ -174,7 +174,7 @@ namespace IxdaTro.BL
 
             searchdataids = STRTCryptorEngine.Encrypt(searchdataids);
             List<IMEIHandset> flist = new List<IMEIHandset>();
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=IMEISearch");
+            string url = PublicVariables.AuthSiteDomain() + "type=IMEISearch";
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/text"))).Content.ReadAsStringAsync();
 

@@ -19,7 +19,7 @@ namespace IxdaTro.BL
 
             searchdataids = STRTCryptorEngine.Encrypt(searchdataids);
             List<TowerData> flist = new List<TowerData>();
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=ToweDataBulkSTRT");
+            string url = PublicVariables.AuthSiteDomain() + "type=ToweDataBulkSTRT";
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/text"))).Content.ReadAsStringAsync();
 
@@ -45,7 +45,7 @@ namespace IxdaTro.BL
 
             searchdataids = STRTCryptorEngine.Encrypt(searchdataids);
             List<TowerData> flist = new List<TowerData>();
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=ToweDataBulkSTRT");
+            string url = PublicVariables.AuthSiteDomain() + "type=ToweDataBulkSTRT";
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/text"))).Content.ReadAsStringAsync();
 
@@ -68,7 +68,7 @@ namespace IxdaTro.BL
 
             var searchdataids = JsonConvert.SerializeObject(reqtowersearch).Replace("null", "");
             List<TowerData> flist = new List<TowerData>();
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=ToweDatasearch");
+            string url = PublicVariables.AuthSiteDomain() + "type=ToweDatasearch";
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 

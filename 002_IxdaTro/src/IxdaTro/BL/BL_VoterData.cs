@@ -15,7 +15,7 @@ namespace IxdaTro.BL
         {
             List<State> flist = new List<State>();
 
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=statelist&deviceid=" + deviceid);
+            string url = PublicVariables.AuthSiteDomain() + "type=statelist&deviceid=" + deviceid;
             HttpClient client = new HttpClient();
             var result = await (await client.GetAsync(url)).Content.ReadAsStringAsync();
 
@@ -37,7 +37,7 @@ namespace IxdaTro.BL
         {
             List<District> flist = new List<District>();
 
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=districtname&state=" + state);
+            string url = PublicVariables.AuthSiteDomain() + "type=districtname&state=" + state;
             HttpClient client = new HttpClient();
             var result = await (await client.GetAsync(url)).Content.ReadAsStringAsync();
 
@@ -62,7 +62,7 @@ namespace IxdaTro.BL
 
             List<VoterData> flist = new List<VoterData>();
 
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=VotersearchName&state=" + state);
+            string url = PublicVariables.AuthSiteDomain() + "type=VotersearchName&state=" + state;
             HttpClient client = new HttpClient();
             client.Timeout = TimeSpan.FromMinutes(10);
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
@@ -88,7 +88,7 @@ namespace IxdaTro.BL
 
             List<VoterData> flist = new List<VoterData>();
 
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=VotersearchFamily&state=" + state);
+            string url = PublicVariables.AuthSiteDomain() + "type=VotersearchFamily&state=" + state;
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 
@@ -113,7 +113,7 @@ namespace IxdaTro.BL
 
             List<VoterData> flist = new List<VoterData>();
 
-            string url = Convert.ToString("http://api.lookup-service.example/WebServiceBodyRequest.aspx?type=VotersearchFamilyPlot&state=" + state);
+            string url = PublicVariables.AuthSiteDomain() + "type=VotersearchFamilyPlot&state=" + state;
             HttpClient client = new HttpClient();
             var result = await (await client.PostAsync(url, new StringContent(searchdataids, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 

@@ -47,7 +47,7 @@ namespace XF_Login.Pages
                         // preference, so the next launch starts again from the mobile-number step.
                         if(user.response == "success")
                         {
-                            if(Device.RuntimePlatform == "iOS")
+                            if(Device.RuntimePlatform == Device.iOS)
                             {
                                 // Stored here and in VerifyOtp_Clicked only on iOS; both paths that
                                 // open MasterDetailPage1 set it first.
@@ -141,7 +141,7 @@ namespace XF_Login.Pages
                     Preferences.Set("expirydate", user.userDetails[0].expirydate.ToString());
                     Preferences.Set("RegistrationNo", user.userDetails[0].RegistrationNo.ToString());
                     Preferences.Set("State", user.userDetails[0].State.ToString());
-                    if (Device.RuntimePlatform == "iOS")
+                    if (Device.RuntimePlatform == Device.iOS)
                     {
                         Preferences.Set("mdpath", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
                     }

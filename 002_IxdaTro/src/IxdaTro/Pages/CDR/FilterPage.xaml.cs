@@ -172,7 +172,6 @@ namespace IxdaTro.Pages.CDR
             {
                 txtimeiNo.Text = "";
             }
-            var currentsheetid = UtilClass.sheetid;
             var filterstring = "";
             var s = "";
             var imei = "";
@@ -368,7 +367,6 @@ namespace IxdaTro.Pages.CDR
 
 
             dt = OrderTable(dt);
-            var count = dt.Rows.Count;
 
 
             var random = new Random();

@@ -21,7 +21,6 @@ namespace IxdaTro.Pages.CDR
             InitializeComponent();
 
 
-            IDevice device = DependencyService.Get<IDevice>();
             Title = "ALL CDR Projects";
 
             fillprojects("");

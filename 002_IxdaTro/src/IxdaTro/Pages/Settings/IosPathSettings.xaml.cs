@@ -80,7 +80,7 @@ namespace IxdaTro.Pages.Settings
 
             // UWP uses the Essentials picker; other platforms use Plugin.FilePicker with no type
             // filter, so the filter built above is never passed to either picker.
-            if (Device.RuntimePlatform == "UWP")
+            if (Device.RuntimePlatform == Device.UWP)
             {
 
                 var filePath = await Xamarin.Essentials.FilePicker.PickAsync(new Xamarin.Essentials.PickOptions

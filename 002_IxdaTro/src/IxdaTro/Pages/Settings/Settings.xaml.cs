@@ -103,7 +103,7 @@ namespace IxdaTro.Pages.Settings
                    { DevicePlatform.UWP, new[] { ".DB", ".csv",".xls",".xlsx" } }
               });
 
-            if (Device.RuntimePlatform == "UWP")
+            if (Device.RuntimePlatform == Device.UWP)
             {
 
                 var result = await FilePicker.PickAsync(new PickOptions
