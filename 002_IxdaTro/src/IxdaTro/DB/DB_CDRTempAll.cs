@@ -36,7 +36,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
 
             try
@@ -49,7 +48,6 @@ namespace IxdaTro.DB
             }
             catch(Exception ex)
             {
-                ex.ToString();
             }
             try
             {
@@ -60,7 +58,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
             try
             {
@@ -71,7 +68,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
             try
             {
@@ -82,7 +78,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
             try
             {
@@ -93,7 +88,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
             try
             {
@@ -105,7 +99,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
         }
 

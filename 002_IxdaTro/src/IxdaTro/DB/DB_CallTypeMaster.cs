@@ -33,7 +33,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
         }
 

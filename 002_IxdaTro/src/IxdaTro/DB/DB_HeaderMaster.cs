@@ -31,7 +31,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
         }
 

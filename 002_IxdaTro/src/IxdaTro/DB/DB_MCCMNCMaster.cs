@@ -29,7 +29,6 @@ namespace IxdaTro.DB
             }
             catch (Exception ex)
             {
-                ex.ToString();
             }
         }
 

@@ -31,14 +31,14 @@ namespace IxdaTro.DB
                 }
 
             }
-            catch(Exception ex) { ex.ToString(); }
+            catch(Exception ex) { }
             try
             {
                 // Unique index on MSCCode; if the seeded data held a duplicate code, creating the
                 // index would fail.
                 database.CreateIndexAsync("MSC", "MSCCode", true);
             }
-            catch (Exception ex) { ex.ToString(); }
+            catch (Exception ex) { }
 
             }
         public Task<List<MSC>> GetMSCAsync()

@@ -30,12 +30,12 @@ namespace IxdaTro.DB
                 foreach (string statement in script.Split(';').Where(x => x.Trim() != ""))
                     database.ExecuteAsync(statement).Wait();
             }
-            catch(Exception ex) { ex.ToString(); }
+            catch(Exception ex) { }
             try
             {
                 database.CreateIndexAsync("MobileData", "Mobile",false);
             }
-            catch (Exception ex) { ex.ToString(); }
+            catch (Exception ex) { }
 
             }
         public Task<List<MobileData>> GetMobileDataAsync()

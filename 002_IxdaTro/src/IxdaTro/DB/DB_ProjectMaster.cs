@@ -20,14 +20,14 @@ namespace IxdaTro.DB
             {
                 database.CreateTableAsync<Project>().Wait();
             }
-            catch(Exception ex) { ex.ToString(); }
+            catch(Exception ex) { }
             try
             {
                 // ProjectCode is unique; GetProjectAsyncbyid relies on it to find at most one
                 // match.
                 database.CreateIndexAsync("Project", "ProjectCode", true);
             }
-            catch (Exception ex) { ex.ToString(); }
+            catch (Exception ex) { }
 
             }
         public Task<List<Project>> GetProjectAsync()

@@ -62,7 +62,7 @@ namespace IxdaTro.DB
             };
            // A null search or an item with no MenuName throws here. Items sharing an Id keep their
            // list order, because OrderBy is stable.
-           return LMenu.OrderBy(a => a.Id).Where(i => i.MenuName.ToLower().Contains(search.ToLower()) & i.MenuCategory == Category).ToList(); ;
+           return LMenu.OrderBy(a => a.Id).Where(i => i.MenuName.ToLower().Contains(search.ToLower()) & i.MenuCategory == Category).ToList();
 
         }
     }

@@ -20,14 +20,14 @@ namespace IxdaTro.DB
             {
                 database.CreateTableAsync<SheetTable>().Wait();
             }
-            catch(Exception ex) { ex.ToString(); }
+            catch(Exception ex) { }
             try
             {
                 // A composite unique index on ProjectCode and SheetID keys each sheet within its
                 // project.
                 database.CreateIndexAsync("SheetTable", new string[] { "ProjectCode", "SheetID" }, true);
             }
-            catch (Exception ex) { ex.ToString(); }
+            catch (Exception ex) { }
 
             }
         public Task<List<SheetTable>> GetSheetAsync(int projectcode)

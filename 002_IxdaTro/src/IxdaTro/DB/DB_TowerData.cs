@@ -24,12 +24,12 @@ namespace IxdaTro.DB
                 foreach (string statement in "CREATE TABLE [TowerData]( [CGI] [NVARCHAR(50)], [MCC] INT, [MNC] INT, [LAC] [NVARCHAR(50)] DEFAULT 0, [CellIDCode] [NVARCHAR(50)], [Latitude] DOUBLE, [Longitude] DOUBLE, [SiteAddress] [NVARCHAR(1000)], [City] [NVARCHAR(200)], [TMRemark] [NVARCHAR(200)], [Operator] [NVARCHAR(50)], [Circle] [NVARCHAR(50)], [SAzimuth] DECIMAL(12, 2) DEFAULT 0, [EAzimuth] DECIMAL(12, 2) DEFAULT 0, CONSTRAINT [acx] UNIQUE([CGI]) ON CONFLICT REPLACE); CREATE INDEX [Cicle] ON [TowerData]([Circle] ASC); CREATE INDEX [cgikey] ON [TowerData]([CGI]); CREATE INDEX [AAAA] ON [TowerData]( [MCC], [MNC], [LAC], [CellIDCode]); CREATE INDEX [scgi] ON [TowerData]( [MCC], [MNC], [CGI]); CREATE INDEX [index_cgi] ON [TowerData]([CGI]);".Split(';').Where(x => x.Trim() != ""))
                     database.ExecuteAsync(statement).Wait();
             }
-            catch(Exception ex) { ex.ToString(); }
+            catch(Exception ex) { }
             try
             {
                 database.CreateIndexAsync("TowerData", "CGI",false).Wait();
             }
-            catch (Exception ex) { ex.ToString(); }
+            catch (Exception ex) { }
 
             }
         public Task<List<TowerData>> GetTowerDataAsync()

@@ -71,13 +71,13 @@ namespace IxdaTro.Pages.CDR
 
             // Every Id check and the menu-name check below run in turn with no else, so one entry
             // can trigger several actions; Ids 101 to 201 match none of the Id branches.
-            SheetMenu val = (e.Item) as SheetMenu;
+            SheetMenu val = e.Item as SheetMenu;
 
             // Ids up to and including 100 open the sheet of the same name as the tapped entry.
             if (val.Id <= 100)
             {
-                UtilClass.sheettabtext = val.MenuName.ToString();
-                DisplaySheet p = new DisplaySheet(val.MenuName.ToString());
+                UtilClass.sheettabtext = val.MenuName;
+                DisplaySheet p = new DisplaySheet(val.MenuName);
                 await Navigation.PushAsync(p);
             }
             if (val.Id == 202)
@@ -86,7 +86,7 @@ namespace IxdaTro.Pages.CDR
             }
             if (val.Id == 404)
             {
-                UtilClass.sheettabtext = val.MenuName.ToString();
+                UtilClass.sheettabtext = val.MenuName;
                 FilterPage filter = new FilterPage();
                 await Navigation.PushAsync(filter);
 
@@ -115,7 +115,7 @@ namespace IxdaTro.Pages.CDR
             // This part of code is to display the location in google map.
             if (val.MenuName == "Google Location Map")
             {
-                UtilClass.sheettabtext = val.MenuName.ToString();
+                UtilClass.sheettabtext = val.MenuName;
                 DisplayMap maps = new DisplayMap();
                 await Navigation.PushAsync(maps);
             }
