@@ -163,17 +163,17 @@ namespace IxdaTro.Tests
         public void CitizenSearchFindsVotersAndTheirHousehold()
         {
             Open("Citizen Search");
-            Phone.Tap("btnshare");
+            Phone.Tap("btnshow");
             Assert.Contains("Select District", Alert());
-            Assert.Equal("Show", Phone.Find<Xamarin.Forms.Button>("btnshare").Text);
+            Assert.Equal("Show", Phone.Find<Xamarin.Forms.Button>("btnshow").Text);
             Phone.Pick("drpstate", "Rajasthan");
             Phone.Pick("drpdistrict", "Jaipur");
             Phone.Type("txtname", "su");
-            Phone.Tap("btnshare");
+            Phone.Tap("btnshow");
             Assert.Contains("minimum 3", Alert());
             Phone.Type("txtname", "suresh");
             Phone.Pick("drpdageto", "60");
-            Phone.Tap("btnshare");
+            Phone.Tap("btnshow");
             Assert.IsType<VoterSearchDisplay>(Top);
             Assert.Contains("Total Records : 2", Screen);
             Phone.Type("search", "meena");

@@ -20,7 +20,7 @@ namespace DORVILIX
 
         public string _connectionString = IxdaTro.DB.Constants.DatabasePath;
         
-        public string DB_CBFS_FILENAME = "CDR.DB";
+        public string DB_CBFS_FILENAME = IxdaTro.DB.Constants.DatabaseFilename;
 
         public string dbPath = "";
         public string _dbPathconnectionString = "";
@@ -100,7 +100,7 @@ namespace DORVILIX
         }
 
 
-        public static string cdrpathvalue = "CDR.DB";
+        public static string cdrpathvalue = IxdaTro.DB.Constants.DatabaseFilename;
         public static string mdpathvalue = UtilClass.MobileDataPath;
         public static string tdpathvalue = UtilClass.TowerDataPath;
 

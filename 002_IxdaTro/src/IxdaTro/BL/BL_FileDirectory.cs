@@ -17,9 +17,9 @@ namespace IxdaTro.BL
 
             try
             {
-               var fileList = Preferences.Get("mdpath",string.Empty);
+               var folderPath = Preferences.Get("mdpath",string.Empty);
 
-               var getfiles = DependencyService.Get<IDevice>().GetFiles(fileList);
+               var getfiles = DependencyService.Get<IDevice>().GetFiles(folderPath);
 
                 foreach (string currFile in getfiles)
                 {
@@ -41,9 +41,9 @@ namespace IxdaTro.BL
         public static string[] DirectoryListByPathArray()
         {
 
-           var FilePath = Preferences.Get("mdpath", string.Empty);
+           var folderPath = Preferences.Get("mdpath", string.Empty);
           
-          return   DependencyService.Get<IDevice>().GetFiles(FilePath);
+          return   DependencyService.Get<IDevice>().GetFiles(folderPath);
         }
     }
 }

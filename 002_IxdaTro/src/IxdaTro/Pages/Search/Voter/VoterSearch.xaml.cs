@@ -12,8 +12,8 @@ namespace IxdaTro.Pages.Search.Voter
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VoterSearch : ContentPage
     {
-        District ht = null;
-        State st = null;
+        District selectedDistrict = null;
+        State selectedState = null;
         public VoterSearch()
         {
             InitializeComponent();
@@ -21,13 +21,13 @@ namespace IxdaTro.Pages.Search.Voter
             drpstate.ItemsSource = DORVILIX.UtilClass.statelist;
             drpstate.ItemDisplayBinding = new Binding("StateName");
 
-            List<string> lstday = new List<string>();
+            List<string> ages = new List<string>();
             for (int i = 18; i <= 100; i++)
             {
-                lstday.Add(i.ToString());
+                ages.Add(i.ToString());
             }
-            drpdagefrom.ItemsSource = lstday;
-            drpdageto.ItemsSource = lstday;
+            drpdagefrom.ItemsSource = ages;
+            drpdageto.ItemsSource = ages;
 
             drpdagefrom.SelectedIndex = 0;
             // Age list runs 18..100, so index 0 is "18" and index 18 is "36"; the default range is
@@ -41,19 +41,19 @@ namespace IxdaTro.Pages.Search.Voter
         /// Validation and search for the show button. The spinner and the button text are reset in
         /// the finally block, so the early returns on failed checks reset them too.
         /// </summary>
-        private async void btnshare_Clicked(object sender, EventArgs e)
+        private async void btnshow_Clicked(object sender, EventArgs e)
         {
             activity.IsEnabled = true;
             activity.IsRunning = true;
             activity.IsVisible = true;
-            btnshare.Text = "Please wait..";
+            btnshow.Text = "Please wait..";
             await Task.Delay(1000);
 
 
             try
             {
                 // Only the district is checked, not the state. A district can only be chosen after a
-                // state has loaded the district list, so st is set whenever ht is.
+                // state has loaded the district list, so selectedState is set whenever selectedDistrict is.
                 if (drpdistrict.SelectedItem == null)
                 {
                     await DisplayAlert("Alert", "Select District", "Ok");
@@ -113,20 +113,20 @@ namespace IxdaTro.Pages.Search.Voter
                 // compared, so a "from" above "to" is sent as it stands.
                 vj.age1 = drpdagefrom.SelectedItem.ToString();
                 vj.age2 = drpdageto.SelectedItem.ToString();
-                vj.did = ht.did;
-                vj.state = st.StateName;
+                vj.did = selectedDistrict.did;
+                vj.state = selectedState.StateName;
 
                 try
                 {
                     BL_VoterData bl = new BL_VoterData();
-                    List<VoterData> voter = await bl.VoterSearch(vj, st.StateName);
+                    List<VoterData> voter = await bl.VoterSearch(vj, selectedState.StateName);
                     if (voter.Count == 0)
                     {
                         await DisplayAlert("Alert", "No Data Found..", "Ok");
                     }
                     else
                     {
-                        VoterSearchDisplay r1 = new VoterSearchDisplay(voter, st.StateName);
+                        VoterSearchDisplay r1 = new VoterSearchDisplay(voter, selectedState.StateName);
                         // The push is not awaited, so the spinner reset in finally runs while the
                         // results page is being shown.
                         _ = Navigation.PushAsync(r1);
@@ -141,7 +141,7 @@ namespace IxdaTro.Pages.Search.Voter
             }
             finally
             {
-                btnshare.Text = "Show";
+                btnshow.Text = "Show";
                 activity.IsEnabled = false;
                 activity.IsRunning = false;
                 activity.IsVisible = false;
@@ -149,7 +149,7 @@ namespace IxdaTro.Pages.Search.Voter
         }
 
         /// <summary>
-        /// ht stays at the previous district when the selection is cleared (index -1). It is read
+        /// selectedDistrict stays at the previous district when the selection is cleared (index -1). It is read
         /// again at search time.
         /// </summary>
         private void drpdistrict_SelectedIndexChanged(object sender, EventArgs e)
@@ -158,7 +158,7 @@ namespace IxdaTro.Pages.Search.Voter
             int selectedIndex = picker.SelectedIndex;
             if (selectedIndex != -1)
             {
-                ht = (District)picker.ItemsSource[selectedIndex];
+                selectedDistrict = (District)picker.ItemsSource[selectedIndex];
 
             }
         }
@@ -173,11 +173,11 @@ namespace IxdaTro.Pages.Search.Voter
             int selectedIndex = picker.SelectedIndex;
             if (selectedIndex != -1)
             {
-                st = (State)picker.ItemsSource[selectedIndex];
-                txtname.Placeholder = st.statetext;
-                txtcareofname.Placeholder = st.statetext;
-                txtplotno.Placeholder = st.statetext;
-                txtcolonyname.Placeholder = st.statetext;
+                selectedState = (State)picker.ItemsSource[selectedIndex];
+                txtname.Placeholder = selectedState.statetext;
+                txtcareofname.Placeholder = selectedState.statetext;
+                txtplotno.Placeholder = selectedState.statetext;
+                txtcolonyname.Placeholder = selectedState.statetext;
                 txtname.Text = "";
                 txtcareofname.Text = "";
                 txtplotno.Text = "";
@@ -186,7 +186,7 @@ namespace IxdaTro.Pages.Search.Voter
                 drpdageto.SelectedIndex = 18;
                 // Labels change only for "English" or "Hindi". Any other headertype keeps
                 // whichever labels were last set.
-                if (st.headertype == "English")
+                if (selectedState.headertype == "English")
                 {
                     lblstate.Text = "Select State";
                     lbldistrict.Text = "Select District";
@@ -196,9 +196,9 @@ namespace IxdaTro.Pages.Search.Voter
                     lblcolonyname.Text = "Enter Colony Name";
                     lbldagefrom.Text = "Select Age From";
                     lbldageto.Text = "Select Age To";
-                    btnshare.Text = "Show";
+                    btnshow.Text = "Show";
                 }
-                if (st.headertype == "Hindi")
+                if (selectedState.headertype == "Hindi")
                 {
                     lblstate.Text = "राज्य चुने";
                     lbldistrict.Text = "जिला चुने";
@@ -208,12 +208,12 @@ namespace IxdaTro.Pages.Search.Voter
                     lblcolonyname.Text = "कॉलोनी का नाम लिखे";
                     lbldagefrom.Text = "आयु चुने -कहा से";
                     lbldageto.Text = "आयु चुने -कहा तक";
-                    btnshare.Text = "दिखाए";
+                    btnshow.Text = "दिखाए";
                 }
                 BL_VoterData blv = new BL_VoterData();
                 // The district list is replaced after the await. The district picker keeps its old
-                // items until the list arrives, and ht is not cleared when the state changes.
-                DORVILIX.UtilClass.districtlist = await blv.Alldistrict(st.StateName);
+                // items until the list arrives, and selectedDistrict is not cleared when the state changes.
+                DORVILIX.UtilClass.districtlist = await blv.Alldistrict(selectedState.StateName);
                 drpdistrict.ItemsSource = DORVILIX.UtilClass.districtlist;
                 drpdistrict.ItemDisplayBinding = new Binding("dname");
             }
