@@ -41,13 +41,13 @@ namespace IxdaTro.Tests
             Phone.Tap("Search TrueCaller");
             Phone.Tap("Search");
             Assert.Contains("Enter Mobile No", Alert());
-            Phone.Type("txtcgi", "98100");
+            Phone.Type("txtmobile", "98100");
             Phone.Tap("Search");
             Assert.Contains("Enter Valid Mobile No - 10 Digit", Alert());
-            Phone.Type("txtcgi", "9999999999");
+            Phone.Type("txtmobile", "9999999999");
             Phone.Tap("Search");
             Assert.Contains("Data Not Found..", Alert());
-            Phone.Type("txtcgi", "9810012345");
+            Phone.Type("txtmobile", "9810012345");
             Phone.Tap("Search");
             Assert.Contains("Name | Ramesh Kumar", Screen);
         }
@@ -57,7 +57,7 @@ namespace IxdaTro.Tests
         {
             Open("Mobile Search");
             Phone.Tap("Search Subscriber");
-            Phone.Type("txtcgi", "9810012345");
+            Phone.Type("txtmobile", "9810012345");
             Phone.Tap("Search");
             Assert.Contains("Plsease Set Mobile Data Path Setting..", Alert());
             Phone.Back();
@@ -80,7 +80,7 @@ namespace IxdaTro.Tests
             Phone.Back();
             Phone.Tap("Mobile Search");
             Phone.Tap("Search Subscriber");
-            Phone.Type("txtcgi", "9810012345");
+            Phone.Type("txtmobile", "9810012345");
             Phone.Tap("Search");
             Assert.Contains("Address | 12 Janpath", Screen);
             Assert.Contains("PhotoAddressProffValue | DL0112345", Screen);
@@ -96,7 +96,7 @@ namespace IxdaTro.Tests
             Assert.Contains("SiteAddress | India Gate, Rajpath, New Delhi", Screen);
             Phone.Back();
             Phone.Row(0);
-            Phone.Type("txtcgi", "21010");
+            Phone.Type("txtcellid", "21010");
             Phone.Tap("Search");
             Assert.Contains("Select Circle", Alert());
             Phone.Pick("drp_circle", "Delhi-Airtel");

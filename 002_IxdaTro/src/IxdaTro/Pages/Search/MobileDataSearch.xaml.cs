@@ -49,15 +49,15 @@ namespace IxdaTro.Pages.Search
             
 
         }
-        private async void AddNew_Clicked(object sender, EventArgs e)
+        private async void Search_Clicked(object sender, EventArgs e)
         {          
 
-            if (this.txtcgi.Text == null)
+            if (this.txtmobile.Text == null)
             {
                 await DisplayAlert("Alert", "Enter Mobile No", "Ok");
                 return;
             }
-            if (this.txtcgi.Text == "")
+            if (this.txtmobile.Text == "")
             {
                 await DisplayAlert("Alert", "Enter Mobile No", "Ok");
                 return;
@@ -65,7 +65,7 @@ namespace IxdaTro.Pages.Search
             // MaxLength="10" in the XAML caps input, so after this check the text is exactly ten
             // characters; Keyboard="Numeric" only picks the keyboard, so non-digits can still
             // reach the search.
-            if (this.txtcgi.Text.Length < 10)
+            if (this.txtmobile.Text.Length < 10)
             {
                 await DisplayAlert("Alert", "Enter Valid Mobile No - 10 Digit","Ok");
                 return;
@@ -80,7 +80,7 @@ namespace IxdaTro.Pages.Search
                 {
                     //Read Files
                     var files = IxdaTro.BL.BL_FileDirectory.DirectoryListByPathArray();
-                    var responseModel = await bl.MobileDataSearchAllData(this.txtcgi.Text, files, Preferences.Get("mdpath", string.Empty));
+                    var responseModel = await bl.MobileDataSearchAllData(this.txtmobile.Text, files, Preferences.Get("mdpath", string.Empty));
 
                     IxdaTro.Util.ListtoDataTableConverter converter = new IxdaTro.Util.ListtoDataTableConverter();
                     var data_source = converter.ToDataTable(responseModel);

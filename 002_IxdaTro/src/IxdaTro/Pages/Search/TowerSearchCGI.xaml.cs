@@ -58,7 +58,7 @@ namespace IxdaTro.Pages.Search
         }
 
         //Searc Tower by given CGI ID
-        private async void AddNew_Clicked(object sender, EventArgs e)
+        private async void Search_Clicked(object sender, EventArgs e)
         {
             BL_TowerData bL_TowerData = new BL_TowerData();
             // Whitespace-only input passes both checks and is sent to the search.

@@ -16,7 +16,7 @@ namespace IxdaTro.Pages.Search
 	public partial class TowerSearchCellID : ContentPage
 	{
 
-		MCCMNCFull ht;
+		MCCMNCFull selectedCircle;
 
 		public TowerSearchCellID()
 		{
@@ -52,19 +52,19 @@ namespace IxdaTro.Pages.Search
 			}
 			return file;
 		}
-		private async void AddNew_Clicked(object sender, EventArgs e)
+		private async void Search_Clicked(object sender, EventArgs e)
 		{
 			BL_TowerData cls = new BL_TowerData();
 
 			// Only a null cell code is rejected here; an empty entry still goes on to the search.
-			if (txtcgi.Text == null)
+			if (txtcellid.Text == null)
 			{
 				await DisplayAlert("Alert", "Enter CGI Tower ID", "Ok");
 				return;
 			}
 
-			// This check also makes sure the selection handler has already set ht before it is
-			// read below.
+			// This check also makes sure the selection handler has already set selectedCircle
+			// before it is read below.
 			if (drp_circle.SelectedItem == null)
 			{
 				await DisplayAlert("Alert", "Select Circle", "Ok");
@@ -75,15 +75,15 @@ namespace IxdaTro.Pages.Search
 			{
 				reqtowersearch obj = new reqtowersearch
 				{
-					cellidcode = txtcgi.Text,
+					cellidcode = txtcellid.Text,
 					lac = txtlac.Text,
-					mccmnc = ht.MCCMNC
+					mccmnc = selectedCircle.MCCMNC
 				};
-				List<TowerData> htresponse = await cls.TowerSearchByCellID(obj);
+				List<TowerData> towers = await cls.TowerSearchByCellID(obj);
 
 				ListtoDataTableConverter converter = new ListtoDataTableConverter();
 
-				System.Data.DataTable dt = converter.ToDataTable(htresponse);
+				System.Data.DataTable dt = converter.ToDataTable(towers);
 
 				DORVILIX.TableFormatDisplay.ShowTableMobile(dt, webview);
 
@@ -110,7 +110,7 @@ namespace IxdaTro.Pages.Search
 			{
 				// Keeps the selected circle so the search can read its MCCMNC without going back
 				// to the picker.
-				ht = (MCCMNCFull)picker.ItemsSource[selectedIndex];
+				selectedCircle = (MCCMNCFull)picker.ItemsSource[selectedIndex];
 			}
 		}
 	}

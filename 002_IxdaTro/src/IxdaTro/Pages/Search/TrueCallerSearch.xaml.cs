@@ -50,18 +50,18 @@ namespace IxdaTro.Pages.Search
 
         }
 
-        private async void AddNew_Clicked(object sender, EventArgs e)
+        private async void Search_Clicked(object sender, EventArgs e)
         {
             BL_TrueCallerData bL = new BL_TrueCallerData();
             // Text stays null until the user first types, and becomes empty after clearing, so
             // both cases are checked.
-            if (txtcgi.Text == null)
+            if (txtmobile.Text == null)
             {
                 await DisplayAlert("Alert", "Enter Mobile No", "Ok");
                 return;
             }
 
-            if (txtcgi.Text == "")
+            if (txtmobile.Text == "")
             {
                 await DisplayAlert("Alert", "Enter Mobile No", "Ok");
                 return;
@@ -69,7 +69,7 @@ namespace IxdaTro.Pages.Search
 
             // With MaxLength 10 on the entry, passing this check means exactly ten characters. The
             // Numeric keyboard alone does not guarantee that they are all digits.
-            if (txtcgi.Text.Length < 10)
+            if (txtmobile.Text.Length < 10)
             {
                 await DisplayAlert("Alert", "Enter Valid Mobile No - 10 Digit", "Ok");
                 return;
@@ -77,7 +77,7 @@ namespace IxdaTro.Pages.Search
            
             try
             {
-                var list = await bL.TrueCallerSearch(txtcgi.Text);
+                var list = await bL.TrueCallerSearch(txtmobile.Text);
 
                 // To convert List to Datatable
                 ListtoDataTableConverter converter = new ListtoDataTableConverter();
