@@ -15,21 +15,21 @@ namespace IxdaTro.Pages.Masters
             InitializeComponent();
             DB_MCCMNCMaster repo = new DB_MCCMNCMaster();
             List<MCCMNC> list = repo.GetMCCMNCAsync().Result;
-            MSCListView.ItemsSource = list;
+            MCCMNCListView.ItemsSource = list;
             // Publishes this page's list view so other code can reach it.
-            PublicVariables.MSCListView = MSCListView;
+            PublicVariables.MSCListView = MCCMNCListView;
             lbltotal.Text = "Total Records : " + list.Count;
         }
 
         private void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
         {
-            SearchBar searchBar = ((SearchBar)sender);
+            SearchBar searchBar = (SearchBar)sender;
             DB_MCCMNCMaster repo = new DB_MCCMNCMaster();
             // Every keystroke rebuilds the list from a fresh query, so the label count always
             // matches the filtered rows. Blocking on Result here stalls the UI thread until the
             // query returns.
             List<MCCMNC> list = repo.GetOperatorCircleByMCCMNCSearchAsync(searchBar.Text).Result;
-            MSCListView.ItemsSource = list;
+            MCCMNCListView.ItemsSource = list;
             lbltotal.Text = "Total Records : " + list.Count;
         }
     }

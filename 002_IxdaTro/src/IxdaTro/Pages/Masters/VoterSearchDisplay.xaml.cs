@@ -21,7 +21,7 @@ namespace IxdaTro.Pages.Masters
             InitializeComponent();
             vddata = vd;
             stateName = StateName;
-            MSCListView.ItemsSource = vddata;
+            VoterListView.ItemsSource = vddata;
             lbltotal.Text = "Total Records : " + vddata.Count.ToString();
             Title = "Citizen Search";
         }
@@ -39,7 +39,7 @@ namespace IxdaTro.Pages.Masters
                        (s.PlotNo ?? "").ToUpper().Contains((sr.Text ?? "").ToUpper()) |
                        (s.Colony ?? "").ToUpper().Contains((sr.Text ?? "").ToUpper())
                        ).ToList();
-            MSCListView.ItemsSource = result;
+            VoterListView.ItemsSource = result;
             lbltotal.Text = "Total Records : " + result.Count.ToString();
         }
 

@@ -16,7 +16,7 @@ namespace IxdaTro.Pages.Masters
         public VoterSearchDisplayByPlot(List<VoterData> vd)
         {
             InitializeComponent();
-            MSCListView.ItemsSource = vd;
+            VoterListView.ItemsSource = vd;
             // The unfiltered list is kept so each search filters all records, not the previous
             // result.
             vddata = vd;
@@ -29,10 +29,10 @@ namespace IxdaTro.Pages.Masters
             // Matching compares upper-cased copies of both sides, so case is ignored; an empty
             // search text, cleared (null) or not, matches every record and restores the full list;
             // a missing field counts as empty.
-            List<VoterData> i = vddata.AsEnumerable().Where(s => (s.Name ?? "").ToUpper().Contains((b.Text ?? "").ToUpper()) || (s.CareOfName ?? "").ToUpper().Contains((b.Text ?? "").ToUpper())
+            List<VoterData> result = vddata.AsEnumerable().Where(s => (s.Name ?? "").ToUpper().Contains((b.Text ?? "").ToUpper()) || (s.CareOfName ?? "").ToUpper().Contains((b.Text ?? "").ToUpper())
            || (s.PlotNo ?? "").ToUpper().Contains((b.Text ?? "").ToUpper()) || (s.Colony ?? "").ToUpper().Contains((b.Text ?? "").ToUpper())).ToList();
-            this.MSCListView.ItemsSource = i;
-            lbltotal.Text = "Total Records : " + i.Count.ToString();
+            this.VoterListView.ItemsSource = result;
+            lbltotal.Text = "Total Records : " + result.Count.ToString();
         }
     }
 }

@@ -83,17 +83,17 @@ namespace IxdaTro.Pages.Settings
             if (Device.RuntimePlatform == Device.UWP)
             {
 
-                var filePath = await Xamarin.Essentials.FilePicker.PickAsync(new Xamarin.Essentials.PickOptions
+                var pickedFile = await Xamarin.Essentials.FilePicker.PickAsync(new Xamarin.Essentials.PickOptions
                 {
                     PickerTitle = "Select any file"
                 });
 
-                if (filePath != null)
+                if (pickedFile != null)
                 {
                     // A trailing "/" is appended; Path.Combine keeps it as a separator and adds no
                     // second one.
-                    finaldirectorypath = System.IO.Path.GetDirectoryName(filePath.FullPath) + "/";
-                    finalfilename = System.IO.Path.GetFileName(filePath.FullPath);
+                    finaldirectorypath = System.IO.Path.GetDirectoryName(pickedFile.FullPath) + "/";
+                    finalfilename = System.IO.Path.GetFileName(pickedFile.FullPath);
                 }
             }
             else
