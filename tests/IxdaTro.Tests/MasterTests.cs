@@ -117,7 +117,7 @@ namespace IxdaTro.Tests
         {
             var names = new IxdaTro.DB.DB_MobileData();
             names.SaveAllMobileDataBytrueCallerAsync(new System.Collections.Generic.List<IxdaTro.Model.TrueCaller> { new IxdaTro.Model.TrueCaller { Mobile = "09820054321", Name = "Sunita Sharma" } }).Wait();
-            Assert.Equal("Sunita Sharma", Assert.Single(names.GetMobileDataByCGIAsync("09820054321").Result).Name);
+            Assert.Equal("Sunita Sharma", Assert.Single(names.GetMobileDataByMobileAsync("09820054321").Result).Name);
         }
 
         [Fact]

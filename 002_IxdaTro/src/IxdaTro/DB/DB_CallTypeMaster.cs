@@ -44,14 +44,14 @@ namespace IxdaTro.DB
         {
             List<CallType> callTypes = database.Table<CallType>().ToListAsync().Result;
 
-            Hashtable tbmobile = new Hashtable();
-            foreach (CallType lm in callTypes)
+            Hashtable callTypeTable = new Hashtable();
+            foreach (CallType callType in callTypes)
             {
 
                 try
                 {
 
-                    tbmobile.Add(lm.CTValue, lm.CTHeader);
+                    callTypeTable.Add(callType.CTValue, callType.CTHeader);
 
                 }
                 catch (Exception ex)
@@ -60,7 +60,7 @@ namespace IxdaTro.DB
 
 
             }
-            return tbmobile;
+            return callTypeTable;
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace IxdaTro.DB
             string filename = "CallTypes.json";//set at filename whichever you are used to read  
 
 
-            List<CallType> Header = new List<CallType>();
+            List<CallType> callTypes;
             var assembly = typeof(MainPage).GetTypeInfo().Assembly;
             string result;
             // The resource name is the assembly name plus ".CallTypes.json". The JSON file must be
@@ -161,10 +161,10 @@ namespace IxdaTro.DB
             {
                 result = stream.ReadToEnd();
             }
-            Header = JsonConvert.DeserializeObject<List<CallType>>(result);
+            callTypes = JsonConvert.DeserializeObject<List<CallType>>(result);
 
 
-            SaveAllCallTypeAsync(Header).Wait();
+            SaveAllCallTypeAsync(callTypes).Wait();
 
             return true;
         }

@@ -45,17 +45,15 @@ namespace IxdaTro.DB
         /// </summary>
         public string Columnstr(string str)
         {
-            List<Header> alternateEmailList = new List<Header>();
-
-            alternateEmailList = database.Table<Header>().Where(i => i.HeaderName == str).ToListAsync().Result;
-            string newstr = "";
-            foreach (Header lm in alternateEmailList)
+            List<Header> headers = database.Table<Header>().Where(i => i.HeaderName == str).ToListAsync().Result;
+            string columns = "";
+            foreach (Header header in headers)
             {
 
-                newstr = newstr + lm.columnName + "|";
+                columns = columns + header.columnName + "|";
 
             }
-            return newstr;
+            return columns;
         }
 
         public Task<List<Header>> GetHeaderAsync()
@@ -136,7 +134,7 @@ namespace IxdaTro.DB
             string filename = "columnheadermaster.json";//set at filename whichever you are used to read  
 
 
-            List<Header> Header = new List<Header>();
+            List<Header> headers;
             var assembly = typeof(MainPage).GetTypeInfo().Assembly;
             string result;
             // The resource name is the assembly name plus ".columnheadermaster.json".
@@ -144,10 +142,10 @@ namespace IxdaTro.DB
             {
                 result = stream.ReadToEnd();
             }
-            Header = JsonConvert.DeserializeObject<List<Header>>(result);
+            headers = JsonConvert.DeserializeObject<List<Header>>(result);
 
 
-            SaveAllHeaderAsync(Header).Wait();
+            SaveAllHeaderAsync(headers).Wait();
 
             return true;
         }

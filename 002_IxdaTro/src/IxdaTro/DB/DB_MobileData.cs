@@ -43,7 +43,7 @@ namespace IxdaTro.DB
             return database.Table<MobileData>().ToListAsync();
         }
 
-        public Task<List<MobileData>> GetMobileDataByCGIAsync(string mobileno)
+        public Task<List<MobileData>> GetMobileDataByMobileAsync(string mobileno)
         {
             // Matching is case-insensitive on the stored text; the index on Mobile may not be used
             // because the column is wrapped in lower().
@@ -88,10 +88,10 @@ namespace IxdaTro.DB
             // of the rows.
             return await database.InsertAllAsync(LM, true);
         }
-        public async Task<int> SaveAllMobileDataAsync(List<MobileData> headers)
+        public async Task<int> SaveAllMobileDataAsync(List<MobileData> records)
         {
             string MN = "";
-            foreach (var d in headers)
+            foreach (var d in records)
             {
                 MN += "'" + (d.Mobile ?? "").Replace("'", "''") + "',";
             }
@@ -103,12 +103,12 @@ namespace IxdaTro.DB
                 // than duplicates it.
                 await database.ExecuteAsync("Delete from MobileData where Mobile in (" + MN + ")");
             }
-            return await database.InsertAllAsync(headers, true);
+            return await database.InsertAllAsync(records, true);
         }
 
-        public Task<int> SaveMobileDataAsync(MobileData header)
+        public Task<int> SaveMobileDataAsync(MobileData record)
         {          
-                return database.InsertAsync(header);        
+                return database.InsertAsync(record);        
         }
 
         public Task<int> DeleteMobileDataAsync(MobileData MobileData)

@@ -48,16 +48,16 @@ namespace IxdaTro.DB
             return database.Table<TowerData>().CountAsync().Result;
             
         }
-        public Task<int> SaveAllTowerDataAsync(List<TowerData> headers)
+        public Task<int> SaveAllTowerDataAsync(List<TowerData> towers)
         {
             // Thanks to the REPLACE constraint, a bulk load can re-import towers without first
             // deleting old ones.
-            return database.InsertAllAsync(headers, true);
+            return database.InsertAllAsync(towers, true);
         }
 
-        public Task<int> SaveTowerDataAsync(TowerData header)
+        public Task<int> SaveTowerDataAsync(TowerData tower)
         {          
-                return database.InsertAsync(header);        
+                return database.InsertAsync(tower);        
         }
 
         public Task<int> DeleteTowerDataAsync(TowerData TowerData)
