@@ -36,7 +36,7 @@ namespace DORVILIX
         public static string CommenTitle;
         public static string netw="";
         public static string network = "";
-        public static Hashtable HTdAta;
+        public static Hashtable HTData;
         public static string MobileDataPath;
         public static string TowerDataPath;
         public static bool MFLAG = false;

@@ -61,7 +61,7 @@ public partial class DisplayMap : global::Xamarin.Forms.ContentPage {
 	}
 	private void Pin_Clicked (Object sender, EventArgs e) {
 		var sentPin = (Xamarin.Forms.Maps.Pin)sender;
-		DisplayAlert (sentPin.Label.ToString (), sentPin.Address.ToString (), "Ok");
+		DisplayAlert (sentPin.Label, sentPin.Address, "Ok");
 	}
 }
 }
