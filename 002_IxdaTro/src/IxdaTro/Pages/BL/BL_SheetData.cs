@@ -1036,8 +1036,8 @@ namespace IxdaTro.Pages.BL
                     mcalldate = CallDate(dt1.Rows[i]["CallDate"]).ToString();
                     mimeia = dt1.Rows[i]["IMEIA"].ToString();
 
-                    // otherEndCell holds the index of the span's first row until the span closes. It
-                    // then holds that row's cell ID.
+                    // otherEndCell holds the index of the span's first row until the span closes.
+                    // It then holds that row's cell ID.
                     if (otherEndCell == "")
                     {
                         otherEndCell = i.ToString();
