@@ -14,7 +14,7 @@ namespace Mono.Data.Sqlite
 
         /// <summary>
         /// Keeps Data Source only: Mono's keys New, Compress, Synchronous and Version are refused by
-        /// Microsoft.Data.Sqlite.
+        /// Microsoft.Data.Sqlite. Pooling is off, so each connection opens fresh as Mono's does.
         /// </summary>
         public override string ConnectionString
         {
@@ -23,7 +23,7 @@ namespace Mono.Data.Sqlite
             {
                 var given = new DbConnectionStringBuilder { ConnectionString = value ?? "" };
                 var source = given.Keys.Cast<string>().FirstOrDefault(k => k.Trim().ToLowerInvariant() == "data source");
-                base.ConnectionString = source == null ? "" : "Data Source=" + ((string)given[source]).Trim();
+                base.ConnectionString = (source == null ? "" : "Data Source=" + ((string)given[source]).Trim() + ";") + "Pooling=False";
             }
         }
 
