@@ -94,6 +94,17 @@ namespace IxdaTro.Pages.BL
             return DateTime.ParseExact(value.ToString(), "dd-MM-yyyy HH:mm", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Sets the row's FirstCall and LastCall to the earliest and latest CallDate of the source
+        /// rows the filter picks, leaving empty dates out.
+        /// </summary>
+        private static void SetFirstAndLastCall(DataRow dr, DataTable source, string filter)
+        {
+            var callDates = source.Select(filter).Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).ToList();
+            dr["FirstCall"] = callDates.FirstOrDefault();
+            dr["LastCall"] = callDates.LastOrDefault();
+        }
+
         public DataTable Corrected()
         {
             DB_MSCMaster ds = new DB_MSCMaster();
@@ -376,8 +387,7 @@ namespace IxdaTro.Pages.BL
                     // The key is placed inside single quotes in the filter expression. Compute
                     // returns the count of matching rows, and 0 when none match.
                     dr["Calls"] = i_dSourceTable.Compute("Count(" + i_sAggregateColumn + ")", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
-                    dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).FirstOrDefault();
-                    dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).LastOrDefault();
+                    SetFirstAndLastCall(dr, i_dSourceTable, i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
                     // In a DataTable filter, string comparison follows the table's CaseSensitive
                     // setting, which is false by default. Here that means 'CALL-IN-Roaming' also
                     // matches 'CALL-IN-ROAMING'.
@@ -673,8 +683,7 @@ namespace IxdaTro.Pages.BL
                 DateTime dtemp = new DateTime(tPH.Ticks);
                 dr["TotalDuration"] = dtemp.ToString("HH:mm:ss");
                 dr["TotalDuration"] = dr["TotalDuration"] + " ( " + i_dSourceTable.Compute("Count(" + i_sAggregateColumn + ")", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'") + " )";
-                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).FirstOrDefault();
-                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).LastOrDefault();
+                SetFirstAndLastCall(dr, i_dSourceTable, i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
 
                 dr["Call-In"] = i_dSourceTable.AsEnumerable().Where(row => row.Field<string>(i_sGroupByColumn) == dr[i_sGroupByColumn].ToString() && row.Field<string>("CallType") == "CALL-IN").Sum(row => Convert.ToDecimal(row.Field<string>("Callduration")));
                 if (dr["Call-In"] == DBNull.Value) { dr["Call-In"] = 0; }
@@ -920,8 +929,7 @@ namespace IxdaTro.Pages.BL
                 dr["SMS-Out-Roaming"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='SMS-Out-Roaming'");
                 dr["INTERNET"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='INTERNET'");
                 dr["OTHER"] = i_dSourceTable.Compute("Count(FirstCellIdA)", i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'  and CallType='OTHER'");
-                dr["FirstCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).FirstOrDefault();
-                dr["LastCall"] = i_dSourceTable.Select(i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'").Select(r => r["CallDate"].ToString()).Where(d => d != "").OrderBy(d => CallDate(d)).LastOrDefault();
+                SetFirstAndLastCall(dr, i_dSourceTable, i_sGroupByColumn + " = '" + dr[i_sGroupByColumn] + "'");
             }
 
             return dtable;
